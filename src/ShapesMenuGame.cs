@@ -1,0 +1,87 @@
+/// <summary>
+/// In-game overlay: a pause button pinned to the top of the screen and the running score.
+/// </summary>
+public class ShapesMenuGame : MenuBase {
+        
+    public Button3D buttonPause;
+
+    UnityEngine.GameObject pointsRoot;
+    public TMPro.TextMeshPro meshesPoints;
+
+    public ShapesMenuGame() {
+        menuRoot.name = "MenuGame";
+
+        buttonPause = CreateIconButton("SI_PauseIcon", Action.PAUSE);
+        buttonPause.SetKeyTrigger(UnityEngine.KeyCode.Escape);
+        // Parented to the game root rather than the menu root, so it follows GameRoot's local top
+        // instead of the menu's own layout.
+        buttonPause.transform.parent = GameRoot.Instance.transform;
+
+        pointsRoot = new UnityEngine.GameObject("PointsRoot");
+        pointsRoot.transform.parent = menuRoot.transform;
+        pointsRoot.transform.localScale = UnityEngine.Vector3.one;
+        meshesPoints = ToolkitUtils.CreateTextMeshPro2(pointsRoot.transform, "0");
+        meshesPoints.transform.localScale = 0.62f * Texting.SCALE;
+        meshesPoints.gameObject.SetActive(true);
+        meshesPoints.transform.localPosition = new UnityEngine.Vector3(0, 0, 0);
+
+        UpdateVisibility(0);
+    }
+        
+    public override void UpdateVisibility(float iv) {
+        base.UpdateVisibility(iv);
+        // Slides the button down from 7 units above its resting spot as iv rises from 0 to 1; at
+        // iv 0.5 it sits 3.5 units high.
+        buttonPause.transform.localPosition = GameRoot.Instance.GetLocalTop() + new UnityEngine.Vector3(4.9f, -1.25f, 0) + new UnityEngine.Vector3(0, 7 * (1 - iv), 0);
+        // Hidden entirely when fully out, since it is not under menuRoot and would otherwise stay
+        // clickable.
+        if (iv == 0) {
+            buttonPause.gameObject.SetActive(false);
+        } else {
+            if (!buttonPause.gameObject.activeSelf) buttonPause.gameObject.SetActive(true);
+        }
+
+        LerpPos(pointsRoot.transform, 0, 1, new UnityEngine.Vector3(-2.6f, -0.35f, 0));
+
+        PuzzleInlay.Instance.UpdateVisibility(iv);
+    }
+
+    public override void LoadMenu() {
+        base.LoadMenu();
+
+        UpdatePointsDisplay();
+        // The game is loaded before it is started; the score shown just above is refreshed again
+        // every frame.
+        PuzzleInlay.Instance.LoadGame();
+        PuzzleInlay.Instance.StartGame();
+        Sounds.PlayMusic(2, 5, true);
+    }
+
+    public override void MyUpdate(float dt) {
+        base.MyUpdate(dt);
+
+        UpdatePointsDisplay();
+    }
+
+    /// <summary>
+    /// Enigma patterns show no score at all; otherwise negative scores turn red.
+    /// </summary>
+    public void UpdatePointsDisplay() {
+        if ((PuzzleInlay.Instance.ShapePattern != null) && (PuzzleInlay.Instance.ShapePattern.UseEnigma)) {
+            (meshesPoints as TMPro.TMP_Text).text = string.Empty;
+        } else {
+            (meshesPoints as TMPro.TMP_Text).text = PuzzleInlay.Instance.Score.ToString();
+            meshesPoints.color = PuzzleInlay.Instance.Score < 0 ? UnityEngine.Color.red : UnityEngine.Color.white;
+        }
+    }
+
+    public override void UpdateAction(Button3D button) {
+        if (button.Action == Action.PAUSE) {
+            // The selection is cleared and enigma counters refreshed before the pause panel opens,
+            // so it shows current state.
+            PuzzleInlay.Instance.touchControll.ClearPieceSelection();
+            PuzzleInlay.Instance.UpdateEnigmaCounters();
+            MenuRoot.Instance.SwitchPanel(Menu.PAUSE);
+        }
+    }
+}
