@@ -272,7 +272,7 @@ public class GemMaterial
 		// In ENIGMA mode the single-cell piece is always violet, whatever the shape type.
 		if (mode == Mode.ENIGMA && piece.rawName.Equals (PieceId.one)) { return GemMaterials [MAT_VIOLET]; }
 
-		if (piece.ShapeType == Shape.TRIO) { return GetMaterialForTri (piece); }
+		if (piece.ShapeType == Shape.TRI) { return GetMaterialForTri (piece); }
 		if (piece.ShapeType == Shape.SQR) { return GetMaterialForSqr (piece); }
 		if (piece.ShapeType == Shape.HEX) { return GetMaterialForHex (piece); }
 

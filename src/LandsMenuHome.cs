@@ -160,6 +160,9 @@ public class LandsMenuHome : MenuBase {
 		MenuRoot.AddMenu (Menu.LEVELS, new LandsMenuLevels ());
 
         MenuRoot.AddMenu (Menu.PAUSE, new ShapesMenuPause());
+        MenuRoot.AddMenu (Menu.COMPLETE, new ShapesMenuComplete());
+        MenuRoot.AddMenu (Menu.FAILED, new ShapesMenuFailed());
+        MenuRoot.AddMenu (Menu.CHEST, new ShapesMenuChest());
     }
 
     // We ensure the page is properly sorted everytime the menu is loaded
@@ -234,8 +237,8 @@ public class LandsMenuHome : MenuBase {
         switch (button.Action) {
             case Action.GAME:
                 {
-                    // Only a page that has a Book in bookList can get here without an out-of-range
-                    // index.
+                    // A page without a Book in bookList ("Coming soon!") opens nothing.
+                    if (CurrentPage >= bookList.Count) break;
                     Book.currentBook = bookList[CurrentPage];
                     MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransmisions.SHUTTER_LEFT);
 

@@ -20,11 +20,7 @@ public class LandsMenuLevels : MenuBase
     public GameObject levelsSlide;
     public GameObject bookTabs;
     public GameObject page;
-    /// <summary>
-    /// [page, 0] is the dot for an inactive page and [page, 1] the highlighted one; the first index
-    /// has to cover pages 0 through MaxPage.
-    /// </summary>
-    public GameObject[,] pagesIndicators;
+    private Button3D buttonMenu;
     public GameObject[] levelsFrames;
 
     private const float SCALE_BOOK = 1.2f;
@@ -43,6 +39,9 @@ public class LandsMenuLevels : MenuBase
         // Levels are drawn 1.2 times larger; drag offsets on this slide are in its parent's units.
         levelsSlide.transform.localScale    = SCALE_BOOK * Vector3.one;
         levelsSlide.transform.localPosition = Vector3.zero;
+
+        buttonMenu = CreateIconButton(ShapesIcons.ICON_MENU, Action.MENU);
+        buttonMenu.SetKeyTrigger(KeyCode.Escape);
             
         // Initial panel status
         UpdateVisibility(0f);
@@ -60,6 +59,7 @@ public class LandsMenuLevels : MenuBase
         // Sets up the current book before the level grid reads its PageLevels, Rows, Cols and lock
         // state.
         Book.currentBook.InitBook();
+        MaxPages = Book.currentBook.MaxPage + 1;
         PrepareLevels();
 
         Sounds.PlayMusic(0, 2, false);
@@ -202,23 +202,21 @@ public class LandsMenuLevels : MenuBase
 
 
     public void UpdatePageDisplay () {
-        for (int i = 0; i < Book.currentBook.MaxPage+1; i++) {
-            // For each page only one of its two dots is shown, and the filled one appears only on
-            // the current page.
-            pagesIndicators [i, 0].gameObject.SetActive (i != Book.currentBook.Page);
-            pagesIndicators [i, 1].gameObject.SetActive (i == Book.currentBook.Page);
-        }
+        // MenuBase's dots and arrows follow the book's page; no UpdatePage override, so this
+        // rebuilds nothing.
+        CurrentPage = Book.currentBook.Page;
     }
 
     public override void UpdateVisibility(float iv) {
         base.UpdateVisibility(iv);
 
         LerpPos(levelsRoot.transform, 0, 0, new Vector3(0f, -0.2f, 0f));
+        LerpPos(buttonMenu.transform, -1, -1, new Vector3(0.8f, 0.7f, 0f));
 	}
 
+    // Not base.ProcessInput: its swipes would page MenuBase's dots apart from the book and play
+    // the page sound twice.
     public override void ProcessInput() {
-        base.ProcessInput();
-
         if (InputState.PrimPressing) {
             bool selectingArrow = false;
             for (int i = 0; i < tabButtons.Count; i++) {
@@ -267,17 +265,9 @@ public class LandsMenuLevels : MenuBase
                 break;
             }
         case Action.PAGE: {
-                    // Per ogni bottone della barra
-                    for (int j = 0; j < pagesIndicators.GetLength(0); j++) {
-                        // Identifico quello su cui c'e' il mio finger
-                        if (button.gameObject == pagesIndicators [j, 0].gameObject) {
-                            // Aggiorno la pagina
-                            Book.currentBook.Page = j;
-                            // Apro la nuova
-                            PrepareLevels ();
-                            break;
-                        }
-                    }
+                    // MenuBase's page dots carry their page in Param.
+                    Book.currentBook.Page = button.Param;
+                    PrepareLevels ();
                     break;
                 }
         case Action.MENU_PREV:

@@ -62,7 +62,12 @@ public class MenuRoot : MonoBehaviour, IUpdate
 	public enum PanelTransmisions {
 		NONE   = 1 << 0,
 		FADE   = 1 << 1,
-		LOADING = 1 << 2
+		LOADING = 1 << 2,
+		DEFAULT = 1 << 3,
+		REV_FADE = 1 << 4,
+		RETRY = 1 << 5,
+		SWITCH_OFF = 1 << 6,
+		SHUTTER_LEFT = 1 << 7
 	}
 
 	MenuBase hideBase;

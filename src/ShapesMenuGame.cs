@@ -81,7 +81,7 @@ public class ShapesMenuGame : MenuBase {
             // so it shows current state.
             PuzzleInlay.Instance.touchControll.ClearPieceSelection();
             PuzzleInlay.Instance.UpdateEnigmaCounters();
-            MenuRoot.Instance.SwitchPanel(Menu.PAUSE);
+            MenuRoot.Instance.SwitchPanel(Menu.PAUSE, MenuRoot.PanelTransmisions.NONE);
         }
     }
 }

@@ -21,7 +21,7 @@ public class ShapesMenuHome : MenuBase {
 
         UpdateMenuData();
             
-        Sounds.PlayMusic(0, 2);
+        Sounds.PlayMusic(0, 2, false);
             
         // One page per built book; the saved book id becomes the starting page and must be below
         // MaxPages.

@@ -1,0 +1,3 @@
+public interface IAction {
+    void UpdateAction(Button3D button);
+}

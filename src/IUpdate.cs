@@ -1,0 +1,3 @@
+public interface IUpdate {
+    void MyUpdate(float dt);
+}

@@ -1,0 +1,3 @@
+public interface IVisibility {
+    void UpdateVisibility(float iv);
+}

@@ -1,0 +1,3 @@
+public enum Menu {
+    HOME, GAME, LEVELS, PAUSE, INFO, COMPLETE, FAILED, CHEST
+}
