@@ -124,6 +124,6 @@ public static class Program
 	{
 		Vector3 p = GameMaster.Instance.MenuCamera.WorldToScreenPoint(world);
 		if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > 720 || p.y > 1280) return;
-		Console.WriteLine(what + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y));
+		Console.WriteLine(what + " at " + p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture));
 	}
 }
