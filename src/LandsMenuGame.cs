@@ -48,8 +48,10 @@ public class LandsMenuGame : MenuBase
     {
         base.SwitchFinish();
 
-        // The game starts only once the menu switch has finished.
+        // The game starts only once the menu switch has finished; StartGame leaves the hand at
+        // visibility 0 and the switch's fade-in is over, so bring it into place here.
         PuzzleInlay.Instance.StartGame();
+        PuzzleInlay.Instance.UpdateVisibility(1);
     }
 
     public override void LoadMenu()

@@ -232,7 +232,8 @@ public class LandsMenuHome : MenuBase {
 	}
 	
 	public override void UpdateAction(Button3D button) {
-		base.UpdateAction (button);
+		// The options and sound switches are this menu's own (MenuBase's stay null), handled below.
+		if (button.Action != Action.OPTIONS && button.Action != Action.MUSIC && button.Action != Action.SOUND) base.UpdateAction (button);
 
         switch (button.Action) {
             case Action.GAME:
