@@ -10,21 +10,12 @@ public class EnigmaTests
 	const string Level1 = "wait 120;key RightArrow;wait 60;key RightArrow;wait 60;tap 360 603.3;wait 60;tap 139.9 862.4;wait 60;tap 360 66.1;wait 60;";
 	const string PlaceFirst = "drag 315.1 32.6 360 642;wait 30;";
 
-	/// <summary>
-	/// Each `screen` of the output, in order.
-	/// </summary>
-	static string[] Screens(string output)
-	{
-		string[] parts = ("\n" + output).Split("\nmenu ");
-		return parts[1..];
-	}
-
 	[Fact]
 	public void EnigmaLevelHasItsOwnPiecesWithACounterAndNoToolsOrScore()
 	{
 		string output = HostRun.Play(Level1 + "screen;" + PlaceFirst + "screen;tap 315.1 32.6;wait 30;drag 315.1 32.6 357.4 646;wait 60;screen");
-		string[] s = Screens(output);
-		Assert.StartsWith("GAME", s[0]);
+		string[] s = HostRun.Screens(output);
+		Assert.StartsWith("menu GAME", s[0]);
 		Assert.Contains("piece three turn", s[0]);
 		Assert.Contains("text \"x2\"", s[0]);
 		Assert.DoesNotContain("InlayFurnace", s[0]);
@@ -34,7 +25,7 @@ public class EnigmaTests
 		Assert.DoesNotContain("text \"0\"", s[0]);
 		Assert.Contains("text \"x1\"", s[1]);
 		Assert.Contains("piece three turn 2 placed", s[1]);
-		Assert.StartsWith("COMPLETE", s[2]);
+		Assert.StartsWith("menu COMPLETE", s[2]);
 		Assert.Contains("text \"LEVEL COMPLETED!\"", s[2]);
 	}
 
@@ -57,7 +48,7 @@ public class EnigmaTests
 	public void CounterGoesToZeroWhileTheLastPieceIsHeldAndBackWhenAPlacedPieceReturns()
 	{
 		string output = HostRun.Play(Level1 + PlaceFirst + "down 315.1 32.6;move 330 200;move 330 300;screen;move 318 40;up;wait 60;screen;drag 362.6 655 315.1 40;wait 60;screen");
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.Contains("text \"x0\"", s[0]);
 		Assert.Contains("text \"x1\"", s[1]);
 		Assert.Contains("piece three turn 4 at 315.1 32.6", s[1]);

@@ -50,8 +50,29 @@ public static class HostRun
 		return line.Substring(line.LastIndexOf(" at ") + 4);
 	}
 
-	public static float[] Pos(string output, string what)
+	/// <summary>
+	/// The blocks of output that each `screen` starts, "menu " line first.
+	/// </summary>
+	public static string[] Screens(string output)
 	{
-		return At(output, what).Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		return ("\n" + output).Split("\nmenu ").Skip(1).Select(s => "menu " + s).ToArray();
+	}
+
+	/// <summary>
+	/// X and Y of a screen line, from the " at X Y" at its end.
+	/// </summary>
+	public static float[] Pos(string line)
+	{
+		return line.Substring(line.LastIndexOf(" at ") + 4).Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+	}
+
+	/// <summary>
+	/// A prefs file as a player's saved progress: one key TAB value line per key, value pair.
+	/// </summary>
+	public static string Prefs(params string[] keyValues)
+	{
+		string path = NewPrefs();
+		File.WriteAllLines(path, Enumerable.Range(0, keyValues.Length / 2).Select(i => keyValues[2 * i] + "\t" + keyValues[2 * i + 1]));
+		return path;
 	}
 }

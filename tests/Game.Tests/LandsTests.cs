@@ -11,20 +11,14 @@ public class LandsTests
 	const string Level1 = "wait 120;tap 360 603.3;wait 60;tap 139.9 907.5;wait 60;";
 	const string FillLevel1 = "drag 404.9 32.6 360 638;wait 30;drag 345 32.6 356.1 643.8;wait 30;drag 375 32.6 363.8 643.8;wait 60;";
 
-	static string[] Screens(string output)
-	{
-		string[] parts = ("\n" + output).Split("\nmenu ");
-		return parts[1..];
-	}
-
 	[Fact]
 	public void HomeShowsTheKingdomTileAndAComingSoonPageWhereATapOpensNothing()
 	{
 		string output = HostRun.Play("wait 120;screen;key RightArrow;wait 60;tap 360 603.3;wait 60;screen", null, Lands);
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.Contains("text \"Kingdom 0%\"", s[0]);
 		Assert.Contains("button GAME at 360 603.3", s[0]);
-		Assert.StartsWith("HOME", s[1]);
+		Assert.StartsWith("menu HOME", s[1]);
 		Assert.Contains("text \"Coming soon!\"", s[1]);
 		Assert.DoesNotContain("Exception", output);
 	}
@@ -33,7 +27,7 @@ public class LandsTests
 	public void OptionsShowTheSwitchesAndTheSoundSwitchSilencesButtons()
 	{
 		string output = HostRun.Play("wait 120;tap 75.5 66.1;wait 30;screen;tap 75.5 311.5;wait 10;tap 75.5 66.1;wait 30;screen", null, Lands);
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.Contains("button MUSIC at 75.5 188.8", s[0]);
 		Assert.Contains("button SOUND at 75.5 311.5", s[0]);
 		// Only the first tap on the options button clicks; after the sound switch, none.
@@ -46,15 +40,15 @@ public class LandsTests
 	public void LevelListPagesByArrowAndDotAndReturnsHome()
 	{
 		string output = HostRun.Play("wait 120;tap 360 603.3;wait 60;screen;key RightArrow;wait 30;screen;tap 601.2 66.1;wait 30;screen;tap 75.5 66.1;wait 60;screen", null, Lands);
-		string[] s = Screens(output);
-		Assert.StartsWith("LEVELS", s[0]);
+		string[] s = HostRun.Screens(output);
+		Assert.StartsWith("menu LEVELS", s[0]);
 		Assert.Contains("button GAME at 139.9 907.5", s[0]);
 		Assert.Contains("button MENU_NEXT", s[0]);
 		Assert.Contains("button PAGE at 601.2 66.1", s[1]);
 		Assert.DoesNotContain("button GAME", s[1]);
 		Assert.Contains("button PAGE 1 at 654.5 66.1", s[2]);
 		Assert.Contains("button GAME at 139.9 907.5", s[2]);
-		Assert.StartsWith("HOME", s[3]);
+		Assert.StartsWith("menu HOME", s[3]);
 	}
 
 	[Fact]
@@ -63,7 +57,7 @@ public class LandsTests
 		// One at cell 1 0 (+10), one at 0 1 beside it only diagonally (+10, a land of its own),
 		// one at 0 0 joins both into a land of three: 60 - 20 = +40.
 		string output = HostRun.Play(Level1 + "screen;drag 345 32.6 356.1 643.8;wait 30;drag 375 32.6 363.9 638.4;wait 30;screen;drag 345 32.6 356.1 638.4;wait 30;screen", null, Lands);
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.Contains("piece two turn 3 at 315.1 32.6", s[0]);
 		Assert.Contains("piece one turn 2 at 345 32.6", s[0]);
 		Assert.Contains("InlayFurnace", s[0]);
@@ -78,11 +72,11 @@ public class LandsTests
 	{
 		// A two (+30), then two ones joining it: +30 and +40, 100 in all, the level's best.
 		string output = HostRun.Play(Level1 + FillLevel1 + "screen;tap 529.9 94.4;wait 90;screen", null, Lands);
-		string[] s = Screens(output);
-		Assert.StartsWith("COMPLETE", s[0]);
+		string[] s = HostRun.Screens(output);
+		Assert.StartsWith("menu COMPLETE", s[0]);
 		Assert.Contains("text \"LEVEL COMPLETED!\"", s[0]);
 		Assert.Contains("text \"100\" at 360 283.1", s[0]);
-		Assert.StartsWith("GAME", s[1]);
+		Assert.StartsWith("menu GAME", s[1]);
 		Assert.Contains("cell 1 2 empty", s[1]);
 	}
 
@@ -93,9 +87,9 @@ public class LandsTests
 	public void PauseResumesRetriesOrGoesToTheLevelList(string button, string menu, string seen)
 	{
 		string output = HostRun.Play(Level1 + "drag 345 32.6 356.1 643.8;wait 30;tap 75.5 66.1;wait 60;screen;tap " + button + ";wait 90;screen", null, Lands);
-		string[] s = Screens(output);
+		string[] s = HostRun.Screens(output);
 		Assert.Contains("text \"Paused\"", s[0]);
-		Assert.StartsWith(menu, s[1]);
+		Assert.StartsWith("menu " + menu, s[1]);
 		Assert.Contains(seen, s[1]);
 	}
 

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -15,26 +14,11 @@ public class MenuTests
 	// The first Traditional level: help pages, OK, then one "two" piece on cells 0 0 and 0 1.
 	const string PlaceFirstPiece = "tap 139.9 862.4;wait 60;tap 360 66.1;wait 60;drag 375 32.6 354.1 645;wait 30;";
 
-	/// <summary>
-	/// The blocks of output that each `screen` starts.
-	/// </summary>
-	static string[] Screens(string output)
-	{
-		return ("\n" + output).Split("\nmenu ").Skip(1).Select(s => "menu " + s).ToArray();
-	}
-
-	static string Prefs(string lines)
-	{
-		string prefs = HostRun.NewPrefs();
-		File.WriteAllText(prefs, lines.Replace(" ", "\t"));
-		return prefs;
-	}
-
 	[Fact]
 	public void HomeMovesBetweenBooksAndTheNextStartOpensOnTheChosenOne()
 	{
 		string prefs = HostRun.NewPrefs();
-		string[] s = Screens(HostRun.Play(Start + "key RightArrow;wait 60;screen;tap 654.5 66.1;wait 60;screen;drag 200 640 600 640;wait 60;screen", prefs));
+		string[] s = HostRun.Screens(HostRun.Play(Start + "key RightArrow;wait 60;screen;tap 654.5 66.1;wait 60;screen;drag 200 640 600 640;wait 60;screen", prefs));
 		Assert.Contains("text \"Charm 0%\"", s[0]);
 		Assert.Contains("text \"Enigma 0%\"", s[1]);
 		Assert.Contains("text \"Charm 0%\"", s[2]);
@@ -44,7 +28,7 @@ public class MenuTests
 	[Fact]
 	public void HelpPagesTurnBySwipeAndDotsAndOkReturnsHome()
 	{
-		string[] s = Screens(HostRun.Play(Start + "tap 360 412.4;wait 60;screen;drag 500 640 200 640;wait 60;screen;tap 601.2 66.1;wait 60;screen;tap 360 66.1;wait 60;screen"));
+		string[] s = HostRun.Screens(HostRun.Play(Start + "tap 360 412.4;wait 60;screen;drag 500 640 200 640;wait 60;screen;tap 601.2 66.1;wait 60;screen;tap 360 66.1;wait 60;screen"));
 		Assert.StartsWith("menu INFO", s[0]);
 		Assert.Contains("text \"Fill the shape with pieces\"", s[0]);
 		Assert.Contains("text \"Hammer\"", s[1]);
@@ -56,7 +40,7 @@ public class MenuTests
 	public void OptionsSwitchesTurnMusicAndSoundOffAndStaySoNextStart()
 	{
 		string prefs = HostRun.NewPrefs();
-		string[] s = Screens(HostRun.Play(Start + Options + "screen;" + Music + Sound + Options + "screen", prefs));
+		string[] s = HostRun.Screens(HostRun.Play(Start + Options + "screen;" + Music + Sound + Options + "screen", prefs));
 		Assert.Contains("button MUSIC", s[0]);
 		Assert.Contains("button SOUND", s[0]);
 		Assert.DoesNotContain("button MUSIC", s[1]);
@@ -73,22 +57,22 @@ public class MenuTests
 		string output = HostRun.Play(Start + "key Escape;wait 10;screen;key Escape;wait 10;screen");
 		Assert.Contains("text \"Press 'back' to exit\"", output);
 		Assert.Contains("Bye bye...", output);
-		Assert.Single(Screens(output));
+		Assert.Single(HostRun.Screens(output));
 	}
 
 	[Fact]
 	public void ExitPromptThatFadedOutNeedsAnotherConfirmation()
 	{
 		string output = HostRun.Play(Start + "key Escape;wait 200;screen;key Escape;wait 10;screen");
-		Assert.DoesNotContain("Press 'back' to exit", Screens(output)[0]);
-		Assert.Contains("text \"Press 'back' to exit\"", Screens(output)[1]);
+		Assert.DoesNotContain("Press 'back' to exit", HostRun.Screens(output)[0]);
+		Assert.Contains("text \"Press 'back' to exit\"", HostRun.Screens(output)[1]);
 		Assert.DoesNotContain("Bye bye...", output);
 	}
 
 	[Fact]
 	public void LevelListHasATabPerShapePagesAndGoesBack()
 	{
-		string[] s = Screens(HostRun.Play(Start + OpenBook + "screen;key RightArrow;wait 60;screen;tap 542 1004.5;wait 60;screen;" + Back + "screen"));
+		string[] s = HostRun.Screens(HostRun.Play(Start + OpenBook + "screen;key RightArrow;wait 60;screen;tap 542 1004.5;wait 60;screen;" + Back + "screen"));
 		Assert.StartsWith("menu LEVELS", s[0]);
 		Assert.Equal(3, s[0].Split('\n').Count(l => l.StartsWith("button TAB")));
 		Assert.Contains("text \"Level 1\"", s[0]);
@@ -103,7 +87,7 @@ public class MenuTests
 	public void LevelCardShowsTheScoreOfAPlayedLevelAndOpensTheNext()
 	{
 		string output = HostRun.Play(Start + OpenBook + PlaceFirstPiece + "drag 404.9 32.6 362 645;wait 120;screen;tap 190.1 94.4;wait 90;screen");
-		Assert.StartsWith("menu COMPLETE", Screens(output)[0]);
+		Assert.StartsWith("menu COMPLETE", HostRun.Screens(output)[0]);
 		string[] cards = HostRun.LastScreen(output);
 		Assert.Equal("138 786.9", HostRun.At(output, "text \"40\""));
 		Assert.Equal("286 786.9", HostRun.At(output, "text \"0\""));
@@ -117,7 +101,7 @@ public class MenuTests
 	[InlineData("key_score_CharmTri1 50", "key RightArrow;wait 30;" + OpenBook, "Level 2", "Level 3")]
 	public void LevelOpensOnlyWhenTheOneBeforeItInItsListHasAScore(string score, string script, string open, string locked)
 	{
-		string[] cards = HostRun.LastScreen(HostRun.Play(Start + script + "screen", Prefs(score)));
+		string[] cards = HostRun.LastScreen(HostRun.Play(Start + script + "screen", HostRun.Prefs(score.Split(' '))));
 		Assert.Contains(cards, l => l.StartsWith("text \"" + open + "\""));
 		Assert.DoesNotContain(cards, l => l.StartsWith("text \"" + locked + "\""));
 	}
@@ -125,7 +109,7 @@ public class MenuTests
 	[Fact]
 	public void PauseResumesRetriesAndGoesBackToTheLevelList()
 	{
-		string[] s = Screens(HostRun.Play(Start + OpenBook + PlaceFirstPiece + Pause + "screen;tap 75.5 75.5;wait 60;screen;" + Pause + "tap 198.2 151;wait 90;screen;" + Pause + "tap 75.5 217.1;wait 90;screen"));
+		string[] s = HostRun.Screens(HostRun.Play(Start + OpenBook + PlaceFirstPiece + Pause + "screen;tap 75.5 75.5;wait 60;screen;" + Pause + "tap 198.2 151;wait 90;screen;" + Pause + "tap 75.5 217.1;wait 90;screen"));
 		Assert.StartsWith("menu PAUSE", s[0]);
 		Assert.StartsWith("menu GAME", s[1]);
 		Assert.Contains("text \"20\"", s[1]);
@@ -139,7 +123,7 @@ public class MenuTests
 	[Fact]
 	public void UnlockgameOpensEveryLevelOfTheBookLastOpenedOnly()
 	{
-		string[] s = Screens(HostRun.Play(Start + OpenBook + Back + "type unlockgame;wait 5;" + OpenBook + "screen;key RightArrow;wait 60;screen;" + Back + "key RightArrow;wait 30;" + OpenBook + "screen"));
+		string[] s = HostRun.Screens(HostRun.Play(Start + OpenBook + Back + "type unlockgame;wait 5;" + OpenBook + "screen;key RightArrow;wait 60;screen;" + Back + "key RightArrow;wait 30;" + OpenBook + "screen"));
 		Assert.Equal(12, s[0].Split('\n').Count(l => l.StartsWith("button GAME")));
 		Assert.Contains("text \"Level 12\"", s[0]);
 		Assert.Contains("text \"100\"", s[0]);
@@ -150,8 +134,8 @@ public class MenuTests
 	[Fact]
 	public void ResetscoreTypedInPartsClearsProgressAndPercentages()
 	{
-		string prefs = Prefs("key_score_ClassicTri1 50\nkey_score_ClassicTri2 50\nkey_book_complete_CLASSIC 20");
-		string[] s = Screens(HostRun.Play(Start + "screen;type reset;wait 5;type score;wait 5;" + OpenBook + "screen;" + Back + "screen", prefs));
+		string prefs = HostRun.Prefs("key_score_ClassicTri1", "50", "key_score_ClassicTri2", "50", "key_book_complete_CLASSIC", "20");
+		string[] s = HostRun.Screens(HostRun.Play(Start + "screen;type reset;wait 5;type score;wait 5;" + OpenBook + "screen;" + Back + "screen", prefs));
 		Assert.Contains("text \"Traditional 20%\"", s[0]);
 		Assert.DoesNotContain("text \"Level 2\"", s[1]);
 		Assert.Contains("text \"Traditional 0%\"", s[2]);

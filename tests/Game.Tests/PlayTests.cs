@@ -31,17 +31,12 @@ public class PlayTests
 		return string.Format(CultureInfo.InvariantCulture, format, args);
 	}
 
-	internal static float[] Pos(string line)
-	{
-		return line.Substring(line.LastIndexOf(" at ") + 4).Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-	}
-
 	/// <summary>
 	/// The pieces waiting in the hand (the chest's piece lies lower).
 	/// </summary>
 	internal static string[] Hand(string[] screen)
 	{
-		return screen.Where(l => l.StartsWith("piece ") && !l.Contains(" placed ") && Pos(l)[1] > 20 && Pos(l)[1] < 60).ToArray();
+		return screen.Where(l => l.StartsWith("piece ") && !l.Contains(" placed ") && HostRun.Pos(l)[1] > 20 && HostRun.Pos(l)[1] < 60).ToArray();
 	}
 
 	internal static int Taken(string[] screen)
@@ -60,7 +55,7 @@ public class PlayTests
 	/// </summary>
 	internal static string Drop(string piece, int turn, int turns, float x, float y)
 	{
-		float[] p = Pos(piece);
+		float[] p = HostRun.Pos(piece);
 		int k = (turn - int.Parse(piece.Split(' ')[3]) + turns) % turns;
 		return F("down {0} {1};", p[0], p[1]) + string.Concat(Enumerable.Repeat("rtap;", k)) + F("move {0} {1};wait 10;up;wait 30", x, y - 14);
 	}
@@ -72,7 +67,7 @@ public class PlayTests
 	internal static string Place(string script, int turns)
 	{
 		string[] screen = Screen(script);
-		float[] cell = Pos(screen.First(l => l.StartsWith("cell ") && l.Contains(" empty ")));
+		float[] cell = HostRun.Pos(screen.First(l => l.StartsWith("cell ") && l.Contains(" empty ")));
 		foreach (string piece in Hand(screen).OrderBy(l => l.StartsWith("piece one ")))
 		{
 			for (int turn = 0; turn < turns; turn++)
@@ -91,8 +86,8 @@ public class PlayTests
 	internal static string Burn(string script)
 	{
 		string[] screen = Screen(script);
-		float[] furnace = Pos(screen.First(l => l.StartsWith("InlayFurnace ")));
-		float[] piece = Pos(Hand(screen)[0]);
+		float[] furnace = HostRun.Pos(screen.First(l => l.StartsWith("InlayFurnace ")));
+		float[] piece = HostRun.Pos(Hand(screen)[0]);
 		return script + F(";drag {0} {1} {2} {3};wait 30", piece[0], piece[1], furnace[0], furnace[1]);
 	}
 
@@ -114,7 +109,7 @@ public class PlayTests
 		string[] start = Screen(script);
 		Assert.Equal("menu GAME", start[0]);
 		string piece = Hand(start)[0];
-		float[] p = Pos(piece);
+		float[] p = HostRun.Pos(piece);
 		string[] beside = Screen(script + F(";tap {0} 90;wait 20", p[0]));
 		Assert.Equal(Hand(start), Hand(beside));
 		// A tapped piece turns and stays lifted until another piece is taken, then goes home.
@@ -128,7 +123,7 @@ public class PlayTests
 		string[] first = Screen(script);
 		Assert.Contains(F("piece {0} turn {1} at {2} {3}", name[1], (int.Parse(name[3]) + 1) % turns, p[0], p[1]), first);
 		int points = int.Parse(Regex.Match(string.Join("\n", first), "text \"\\+(\\d+)\"").Groups[1].Value);
-		Assert.Contains(first, l => l.StartsWith(F("text \"{0}\" at ", points)) && Pos(l)[1] > 1200);
+		Assert.Contains(first, l => l.StartsWith(F("text \"{0}\" at ", points)) && HostRun.Pos(l)[1] > 1200);
 		Assert.Contains(first, l => l.StartsWith("piece ") && l.Contains(" placed "));
 
 		string prefs = HostRun.NewPrefs();

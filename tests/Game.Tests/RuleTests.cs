@@ -9,7 +9,7 @@ public class RuleTests
 
 	static float[] Between(string[] screen, int r1, int c1, int r2, int c2)
 	{
-		float[] a = Pos(Cell(screen, r1, c1)), b = Pos(Cell(screen, r2, c2));
+		float[] a = HostRun.Pos(Cell(screen, r1, c1)), b = HostRun.Pos(Cell(screen, r2, c2));
 		return new[] { (a[0] + b[0]) / 2, (a[1] + b[1]) / 2 };
 	}
 
@@ -146,8 +146,8 @@ public class RuleTests
 	{
 		string script = Charm;
 		string[] start = Screen(script);
-		float[] potion = Pos(start.First(l => l.StartsWith("InlayFillPotion ")));
-		float[] edge = Between(start, 0, 0, 0, 1), cell = Pos(Cell(start, 0, 3));
+		float[] potion = HostRun.Pos(start.First(l => l.StartsWith("InlayFillPotion ")));
+		float[] edge = Between(start, 0, 0, 0, 1), cell = HostRun.Pos(Cell(start, 0, 3));
 		string drag = ";drag {0} {1} {2} {3};wait 30";
 
 		script += F(drag, potion[0], potion[1], 360, 400);
@@ -175,8 +175,8 @@ public class RuleTests
 	{
 		string script = Place(Open(178), 6);
 		string[] placed = Screen(script);
-		float[] axe = Pos(placed.First(l => l.StartsWith("InlayPickAxe ")));
-		float[] beside = Pos(Cell(placed, 0, 2)), on = Pos(Cell(placed, 0, 0));
+		float[] axe = HostRun.Pos(placed.First(l => l.StartsWith("InlayPickAxe ")));
+		float[] beside = HostRun.Pos(Cell(placed, 0, 2)), on = HostRun.Pos(Cell(placed, 0, 0));
 		string drag = ";drag {0} {1} {2} {3};wait 30";
 
 		script += F(drag, axe[0], axe[1], beside[0], beside[1]);

@@ -25,7 +25,8 @@ public class ToolTests
 	public void WheelTurnsEveryHandPieceAndTheChestPiece()
 	{
 		string output = HostRun.Play(Traditional + "screen;tap 312.4 6;wait 30;screen");
-		Dictionary<string, string> before = Turns(Screens(output)[0]), after = Turns(Screens(output)[1]);
+		string[] s = HostRun.Screens(output);
+		Dictionary<string, string> before = Turns(s[0].Split('\n')), after = Turns(s[1].Split('\n'));
 		Assert.Equal(5, before.Count);
 		Assert.All(before, kv => Assert.NotEqual(kv.Value, after[kv.Key]));
 		Assert.Contains("sound: chimes_magic_bell_ding_5_2", output);
@@ -36,7 +37,7 @@ public class ToolTests
 	{
 		string prefs = HostRun.NewPrefs();
 		string output = HostRun.Play(Traditional + PlaceTwo + "screen;" + AxeOnCell0 + "screen", prefs);
-		Assert.Contains(Screens(output)[0], l => l.StartsWith("cell 0 0 taken"));
+		Assert.Contains(HostRun.Screens(output)[0].Split('\n'), l => l.StartsWith("cell 0 0 taken"));
 		string[] screen = HostRun.LastScreen(output);
 		Assert.Contains(screen, l => l.StartsWith("cell 0 0 empty"));
 		Assert.Contains(screen, l => l.StartsWith("cell 0 1 empty"));
@@ -52,7 +53,7 @@ public class ToolTests
 	public void FurnaceBurnsAPieceForHalfItsPoints()
 	{
 		string output = HostRun.Play(Traditional + PlaceTwo + "screen;" + BurnLast + "screen");
-		Assert.Equal("20", Score(Screens(output)[0]));
+		Assert.Equal("20", Score(HostRun.Screens(output)[0].Split('\n')));
 		Assert.Equal("10", Score(HostRun.LastScreen(output)));
 		Assert.Contains("sound: fire_large_flames_magic_loop_01_2", output);
 	}
@@ -63,8 +64,8 @@ public class ToolTests
 		// The one-piece counter is one short of its frequency, so the slot freed by the first
 		// placement gets a "one".
 		string output = HostRun.Play(Traditional + PlaceTwo + "screen;drag 375 32.6 364.5 12.4;wait 30;screen;"
-			+ ChestPieceToCell2 + "screen", Prefs("key_one", "24"));
-		List<string[]> screens = Screens(output);
+			+ ChestPieceToCell2 + "screen", HostRun.Prefs("key_one", "24"));
+		string[][] screens = HostRun.Screens(output).Select(s => s.Split('\n')).ToArray();
 		Assert.Contains(screens[0], l => l.StartsWith("piece one") && l.EndsWith(" at 375 32.6"));
 		Assert.DoesNotContain(screens[1], l => l.StartsWith("piece one") && l.EndsWith(" at 375 32.6"));
 		Assert.Equal("4", CountBeside(screens[1], "InlayChest"));
@@ -88,8 +89,8 @@ public class ToolTests
 	public void BonusChestAfterTheThirdGoldLevelOpensAndTheNextLevelStarts()
 	{
 		string output = HostRun.Play(Traditional + PlaceTwo + "drag 404.9 32.6 362 645;wait 120;screen;tap 360 94.4;wait 60;"
-			+ "tap 360 591.3;wait 20;screen;wait 200;screen", Prefs("key_tool_counter_PickAxe", "2"));
-		List<string[]> screens = Screens(output);
+			+ "tap 360 591.3;wait 20;screen;wait 200;screen", HostRun.Prefs("key_tool_counter_PickAxe", "2"));
+		string[][] screens = HostRun.Screens(output).Select(s => s.Split('\n')).ToArray();
 		Assert.Equal("menu COMPLETE", screens[0][0]);
 		Assert.Contains("button NEXT_CHEST at 360 94.4", screens[0]);
 		Assert.DoesNotContain(screens[0], l => l.StartsWith("button NEXT at"));
@@ -104,7 +105,7 @@ public class ToolTests
 	[Fact]
 	public void NoBonusChestBeforeTheThirdGoldLevelButTheCountGrows()
 	{
-		string prefs = Prefs("key_tool_counter_PickAxe", "1");
+		string prefs = HostRun.Prefs("key_tool_counter_PickAxe", "1");
 		string output = HostRun.Play(Traditional + PlaceTwo + "drag 404.9 32.6 362 645;wait 120;screen", prefs);
 		Assert.Contains("sound: Island Level Complete 2_2", output);
 		Assert.Contains(HostRun.LastScreen(output), l => l.StartsWith("button NEXT at"));
@@ -116,7 +117,7 @@ public class ToolTests
 	public void ToolWithNoCountLeftCannotBePicked()
 	{
 		string output = HostRun.Play(Traditional + PlaceTwo + AxeOnCell0 + "screen",
-			Prefs("key_init", "1", "key_init_1", "1", "key_tool", "0", "key_chest_count_CLASSIC", "3"));
+			HostRun.Prefs("key_init", "1", "key_init_1", "1", "key_tool", "0", "key_chest_count_CLASSIC", "3"));
 		string[] screen = HostRun.LastScreen(output);
 		Assert.Contains(screen, l => l.StartsWith("cell 0 0 taken"));
 		Assert.DoesNotContain("sound: Sack Pickup 2_2", output);
@@ -142,7 +143,7 @@ public class ToolTests
 	{
 		string output = HostRun.Play(Traditional + PlaceTwo + BurnLast + "screen;drag 345 32.6 400.1 8;wait 30;screen;"
 			+ ChestPieceToCell2 + "screen;drag 315.1 32.6 400.1 8;wait 30;screen");
-		Assert.Equal(new[] { "10", "10", "20", "10" }, Screens(output).Select(Score));
+		Assert.Equal(new[] { "10", "10", "20", "10" }, HostRun.Screens(output).Select(s => Score(s.Split('\n'))));
 		Assert.Equal(2, output.Split('\n').Count(l => l == "sound: fire_large_flames_magic_loop_01_2"));
 	}
 
@@ -158,7 +159,7 @@ public class ToolTests
 	[Fact]
 	public void ChestCountIsSavedBetweenRuns()
 	{
-		string prefs = Prefs("key_one", "24");
+		string prefs = HostRun.Prefs("key_one", "24");
 		HostRun.Play(Traditional + PlaceTwo + "drag 375 32.6 364.5 12.4;wait 30", prefs);
 		string again = HostRun.Play(Restart, prefs);
 		Assert.Equal("4", CountBeside(HostRun.LastScreen(again), "InlayChest"));
@@ -168,34 +169,13 @@ public class ToolTests
 	public void SpendingAToolKeepsTheLevelFromGold()
 	{
 		// Four potions fill the four cells for a gold score, but a tool was used.
-		string prefs = Prefs("key_init", "1", "key_init_1", "1", "key_toolFillPotion", "4");
+		string prefs = HostRun.Prefs("key_init", "1", "key_init_1", "1", "key_toolFillPotion", "4");
 		string output = HostRun.Play(Charm + "drag 336.2 6 354.1 655.4;wait 30;drag 336.2 6 358 657.7;wait 30;"
 			+ "drag 336.2 6 362 655.4;wait 30;drag 336.2 6 365.9 657.7;wait 120;screen", prefs);
 		Assert.Equal("menu COMPLETE", HostRun.LastScreen(output)[0]);
 		Assert.Contains("sound: Island Level Complete 1_2", output);
 		Assert.DoesNotContain("sound: Island Level Complete 2_2", output);
 		Assert.DoesNotContain(File.ReadAllLines(prefs), l => l.StartsWith("key_golden_"));
-	}
-
-	/// <summary>
-	/// A prefs file as a player's saved progress: one key TAB value line per key.
-	/// </summary>
-	static string Prefs(params string[] keyValues)
-	{
-		string path = HostRun.NewPrefs();
-		File.WriteAllLines(path, Enumerable.Range(0, keyValues.Length / 2).Select(i => keyValues[2 * i] + "\t" + keyValues[2 * i + 1]));
-		return path;
-	}
-
-	static List<string[]> Screens(string output)
-	{
-		List<string[]> screens = new List<string[]>();
-		foreach (string line in output.Split('\n').Where(l => l.Length > 0))
-		{
-			if (line.StartsWith("menu ")) screens.Add(new[] { line });
-			else if (screens.Count > 0 && !line.StartsWith("sound: ")) screens[screens.Count - 1] = screens[screens.Count - 1].Append(line).ToArray();
-		}
-		return screens;
 	}
 
 	/// <summary>
@@ -212,8 +192,8 @@ public class ToolTests
 	/// </summary>
 	static string CountBeside(string[] screen, string what)
 	{
-		float[] p = XY(screen.First(l => l.StartsWith(what + " at ")));
-		string text = screen.Where(l => l.StartsWith("text ")).OrderBy(l => Distance(XY(l), p)).First();
+		float[] p = HostRun.Pos(screen.First(l => l.StartsWith(what + " at ")));
+		string text = screen.Where(l => l.StartsWith("text ")).OrderBy(l => Distance(HostRun.Pos(l), p)).First();
 		return text.Split('"')[1];
 	}
 
@@ -222,13 +202,7 @@ public class ToolTests
 	/// </summary>
 	static string Score(string[] screen)
 	{
-		return screen.Where(l => l.StartsWith("text ")).OrderByDescending(l => XY(l)[1]).First().Split('"')[1];
-	}
-
-	static float[] XY(string line)
-	{
-		return line.Substring(line.LastIndexOf(" at ") + 4).Split(' ')
-			.Select(s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		return screen.Where(l => l.StartsWith("text ")).OrderByDescending(l => HostRun.Pos(l)[1]).First().Split('"')[1];
 	}
 
 	static float Distance(float[] a, float[] b)
