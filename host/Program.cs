@@ -9,8 +9,6 @@ using TMPro;
 
 public static class Program
 {
-	static GameMaster master;
-
 	public static int Main(string[] args)
 	{
 		PlayerPrefs.FilePath = "player.prefs";
@@ -71,7 +69,7 @@ public static class Program
 		loader.backSprite2.transform.SetParent(loading.transform);
 
 		GameObject go = new GameObject("GameMaster");
-		master = go.AddComponent<GameMaster>();
+		GameMaster master = go.AddComponent<GameMaster>();
 		master.game = lands ? GameMaster.GameType.LANDS : GameMaster.GameType.SHAPES;
 		master.appLoader = loader;
 		master.sounds = go.AddComponent<Sounds>();
@@ -123,7 +121,7 @@ public static class Program
 	static void Print(string what, Vector3 world)
 	{
 		Vector3 p = GameMaster.Instance.MenuCamera.WorldToScreenPoint(world);
-		if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > 720 || p.y > 1280) return;
+		if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > UnityEngine.Screen.width || p.y > UnityEngine.Screen.height) return;
 		Console.WriteLine(what + " at " + p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture));
 	}
 }

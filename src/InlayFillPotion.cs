@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -41,16 +40,12 @@ public class InlayFillPotion : InlayTool
 			// Each turn flips a one-cell triangle, so one turn makes it face the way the cell does.
 			if (piece.CurrentRotationTable[0, 0] != pattern.RotationTable[py, px]) piece.Rotate();
 
-			// Laid in the cell as InlayShape.PiecePlace lays a piece on its match.
+			// Laid over its cell, where InlayShape.PiecePlace matches it.
 			piece.SetMeshActive(true);
 			piece.RootObject.transform.parent = shape.RootObject.transform;
 			piece.PlacementPosition = pattern.centerOffset +
 				pattern.geometry.GetCenterPosition(px, py, pattern.RotationTable[py, px]) - piece.FirstCenterOffset;
-			piece.PlacementCoords = new List<InlayCoordPoint>
-				{ new InlayCoordPoint(px, py), new InlayCoordPoint(px, py, piece.GetTile(0, 0)) };
-			piece.PlacementShape = shape;
-			shape.PlacedPieces.Add(piece);
-			shape.TilePlacementTable[py, px] = piece.GetTile(0, 0);
+			shape.PiecePlace(piece);
 
 			Sounds.PlaySound(Sound.POTION);
 			SpendTool();

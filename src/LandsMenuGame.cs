@@ -48,8 +48,7 @@ public class LandsMenuGame : MenuBase
     {
         base.SwitchFinish();
 
-        // The game starts only once the menu switch has finished; StartGame leaves the hand at
-        // visibility 0 and the switch's fade-in is over, so bring it into place here.
+        // The game starts only once the menu switch has finished.
         PuzzleInlay.Instance.StartGame();
         PuzzleInlay.Instance.UpdateVisibility(1);
     }

@@ -232,7 +232,7 @@ public class LandsMenuHome : MenuBase {
 	}
 	
 	public override void UpdateAction(Button3D button) {
-		// The options and sound switches are this menu's own (MenuBase's stay null), handled below.
+		// This menu's own options and sound switches are handled below.
 		if (button.Action != Action.OPTIONS && button.Action != Action.MUSIC && button.Action != Action.SOUND) base.UpdateAction (button);
 
         switch (button.Action) {

@@ -202,8 +202,6 @@ public class LandsMenuLevels : MenuBase
 
 
     public void UpdatePageDisplay () {
-        // MenuBase's dots and arrows follow the book's page; no UpdatePage override, so this
-        // rebuilds nothing.
         CurrentPage = Book.currentBook.Page;
     }
 
@@ -214,8 +212,6 @@ public class LandsMenuLevels : MenuBase
         LerpPos(buttonMenu.transform, -1, -1, new Vector3(0.8f, 0.7f, 0f));
 	}
 
-    // Not base.ProcessInput: its swipes would page MenuBase's dots apart from the book and play
-    // the page sound twice.
     public override void ProcessInput() {
         if (InputState.PrimPressing) {
             bool selectingArrow = false;

@@ -19,10 +19,7 @@ public class PieceTargeter
    /// </summary>
    public bool CheckRayCollision(Ray ray)
    {
-      Transform rotationBase = inlayPiece.RotationBase.transform;
-      Vector3 origin = rotationBase.InverseTransformPoint(ray.origin);
-      Vector3 direction = rotationBase.InverseTransformPoint(ray.origin + ray.direction) - origin;
-      Vector3 point = origin - (origin.z / direction.z) * direction;
+      Vector3 point = ShapeTargeter.PlaneHit(inlayPiece.RotationBase.transform, ray);
 
       List<Vector3>[,] cells = inlayPiece.Pattern.colliderVertecsMatrix;
       for (int y = 0; y < cells.GetLength(0); y++)

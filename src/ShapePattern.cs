@@ -61,10 +61,8 @@ public class ShapePattern
 	/// </summary>
 	public List<InlayCoordPoint> GetClosestMatch(InlayShape inlayShape, InlayPiece inlayPiece)
 	{
-		Transform board = inlayShape.RootObject.transform;
 		Vector3 eye = GameMaster.Instance.GameCamera.transform.position;
-		Vector3 sight = inlayPiece.RootObject.transform.position - eye;
-		Vector3 held = board.InverseTransformPoint(eye + sight * (Vector3.Dot(board.position - eye, board.forward) / Vector3.Dot(sight, board.forward)));
+		Vector3 held = ShapeTargeter.PlaneHit(inlayShape.RootObject.transform, new Ray(eye, inlayPiece.RootObject.transform.position - eye));
 		held.z = 0;
 
 		float reach = geometry.GetBackVert()[0].magnitude;

@@ -19,10 +19,7 @@ public class ShapeTargeter
 	/// </summary>
 	public InlayCoordPoint CheckRayCollision(Ray ray)
 	{
-		Transform root = inlayShape.RootObject.transform;
-		Vector3 origin = root.InverseTransformPoint(ray.origin);
-		Vector3 direction = root.InverseTransformPoint(ray.origin + ray.direction) - origin;
-		Vector3 point = origin - (origin.z / direction.z) * direction - inlayShape.Pattern.centerOffset;
+		Vector3 point = PlaneHit(inlayShape.RootObject.transform, ray) - inlayShape.Pattern.centerOffset;
 
 		ShapePattern pattern = inlayShape.Pattern;
 		for (int y = 0; y < pattern.RotationTable.GetLength(0); y++)
@@ -43,5 +40,15 @@ public class ShapeTargeter
 			}
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// Where the ray meets the plane z 0 of space, in space's own coordinates.
+	/// </summary>
+	public static Vector3 PlaneHit(Transform space, Ray ray)
+	{
+		Vector3 origin = space.InverseTransformPoint(ray.origin);
+		Vector3 direction = space.InverseTransformPoint(ray.origin + ray.direction) - origin;
+		return origin - (origin.z / direction.z) * direction;
 	}
 }

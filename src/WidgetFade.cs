@@ -34,8 +34,7 @@ public class WidgetFade : MonoBehaviour
 		curtain.transform.localScale = 20f * Vector3.one;
 
 		// Its own copy, so darkening the curtain leaves the shared icon material untouched.
-		curtainMaterial = new Material( ToolkitUtils.GetResourceMaterial( GemMaterial.ICONS_DARKER ) );
-		curtain.GetComponent<MeshRenderer>().sharedMaterial = curtainMaterial;
+		curtainMaterial = curtain.GetComponent<MeshRenderer>().material;
 		curtain.SetActive( false );
 	}
 

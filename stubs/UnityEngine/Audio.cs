@@ -5,34 +5,30 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        /// <summary>Every clip lasts this many seconds.</summary>
-        internal const float Length = 2f;
         internal AudioClip() { }
     }
 
     public sealed class AudioSource : Behaviour
     {
-        float _volume = 1f, endTime;
+        float _volume = 1f;
         bool playing;
 
         public AudioClip clip { get; set; }
-        public bool loop { get; set; }
         /// <summary>Clamped to 0..1.</summary>
         public float volume { get => _volume; set => _volume = Math.Clamp(value, 0f, 1f); }
-        /// <summary>Until Stop for a looping source, else for the clip's length.</summary>
-        public bool isPlaying => playing && (loop || Time.time < endTime);
+        /// <summary>From Play until Stop: the placeholder clips have no length.</summary>
+        public bool isPlaying => playing;
 
         public void Play()
         {
             if (clip == null) return;
             playing = true;
-            endTime = Time.time + AudioClip.Length;
             Console.WriteLine("sound: " + clip.name);
         }
 
         public void Stop() { playing = false; }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        public void PlayOneShot(AudioClip clip)
         {
             if (clip != null) Console.WriteLine("sound: " + clip.name);
         }

@@ -7,13 +7,12 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         const float nearClipPlane = 0.3f;
-        float? _aspect;
 
         /// <summary>Vertical, in degrees.</summary>
         public float fieldOfView { get; set; } = 60f;
 
-        /// <summary>Width over height; the screen's until set.</summary>
-        public float aspect { get => _aspect ?? (float)Screen.width / Screen.height; set => _aspect = value; }
+        /// <summary>Width over height of the screen.</summary>
+        public float aspect => (float)Screen.width / Screen.height;
 
         float HalfHeight(float depth) => (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2) * depth;
 

@@ -15,8 +15,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Return = 13, Escape = 27, Space = 32,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
+        None = 0, Escape = 27,
+        RightArrow = 275, LeftArrow = 276
     }
 
     public static class Input

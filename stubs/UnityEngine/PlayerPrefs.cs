@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        /// <summary>Set by the host. Loaded on first use and written on every change; with none set the values live in memory only.</summary>
+        /// <summary>Set by the host. Loaded on first use and written on every change.</summary>
         public static string FilePath;
         static Dictionary<string, int> values;
 
@@ -18,7 +18,7 @@ namespace UnityEngine
             {
                 if (values != null) return values;
                 values = new Dictionary<string, int>();
-                if (FilePath != null && File.Exists(FilePath))
+                if (File.Exists(FilePath))
                     foreach (string line in File.ReadAllLines(FilePath))
                     {
                         int tab = line.LastIndexOf('\t');
@@ -28,13 +28,13 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out int v) ? v : defaultValue;
+        public static int GetInt(string key) => Values.TryGetValue(key, out int v) ? v : 0;
         public static void SetInt(string key, int value) { Values[key] = value; Write(); }
         public static void DeleteAll() { Values.Clear(); Write(); }
 
         static void Write()
         {
-            if (FilePath != null) File.WriteAllLines(FilePath, values.Select(kv => kv.Key + "\t" + kv.Value));
+            File.WriteAllLines(FilePath, values.Select(kv => kv.Key + "\t" + kv.Value));
         }
     }
 }
