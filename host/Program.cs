@@ -100,10 +100,11 @@ public static class Program
 		if (root != null) foreach (KeyValuePair<Menu, MenuBase> kv in root.menuDictionary) if (kv.Value == root.CurrentMenu) menu = kv.Key.ToString();
 		Console.WriteLine("menu " + menu);
 
+		bool colors = PuzzleInlay.Instance != null && PuzzleInlay.Instance.ShapePattern != null && PuzzleInlay.Instance.ShapePattern.UseColors;
 		foreach (TextMeshPro t in UnityEngine.Object.FindObjectsOfType<TextMeshPro>())
-			if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) Print("text \"" + t.text.Replace("\n", " ") + "\"", t.transform.position);
+			if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) Print("text \"" + t.text.Replace("\n", " ") + "\"", t.gameObject);
 		foreach (Button3D b in Button3D.Buttons)
-			if (b.gameObject.activeInHierarchy && !b.Block) Print("button " + b.Action + (b.Param != 0 ? " " + b.Param : ""), b.transform.position);
+			if (b.gameObject.activeInHierarchy && !b.Block && b.ButtonCollider != null) Print("button " + b.Action + (b.Param != 0 ? " " + b.Param : ""), b.gameObject);
 		foreach (InlayMesh m in InlayMesh.Meshes) {
 			if (!m.IsMeshActive()) continue;
 			InlayShape shape = m as InlayShape;
@@ -111,16 +112,22 @@ public static class Program
 			if (shape != null) {
 				for (int i = 0; i < shape.RendererTable.GetLength(0); i++)
 					for (int j = 0; j < shape.RendererTable.GetLength(1); j++)
-						if (shape.RendererTable[i, j] != null) Print("cell " + i + " " + j + (shape.TilePlacementTable[i, j] == null ? " empty" : " taken"), shape.RendererTable[i, j].transform.position);
+						if (shape.RendererTable[i, j] != null) Print("cell " + i + " " + j + (shape.TilePlacementTable[i, j] == null ? " empty" : " taken") + (colors ? " colour " + shape.Pattern.ColorTable[i, j] : ""), m.RootObject, shape.RendererTable[i, j].transform.position);
 			}
-			else if (piece != null) Print("piece " + piece.Pattern.rawName + " turn " + piece.RotationId + (piece.PlacementShape != null ? " placed" : ""), piece.RootObject.transform.position);
-			else Print(m.GetType().Name, m.RootObject.transform.position);
+			else if (piece != null) Print("piece " + piece.Pattern.rawName + " turn " + piece.RotationId + (colors ? " colour " + piece.ColorId : "") + (piece.PlacementShape != null ? " placed" : ""), m.RootObject);
+			else Print(m.GetType().Name, m.RootObject);
 		}
 	}
 
-	static void Print(string what, Vector3 world)
+	static void Print(string what, GameObject g) { Print(what, g, g.transform.position); }
+
+	/// <summary>
+	/// Through the camera that sees the object: the game camera for the game layer, else the menu camera.
+	/// </summary>
+	static void Print(string what, GameObject g, Vector3 world)
 	{
-		Vector3 p = GameMaster.Instance.MenuCamera.WorldToScreenPoint(world);
+		Camera camera = g.layer == PuzzleInlay.GAME_LAYER ? GameMaster.Instance.GameCamera : GameMaster.Instance.MenuCamera;
+		Vector3 p = camera.WorldToScreenPoint(world);
 		if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > UnityEngine.Screen.width || p.y > UnityEngine.Screen.height) return;
 		Console.WriteLine(what + " at " + p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture));
 	}

@@ -31,6 +31,7 @@ public class PointsDisplay
 		pointsRoot = ToolkitUtils.CreateGameObject("PointsDisplay", GameRoot.Instance.transform);
 		pointsText = ToolkitUtils.CreateTextMeshPro2(pointsRoot.transform, "");
 		pointsText.transform.localScale = 1.5f * Texting.SCALE;
+		ToolkitUtils.ChangeLayer(pointsRoot, PuzzleInlay.GAME_LAYER);
 		pointsRoot.SetActive(false);
 	}
 
@@ -61,6 +62,7 @@ public class PointsDisplay
 	public void HidePoints()
 	{
 		fading = false;
+		ToolkitUtils.ChangeLayer(pointsRoot, PuzzleInlay.GAME_LAYER);
 		pointsRoot.SetActive(false);
 	}
 

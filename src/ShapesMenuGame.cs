@@ -16,6 +16,7 @@ public class ShapesMenuGame : MenuBase {
         // Parented to the game root rather than the menu root, so it follows GameRoot's local top
         // instead of the menu's own layout.
         buttonPause.transform.parent = GameRoot.Instance.transform;
+        ToolkitUtils.ChangeLayer(buttonPause.gameObject, PuzzleInlay.GAME_LAYER);
 
         pointsRoot = new UnityEngine.GameObject("PointsRoot");
         pointsRoot.transform.parent = menuRoot.transform;

@@ -50,6 +50,8 @@ public class InlayMesh : IUpdate
 	public InlayMesh()
 	{
 		RootObject = new GameObject ("GameMesh");
+		// Seen and picked through the game camera, which lays the game out.
+		RootObject.layer = PuzzleInlay.GAME_LAYER;
 		Meshes.Add (this);
 		GameRoot.Instance.PlaceAtStorage (RootObject);
 		// Rebuilt on every new mesh, so touch handling can see the mesh just added.

@@ -9,7 +9,7 @@ public class LandsTests
 {
 	const string Lands = "--lands";
 	const string Level1 = "wait 120;tap 360 603.3;wait 60;tap 139.9 907.5;wait 60;";
-	const string FillLevel1 = "drag 404.9 32.6 360 638;wait 30;drag 345 32.6 356.1 643.8;wait 30;drag 375 32.6 363.8 643.8;wait 60;";
+	const string FillLevel1 = "drag 578.4 177.2 360 627;wait 30;drag 287.2 177.2 341.3 653;wait 30;drag 432.8 177.2 378.7 653;wait 60;";
 
 	[Fact]
 	public void HomeShowsTheKingdomTileAndAComingSoonPageWhereATapOpensNothing()
@@ -56,10 +56,10 @@ public class LandsTests
 	{
 		// One at cell 1 0 (+10), one at 0 1 beside it only diagonally (+10, a land of its own),
 		// one at 0 0 joins both into a land of three: 60 - 20 = +40.
-		string output = HostRun.Play(Level1 + "screen;drag 345 32.6 356.1 643.8;wait 30;drag 375 32.6 363.9 638.4;wait 30;screen;drag 345 32.6 356.1 638.4;wait 30;screen", null, Lands);
+		string output = HostRun.Play(Level1 + "screen;drag 287.2 177.2 341.3 653;wait 30;drag 432.8 177.2 378.9 627;wait 30;screen;drag 287.2 177.2 341.1 627;wait 30;screen", null, Lands);
 		string[] s = HostRun.Screens(output);
-		Assert.Contains("piece two turn 3 at 315.1 32.6", s[0]);
-		Assert.Contains("piece one turn 2 at 345 32.6", s[0]);
+		Assert.Contains("piece two turn 3 at 141.6 177.2", s[0]);
+		Assert.Contains("piece one turn 2 at 287.2 177.2", s[0]);
 		Assert.Contains("InlayFurnace", s[0]);
 		Assert.Contains("text \"+10\"", s[1]);
 		Assert.Contains("text \"20\" at 114.6 1247", s[1]);
@@ -86,7 +86,7 @@ public class LandsTests
 	[InlineData("75.5 217.1", "LEVELS", "button GAME at 139.9 907.5")]
 	public void PauseResumesRetriesOrGoesToTheLevelList(string button, string menu, string seen)
 	{
-		string output = HostRun.Play(Level1 + "drag 345 32.6 356.1 643.8;wait 30;tap 75.5 66.1;wait 60;screen;tap " + button + ";wait 90;screen", null, Lands);
+		string output = HostRun.Play(Level1 + "drag 287.2 177.2 341.3 653;wait 30;tap 75.5 66.1;wait 60;screen;tap " + button + ";wait 90;screen", null, Lands);
 		string[] s = HostRun.Screens(output);
 		Assert.Contains("text \"Paused\"", s[0]);
 		Assert.StartsWith("menu " + menu, s[1]);
@@ -97,10 +97,10 @@ public class LandsTests
 	public void SmallLandsFailTheLevel()
 	{
 		// Level 2 (tiles one and two, best 120, pass 72): three burns and mixed twos end at 50.
-		string play = "drag 315.1 32.6 400.1 2.4;wait 30;tap 404.9 32.6;wait 30;drag 404.9 32.6 352.2 641;wait 60;"
-			+ "drag 404.9 32.6 400.1 2.4;wait 30;tap 404.9 32.6;wait 30;drag 404.9 32.6 360 641;wait 60;"
-			+ "drag 404.9 32.6 400.1 2.4;wait 30;drag 345 32.6 367.8 638.4;wait 60;"
-			+ "drag 345 32.6 400.1 2.4;wait 30;drag 375 32.6 367.7 643.8;wait 60;screen";
+		string play = "drag 141.6 177.2 555.1 60.2;wait 30;tap 578.4 177.2;wait 30;drag 578.4 177.2 322 640;wait 60;"
+			+ "drag 578.4 177.2 555.1 60.2;wait 30;tap 578.4 177.2;wait 30;drag 578.4 177.2 360 640;wait 60;"
+			+ "drag 578.4 177.2 555.1 60.2;wait 30;drag 287.2 177.2 397.7 627;wait 60;"
+			+ "drag 287.2 177.2 555.1 60.2;wait 30;drag 432.8 177.2 397.4 653;wait 60;screen";
 		string output = HostRun.Play("wait 120;tap 360 603.3;wait 60;type unlockgame;tap 75.5 66.1;wait 60;tap 360 603.3;wait 60;tap 286.6 907.5;wait 90;" + play, null, Lands);
 		string[] s = HostRun.LastScreen(output);
 		Assert.Equal("menu FAILED", s[0]);

@@ -10,9 +10,9 @@ public class MenuTests
 	const string Options = "tap 75.5 66.1;wait 30;";
 	const string Music = "tap 75.5 188.8;wait 60;";
 	const string Sound = "tap 75.5 311.5;wait 30;";
-	const string Pause = "tap 408.6 1267.6;wait 60;";
+	const string Pause = "tap 596.1 1219.8;wait 60;";
 	// The first Traditional level: help pages, OK, then one "two" piece on cells 0 0 and 0 1.
-	const string PlaceFirstPiece = "tap 139.9 862.4;wait 60;tap 360 66.1;wait 60;drag 375 32.6 354.1 645;wait 30;";
+	const string PlaceFirstPiece = "tap 139.9 862.4;wait 60;tap 360 66.1;wait 60;drag 432.8 177.2 340.7 640;wait 30;";
 
 	[Fact]
 	public void HomeMovesBetweenBooksAndTheNextStartOpensOnTheChosenOne()
@@ -86,7 +86,7 @@ public class MenuTests
 	[Fact]
 	public void LevelCardShowsTheScoreOfAPlayedLevelAndOpensTheNext()
 	{
-		string output = HostRun.Play(Start + OpenBook + PlaceFirstPiece + "drag 404.9 32.6 362 645;wait 120;screen;tap 190.1 94.4;wait 90;screen");
+		string output = HostRun.Play(Start + OpenBook + PlaceFirstPiece + "drag 578.4 177.2 379.3 640;wait 120;screen;tap 190.1 94.4;wait 90;screen");
 		Assert.StartsWith("menu COMPLETE", HostRun.Screens(output)[0]);
 		string[] cards = HostRun.LastScreen(output);
 		Assert.Equal("138 786.9", HostRun.At(output, "text \"40\""));

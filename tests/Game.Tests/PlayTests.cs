@@ -36,7 +36,7 @@ public class PlayTests
 	/// </summary>
 	internal static string[] Hand(string[] screen)
 	{
-		return screen.Where(l => l.StartsWith("piece ") && !l.Contains(" placed ") && HostRun.Pos(l)[1] > 20 && HostRun.Pos(l)[1] < 60).ToArray();
+		return screen.Where(l => l.StartsWith("piece ") && !l.Contains(" placed ") && HostRun.Pos(l)[1] > 150 && HostRun.Pos(l)[1] < 200).ToArray();
 	}
 
 	internal static int Taken(string[] screen)
@@ -51,13 +51,13 @@ public class PlayTests
 
 	/// <summary>
 	/// Holds the hand piece, turns it to turn with right taps and lets it go with the piece over
-	/// (x, y): the pointer stays below the held piece.
+	/// (x, y): the held piece is drawn about 80 px above the pointer.
 	/// </summary>
 	internal static string Drop(string piece, int turn, int turns, float x, float y)
 	{
 		float[] p = HostRun.Pos(piece);
 		int k = (turn - int.Parse(piece.Split(' ')[3]) + turns) % turns;
-		return F("down {0} {1};", p[0], p[1]) + string.Concat(Enumerable.Repeat("rtap;", k)) + F("move {0} {1};wait 10;up;wait 30", x, y - 14);
+		return F("down {0} {1};", p[0], p[1]) + string.Concat(Enumerable.Repeat("rtap;", k)) + F("move {0} {1};wait 10;up;wait 30", x, y - 80);
 	}
 
 	/// <summary>
@@ -110,7 +110,7 @@ public class PlayTests
 		Assert.Equal("menu GAME", start[0]);
 		string piece = Hand(start)[0];
 		float[] p = HostRun.Pos(piece);
-		string[] beside = Screen(script + F(";tap {0} 90;wait 20", p[0]));
+		string[] beside = Screen(script + F(";tap {0} 300;wait 20", p[0]));
 		Assert.Equal(Hand(start), Hand(beside));
 		// A tapped piece turns and stays lifted until another piece is taken, then goes home.
 		script += F(";tap {0} {1};wait 20", p[0], p[1]);

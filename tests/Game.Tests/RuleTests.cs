@@ -75,32 +75,23 @@ public class RuleTests
 	}
 
 	/// <summary>
-	/// Charm level 1 is a row of triangles coloured 1122; its pieces are two-cell ones of colour A
-	/// or B. Each hand piece dropped alone in the middle lies on the cells of its colour, which
-	/// tells its colour; then a piece of a taken colour is refused on the other colour's cells.
+	/// Charm level 1 is a row of triangles coloured 1122 and its pieces are two-cell ones of colour
+	/// 1 or 2: a piece of colour 1 is refused on the cells of colour 2, one of colour 2 lies there.
 	/// </summary>
 	[Fact]
 	public void ClosestMatchPutsColouredPiecesOnTheirColourOnly()
 	{
 		string script = Charm;
 		string[] start = Screen(script);
-		float[] middle = Between(start, 0, 1, 0, 2);
 		float[][] pair = { Between(start, 0, 0, 0, 1), Between(start, 0, 2, 0, 3) };
-		List<string>[] colour = { new List<string>(), new List<string>() };
-		foreach (string piece in Hand(start))
-		{
-			string[] probe = Screen(script + ";" + Drop(piece, 0, 6, middle[0], middle[1]));
-			Assert.Equal(2, Taken(probe));
-			colour[IsTaken(probe, 0, 0) && IsTaken(probe, 0, 1) ? 0 : 1].Add(piece);
-		}
-		int own = colour[0].Count >= 2 ? 0 : 1, other = 1 - own;
-		Assert.True(colour[own].Count >= 2 && colour[other].Count >= 1);
+		string[] ones = Hand(start).Where(l => l.Contains(" colour 1 ")).ToArray();
+		string two = Hand(start).First(l => l.Contains(" colour 2 "));
 
-		script += ";" + Drop(colour[own][0], 0, 6, pair[own][0], pair[own][1]);
-		string[] refused = Screen(script + ";" + Drop(colour[own][1], 0, 6, pair[other][0], pair[other][1]));
+		script += ";" + Drop(ones[0], 0, 6, pair[0][0], pair[0][1]);
+		string[] refused = Screen(script + ";" + Drop(ones[1], 0, 6, pair[1][0], pair[1][1]));
 		Assert.Equal(2, Taken(refused));
-		Assert.False(IsTaken(refused, 0, 2 * other) || IsTaken(refused, 0, 2 * other + 1));
-		Assert.Equal("menu COMPLETE", Screen(script + ";" + Drop(colour[other][0], 0, 6, pair[other][0], pair[other][1]))[0]);
+		Assert.False(IsTaken(refused, 0, 2) || IsTaken(refused, 0, 3));
+		Assert.Equal("menu COMPLETE", Screen(script + ";" + Drop(two, 0, 6, pair[1][0], pair[1][1]))[0]);
 	}
 
 	[Theory]
@@ -153,7 +144,7 @@ public class RuleTests
 		script += F(drag, potion[0], potion[1], 360, 400);
 		string[] off = Screen(script);
 		Assert.Equal(0, Taken(off));
-		Assert.Contains("text \"3\" at 344.1 17.5", off);
+		Assert.Contains("text \"3\" at 282.6 96.3", off);
 
 		script += F(drag, potion[0], potion[1], edge[0], edge[1]);
 		string[] between = Screen(script);
@@ -163,7 +154,7 @@ public class RuleTests
 		string[] on = Screen(script + F(drag, potion[0], potion[1], cell[0], cell[1]));
 		Assert.Equal(2, Taken(on));
 		Assert.True(IsTaken(on, 0, 3));
-		Assert.Contains("text \"1\" at 344.1 17.5", on);
+		Assert.Contains("text \"1\" at 282.6 96.3", on);
 	}
 
 	/// <summary>
@@ -182,13 +173,13 @@ public class RuleTests
 		script += F(drag, axe[0], axe[1], beside[0], beside[1]);
 		string[] missed = Screen(script);
 		Assert.Equal(2, Taken(missed));
-		Assert.Contains("text \"3\" at 344.1 17.5", missed);
+		Assert.Contains("text \"3\" at 282.6 96.3", missed);
 
 		string output = HostRun.Play(script + F(drag, axe[0], axe[1], on[0], on[1]) + ";screen");
 		string[] broken = HostRun.LastScreen(output);
 		Assert.Equal(0, Taken(broken));
 		Assert.DoesNotContain(broken, l => l.Contains(" placed "));
-		Assert.Contains("text \"2\" at 344.1 17.5", broken);
+		Assert.Contains("text \"2\" at 282.6 96.3", broken);
 		Assert.Contains("sound: pick_axe_stone_small_hit_mine_impact_01_2", output);
 	}
 }

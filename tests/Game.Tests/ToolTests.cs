@@ -15,16 +15,15 @@ public class ToolTests
 	const string Charm = "wait 120;key RightArrow;wait 60;tap 360 603.3;wait 60;tap 139.9 862.4;wait 60;tap 360 66.1;wait 60;";
 	const string Restart = "wait 120;tap 360 603.3;wait 60;tap 139.9 862.4;wait 60;screen";
 	// The third hand piece onto cells 0 0 and 0 1 (+20).
-	const string PlaceTwo = "drag 375 32.6 354.1 645;wait 30;";
-	const string BurnLast = "drag 404.9 32.6 400.1 8;wait 30;";
-	const string ChestPieceToCell2 = "drag 364.5 7.6 362 645;wait 30;";
-	// The tools are pressed low: in this small scene the hand pieces' colliders cover their tops.
-	const string AxeOnCell0 = "drag 336.2 6 356 655;wait 30;";
+	const string PlaceTwo = "drag 432.8 177.2 340.7 640;wait 30;";
+	const string BurnLast = "drag 578.4 177.2 555.1 60.2;wait 30;";
+	const string ChestPieceToCell2 = "drag 381.8 55.8 369.6 635;wait 30;";
+	const string AxeOnCell0 = "drag 244.4 60.2 331.1 714.7;wait 30;";
 
 	[Fact]
 	public void WheelTurnsEveryHandPieceAndTheChestPiece()
 	{
-		string output = HostRun.Play(Traditional + "screen;tap 312.4 6;wait 30;screen");
+		string output = HostRun.Play(Traditional + "screen;tap 128.8 60.2;wait 30;screen");
 		string[] s = HostRun.Screens(output);
 		Dictionary<string, string> before = Turns(s[0].Split('\n')), after = Turns(s[1].Split('\n'));
 		Assert.Equal(5, before.Count);
@@ -63,11 +62,11 @@ public class ToolTests
 	{
 		// The one-piece counter is one short of its frequency, so the slot freed by the first
 		// placement gets a "one".
-		string output = HostRun.Play(Traditional + PlaceTwo + "screen;drag 375 32.6 364.5 12.4;wait 30;screen;"
+		string output = HostRun.Play(Traditional + PlaceTwo + "screen;drag 432.8 177.2 381.7 60.2;wait 30;screen;"
 			+ ChestPieceToCell2 + "screen", HostRun.Prefs("key_one", "24"));
 		string[][] screens = HostRun.Screens(output).Select(s => s.Split('\n')).ToArray();
-		Assert.Contains(screens[0], l => l.StartsWith("piece one") && l.EndsWith(" at 375 32.6"));
-		Assert.DoesNotContain(screens[1], l => l.StartsWith("piece one") && l.EndsWith(" at 375 32.6"));
+		Assert.Contains(screens[0], l => l.StartsWith("piece one") && l.EndsWith(" at 432.8 177.2"));
+		Assert.DoesNotContain(screens[1], l => l.StartsWith("piece one") && l.EndsWith(" at 432.8 177.2"));
 		Assert.Equal("4", CountBeside(screens[1], "InlayChest"));
 		Assert.Contains(screens[2], l => l.StartsWith("cell 0 2 taken"));
 		Assert.Equal("3", CountBeside(screens[2], "InlayChest"));
@@ -76,10 +75,10 @@ public class ToolTests
 	[Fact]
 	public void FillPotionFillsAFreeCellOnACharmLevel()
 	{
-		string output = HostRun.Play(Charm + "drag 336.2 6 362 655.4;wait 30;screen");
+		string output = HostRun.Play(Charm + "drag 244.4 60.2 369.6 714.7;wait 30;screen");
 		string[] screen = HostRun.LastScreen(output);
 		Assert.Contains(screen, l => l.StartsWith("cell 0 2 taken"));
-		Assert.Contains(screen, l => l.StartsWith("piece one") && l.EndsWith(" placed at 362 655.4"));
+		Assert.Contains(screen, l => l.StartsWith("piece one") && l.EndsWith(" placed at 369.6 714.7"));
 		Assert.Equal("2", CountBeside(screen, "InlayFillPotion"));
 		Assert.Equal("10", Score(screen));
 		Assert.Contains("sound: Island Loss 1_2", output);
@@ -88,8 +87,8 @@ public class ToolTests
 	[Fact]
 	public void BonusChestAfterTheThirdGoldLevelOpensAndTheNextLevelStarts()
 	{
-		string output = HostRun.Play(Traditional + PlaceTwo + "drag 404.9 32.6 362 645;wait 120;screen;tap 360 94.4;wait 60;"
-			+ "tap 360 591.3;wait 20;screen;wait 200;screen", HostRun.Prefs("key_tool_counter_PickAxe", "2"));
+		string output = HostRun.Play(Traditional + PlaceTwo + "drag 578.4 177.2 379.3 640;wait 120;screen;tap 360 94.4;wait 60;"
+			+ "tap 360 403.1;wait 20;screen;wait 200;screen", HostRun.Prefs("key_tool_counter_PickAxe", "2"));
 		string[][] screens = HostRun.Screens(output).Select(s => s.Split('\n')).ToArray();
 		Assert.Equal("menu COMPLETE", screens[0][0]);
 		Assert.Contains("button NEXT_CHEST at 360 94.4", screens[0]);
@@ -106,7 +105,7 @@ public class ToolTests
 	public void NoBonusChestBeforeTheThirdGoldLevelButTheCountGrows()
 	{
 		string prefs = HostRun.Prefs("key_tool_counter_PickAxe", "1");
-		string output = HostRun.Play(Traditional + PlaceTwo + "drag 404.9 32.6 362 645;wait 120;screen", prefs);
+		string output = HostRun.Play(Traditional + PlaceTwo + "drag 578.4 177.2 379.3 640;wait 120;screen", prefs);
 		Assert.Contains("sound: Island Level Complete 2_2", output);
 		Assert.Contains(HostRun.LastScreen(output), l => l.StartsWith("button NEXT at"));
 		Assert.DoesNotContain(HostRun.LastScreen(output), l => l.StartsWith("button NEXT_CHEST"));
@@ -126,9 +125,9 @@ public class ToolTests
 
 	[Theory]
 	// The pick axe on an empty cell, away from every piece.
-	[InlineData(Traditional, "drag 336.2 6 362 655.4;wait 30;", "InlayPickAxe", "3", "key_tool\t3")]
+	[InlineData(Traditional, "drag 244.4 60.2 369.6 714.7;wait 30;", "InlayPickAxe", "3", "key_tool\t3")]
 	// The fill potion twice on one cell: the second time the cell is taken.
-	[InlineData(Charm, "drag 336.2 6 362 655.4;wait 30;drag 336.2 6 362 655.4;wait 30;", "InlayFillPotion", "2", "key_toolFillPotion\t2")]
+	[InlineData(Charm, "drag 244.4 60.2 369.6 714.7;wait 30;drag 244.4 60.2 369.6 714.7;wait 30;", "InlayFillPotion", "2", "key_toolFillPotion\t2")]
 	public void ToolWithNoTargetSpendsNothing(string start, string drops, string tool, string count, string saved)
 	{
 		string prefs = HostRun.NewPrefs();
@@ -141,8 +140,8 @@ public class ToolTests
 	[Fact]
 	public void FurnaceGoesOutAfterABurnAndIsLitAgainByTheNextPlacement()
 	{
-		string output = HostRun.Play(Traditional + PlaceTwo + BurnLast + "screen;drag 345 32.6 400.1 8;wait 30;screen;"
-			+ ChestPieceToCell2 + "screen;drag 315.1 32.6 400.1 8;wait 30;screen");
+		string output = HostRun.Play(Traditional + PlaceTwo + BurnLast + "screen;drag 287.2 177.2 555.1 60.2;wait 30;screen;"
+			+ ChestPieceToCell2 + "screen;drag 141.6 177.2 555.1 60.2;wait 30;screen");
 		Assert.Equal(new[] { "10", "10", "20", "10" }, HostRun.Screens(output).Select(s => Score(s.Split('\n'))));
 		Assert.Equal(2, output.Split('\n').Count(l => l == "sound: fire_large_flames_magic_loop_01_2"));
 	}
@@ -151,7 +150,7 @@ public class ToolTests
 	public void ChestRefusesAPieceBiggerThanOneCell()
 	{
 		string prefs = HostRun.NewPrefs();
-		string output = HostRun.Play(Traditional + "drag 375 32.6 364.5 12.4;wait 30;screen", prefs);
+		string output = HostRun.Play(Traditional + "drag 432.8 177.2 381.7 60.2;wait 30;screen", prefs);
 		Assert.Equal("3", CountBeside(HostRun.LastScreen(output), "InlayChest"));
 		Assert.Contains("key_chest_count_CLASSIC\t3", File.ReadAllLines(prefs));
 	}
@@ -160,7 +159,7 @@ public class ToolTests
 	public void ChestCountIsSavedBetweenRuns()
 	{
 		string prefs = HostRun.Prefs("key_one", "24");
-		HostRun.Play(Traditional + PlaceTwo + "drag 375 32.6 364.5 12.4;wait 30", prefs);
+		HostRun.Play(Traditional + PlaceTwo + "drag 432.8 177.2 381.7 60.2;wait 30", prefs);
 		string again = HostRun.Play(Restart, prefs);
 		Assert.Equal("4", CountBeside(HostRun.LastScreen(again), "InlayChest"));
 	}
@@ -170,8 +169,8 @@ public class ToolTests
 	{
 		// Four potions fill the four cells for a gold score, but a tool was used.
 		string prefs = HostRun.Prefs("key_init", "1", "key_init_1", "1", "key_toolFillPotion", "4");
-		string output = HostRun.Play(Charm + "drag 336.2 6 354.1 655.4;wait 30;drag 336.2 6 358 657.7;wait 30;"
-			+ "drag 336.2 6 362 655.4;wait 30;drag 336.2 6 365.9 657.7;wait 120;screen", prefs);
+		string output = HostRun.Play(Charm + "drag 244.4 60.2 331.1 714.7;wait 30;drag 244.4 60.2 350.4 725.9;wait 30;"
+			+ "drag 244.4 60.2 369.6 714.7;wait 30;drag 244.4 60.2 388.9 725.9;wait 120;screen", prefs);
 		Assert.Equal("menu COMPLETE", HostRun.LastScreen(output)[0]);
 		Assert.Contains("sound: Island Level Complete 1_2", output);
 		Assert.DoesNotContain("sound: Island Level Complete 2_2", output);
