@@ -62,7 +62,6 @@ public class PointsDisplay
 	public void HidePoints()
 	{
 		fading = false;
-		ToolkitUtils.ChangeLayer(pointsRoot, PuzzleInlay.GAME_LAYER);
 		pointsRoot.SetActive(false);
 	}
 
