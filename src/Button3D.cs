@@ -95,6 +95,7 @@ public class Button3D : MonoBehaviour, IInput
         // Thin box, 1.25 square and 0.3 deep, centered on the button, used for raycast picking.
         c.size = new Vector3(1.25f, 1.25f, 0.3f);
         c.center = new Vector3(0.0f, 0.0f, 0.0f);
+        r.InitButton(action, iActoin);
 
         return r;
     }

@@ -162,7 +162,7 @@ public class LandsMenuLevels : MenuBase
 
 
                     // Level Name
-                    GameObject levelIndis = IconTextCreator.CreateText ("NULL");
+                    GameObject levelIndis = IconTextCreator.CreateText (Book.currentBook.GetShapeNumber(levelsToUse[count]).ToString());
                     levelIndis.transform.parent     = levelIcon.transform;
                     levelIndis.transform.localRotation  = Quaternion.Euler (90f, 0f, 0f);
                     levelIndis.transform.localScale = 1.7f * Vector3.one;

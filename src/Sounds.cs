@@ -25,10 +25,9 @@ public class Sounds : MonoBehaviour
     public AudioClip[] soundsPack;
     public AudioClip[] musicPack;
     /// <summary>
-    /// Volume is 7 × the fade level; AudioSource clamps volume to 1, so the audible fade only
-    /// covers the first 1/7 of the ramp.
+    /// Volume at the top of the fade; the volume is this times the fade level.
     /// </summary>
-    public static float MAX_MUSIC_VOL = 7;
+    public static float MAX_MUSIC_VOL = 1;
 
     private string[] soundFiles, musicFiles;
     private int loadingSounds, loadingMusic;
