@@ -29,7 +29,7 @@ public class Book
 	public ScoreModule Counting { get; set; }
 	public Tool Tool { get; set; }
 	public Info[] InfoPages { get; set; }
-	public bool Tabularyzed { get; set; }
+	public bool Tabbed { get; set; }
 
 	public List<ShapesOrganizer> TabOrganizers
 	{
@@ -149,12 +149,12 @@ public class Book
 	/// <summary>
 	/// Tabbed books restore their saved tab; untabbed books always use -1.
 	/// </summary>
-	public Book(Mode bookMode, string bookName, bool tabularyzed)
+	public Book(Mode bookMode, string bookName, bool tabbed)
 	{
 		Mode = bookMode;
 		BookName = bookName;
-		Tabularyzed = tabularyzed;
-		if (!Tabularyzed)
+		Tabbed = tabbed;
+		if (!Tabbed)
 		{
 			_currentTab = -1;
 		}
@@ -296,7 +296,7 @@ public class Book
 	{
 		if (ShapesOrganizer.IsAvailable(organizerType))
 		{
-			return ShapesOrganizer.GetOrganizerType(organizerType);
+			return ShapesOrganizer.GetOrganizer(organizerType);
 		}
 		else
 		{

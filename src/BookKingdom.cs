@@ -30,7 +30,7 @@ public class BookKingdom : Book
 		}
 		else
 		{
-			shapesOrganizers.Add(ShapesOrganizer.GetOrganizerType(ShapesOrganizer.OrganizerType.KINGDOM));
+			shapesOrganizers.Add(ShapesOrganizer.GetOrganizer(ShapesOrganizer.OrganizerType.KINGDOM));
 		}
 
 

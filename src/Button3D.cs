@@ -62,7 +62,7 @@ public class Button3D : MonoBehaviour, IInput
     /// Builds a button under a new object. back and icon are each optional. The collider is always
     /// added.
     /// </summary>
-    public static Button3D CreateIconButton(string icon, string back, IAction iActoin, Action action)
+    public static Button3D CreateIconButton(string icon, string back, IAction actionListener, Action action)
     {
         Button3D r = ToolkitUtils.CreateScriptedObject<Button3D>(null, "Button3D");
 
@@ -95,7 +95,7 @@ public class Button3D : MonoBehaviour, IInput
         // Thin box, 1.25 square and 0.3 deep, centered on the button, used for raycast picking.
         c.size = new Vector3(1.25f, 1.25f, 0.3f);
         c.center = new Vector3(0.0f, 0.0f, 0.0f);
-        r.InitButton(action, iActoin);
+        r.InitButton(action, actionListener);
 
         return r;
     }

@@ -210,7 +210,7 @@ public class GameMaster : MonoBehaviour
         // Board touches are handled only when no 3D button took the press and the game menu is
         // active.
         if (InputState.selectedButton == null && MenuRoot.Instance.IsCurrentMenu(Menu.GAME)) {
-            PuzzleInlay.Instance.touchControll.ProcessInput();
+            PuzzleInlay.Instance.touchControl.ProcessInput();
         }
     }
 
@@ -222,13 +222,13 @@ public class GameMaster : MonoBehaviour
         // Shows the info pages at most when DataStorage reports they are due for this book mode;
         // otherwise goes straight to the game panel.
         if (showInfo && Book.currentBook.InfoPages != null) {
-            PuzzleInlay.Instance.touchControll.ClearPieceSelection();
+            PuzzleInlay.Instance.touchControl.ClearPieceSelection();
             ShapesMenuInfo infoMenu = MenuRoot.GetMenu(Menu.INFO) as ShapesMenuInfo;
             infoMenu.SetInfoPages(Book.currentBook.InfoPages);
-            MenuRoot.Instance.SwitchPanel(Menu.INFO, MenuRoot.PanelTransmisions.FADE);
+            MenuRoot.Instance.SwitchPanel(Menu.INFO, MenuRoot.PanelTransitions.FADE);
             // Set after SwitchPanel so leaving the info panel returns to the game.
             MenuRoot.Instance.PreviousMenu = Menu.GAME;
-        } else MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransmisions.REV_FADE);
+        } else MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransitions.REV_FADE);
     }
 
     /// <summary>

@@ -27,7 +27,7 @@ public class IconTextCreator {
 			lettersGO[i].transform.parent = waveGO.transform;
 			// The offset is scaled with the glyph so lowercase characters keep the same relative
 			// nudge.
-			lettersGO[i].transform.localPosition = new Vector3(totalWidth,0,0)+scale*GetOffest(text[i]);
+			lettersGO[i].transform.localPosition = new Vector3(totalWidth,0,0)+scale*GetOffset(text[i]);
 			// Each glyph is turned 180 degrees around Y, so its local X axis points opposite to
 			// the parent's.
 			lettersGO[i].transform.localRotation = Quaternion.Euler(0,180,0);
@@ -62,7 +62,7 @@ public class IconTextCreator {
 	/// <summary>
 	/// Per-character nudge applied before scaling; characters not listed get no offset.
 	/// </summary>
-	public static Vector3 GetOffest(char ch) {
+	public static Vector3 GetOffset(char ch) {
 		if (ch.Equals('!'))		
 			return new Vector3(0.3f,0.52f,0);
 		if (char.ToUpper(ch).Equals('T'))		

@@ -33,7 +33,7 @@ public class InlayBonusChest : InlayMesh
 		boxCollider = RootObject.AddComponent<BoxCollider>();
 		boxCollider.size = new Vector3(2.2f, 2.2f, 0.5f);
 
-		prizeText = ToolkitUtils.CreateTextMeshPro2(RootObject.transform, "");
+		prizeText = ToolkitUtils.CreateCenteredTextMeshPro(RootObject.transform, "");
 		prizeText.transform.localPosition = new Vector3(0f, 2.6f, -0.5f);
 		prizeText.transform.localScale = 1.5f * Texting.SCALE;
 

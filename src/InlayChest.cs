@@ -4,12 +4,12 @@ using TMPro;
 
 /// <summary>
 /// Keeps one-cell pieces. Their count is saved for each mode, and while it is above zero one of
-/// them lies in the chest's slot, ready to be taken out (TouchControll picks it like a hand piece).
+/// them lies in the chest's slot, ready to be taken out (TouchControl picks it like a hand piece).
 /// </summary>
 public class InlayChest : InlayMesh
 {
 	/// <summary>
-	/// The count badge; TouchControll takes a drop on it as a drop on the chest.
+	/// The count badge; TouchControl takes a drop on it as a drop on the chest.
 	/// </summary>
 	public Button3D button;
 
@@ -37,7 +37,7 @@ public class InlayChest : InlayMesh
 		button = ToolkitUtils.CreateScriptedObject<Button3D>(RootObject.transform, "ChestButton");
 		button.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.3f);
 		button.transform.localPosition = new Vector3(1.4f, 0.8f, -0.3f);
-		countText = ToolkitUtils.CreateTextMeshPro2(button.transform, "");
+		countText = ToolkitUtils.CreateCenteredTextMeshPro(button.transform, "");
 		countText.transform.localScale = 1.5f * Texting.SCALE;
 
 		ToolkitUtils.ChangeLayer(RootObject, PuzzleInlay.GAME_LAYER);

@@ -19,7 +19,7 @@ public class InlayFillPotion : InlayTool
 		if (!Equals(litCell, cell))
 		{
 			InlayShape shape = PuzzleInlay.Instance.InlayShape;
-			shape.Painter.ClearHightlight();
+			shape.Painter.ClearHighlight();
 			litCell = cell;
 			if (cell != null) shape.RendererTable[cell.py, cell.px].sharedMaterial =
 				GemMaterial.Instance.GetToolSelectionMaterial(shape.Pattern, this);

@@ -55,7 +55,7 @@ public class InlayMesh : IUpdate
 		Meshes.Add (this);
 		GameRoot.Instance.PlaceAtStorage (RootObject);
 		// Rebuilt on every new mesh, so touch handling can see the mesh just added.
-		PuzzleInlay.Instance.touchControll.InitMeshDictionary ();
+		PuzzleInlay.Instance.touchControl.InitMeshDictionary ();
 	}
 
 	// Destroy mesh

@@ -115,7 +115,7 @@ public class InlayPiece : InlayMesh
 
          // The piece is pulled 5 units toward the camera (negative z) and shifted by the scaled
          // press offset.
-         RootObject.transform.localPosition = value + ((pressOffset * WidgetOffseter.currentOffset) + Vector3.forward * -(5));
+         RootObject.transform.localPosition = value + ((pressOffset * WidgetOffsetter.currentOffset) + Vector3.forward * -(5));
       }
    }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The wheel at the bottom left of the game screen. It is a Button3D, so GameMaster hands a tap on
-/// it to UpdateAction and TouchControll never sees that press; the tap turns the hand.
+/// it to UpdateAction and TouchControl never sees that press; the tap turns the hand.
 /// </summary>
 public class InlayRotate : InlayMesh, IAction
 {

@@ -2,10 +2,10 @@ using UnityEngine;
 using TMPro;
 
 /// <summary>
-/// A tool at the bottom of the game screen. TouchControll drags it: its icon follows the pointer
-/// with the tip (the icon's origin) on it, TouchControll finds the piece and the board cell under
+/// A tool at the bottom of the game screen. TouchControl drags it: its icon follows the pointer
+/// with the tip (the icon's origin) on it, TouchControl finds the piece and the board cell under
 /// the tip, and on release the tool acts on them. Each use spends one of the saved count, which is
-/// shown beside the tool; with none left TouchControll does not pick the tool.
+/// shown beside the tool; with none left TouchControl does not pick the tool.
 /// </summary>
 public abstract class InlayTool : InlayMesh
 {
@@ -34,7 +34,7 @@ public abstract class InlayTool : InlayMesh
 		toolObject.transform.localPosition = Vector3.zero;
 		toolObject.transform.localScale = Vector3.one;
 
-		countText = ToolkitUtils.CreateTextMeshPro2(RootObject.transform, "");
+		countText = ToolkitUtils.CreateCenteredTextMeshPro(RootObject.transform, "");
 		countText.transform.localPosition = new Vector3(0.8f, 0.8f, -0.3f);
 		countText.transform.localScale = 1.5f * Texting.SCALE;
 

@@ -22,7 +22,7 @@ public class LandsMenuGame : MenuBase
 
 
         // Shows "0" until the first UpdatePointsDisplay.
-        meshesPoints = ToolkitUtils.CreateTextMeshPro2(pointsRoot.transform, "0");
+        meshesPoints = ToolkitUtils.CreateCenteredTextMeshPro(pointsRoot.transform, "0");
         meshesPoints.transform.localScale = 0.62f * Texting.SCALE;
         meshesPoints.gameObject.SetActive(true);
         meshesPoints.transform.localPosition = new Vector3(0, 0, 0);
@@ -83,8 +83,8 @@ public class LandsMenuGame : MenuBase
         if (button.Action == Action.PAUSE)
         {
             // Clears the piece selection before switching to the pause panel.
-            PuzzleInlay.Instance.touchControll.ClearPieceSelection();
-            MenuRoot.Instance.SwitchPanel(Menu.PAUSE, MenuRoot.PanelTransmisions.NONE);
+            PuzzleInlay.Instance.touchControl.ClearPieceSelection();
+            MenuRoot.Instance.SwitchPanel(Menu.PAUSE, MenuRoot.PanelTransitions.NONE);
         }
     }
 

@@ -241,7 +241,7 @@ public class LandsMenuHome : MenuBase {
                     // A page without a Book in bookList ("Coming soon!") opens nothing.
                     if (CurrentPage >= bookList.Count) break;
                     Book.currentBook = bookList[CurrentPage];
-                    MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransmisions.SHUTTER_LEFT);
+                    MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransitions.SHUTTER_LEFT);
 
                     break;
                 }

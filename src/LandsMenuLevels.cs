@@ -243,7 +243,7 @@ public class LandsMenuLevels : MenuBase
         {
         case Action.MENU:
             {
-                MenuRoot.Instance.SwitchPanel(Menu.HOME, MenuRoot.PanelTransmisions.FADE);
+                MenuRoot.Instance.SwitchPanel(Menu.HOME, MenuRoot.PanelTransitions.FADE);
                 break;
             }
         case Action.GAME:

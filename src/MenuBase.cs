@@ -187,8 +187,8 @@ public class MenuBase : IInput, IAction , IUpdate, IVisibility {
 	}
 
 	public virtual void UpdateAction( Button3D button ){
-		if(button.Action == Action.BACK ) MenuRoot.Instance.SwitchPanel( BackMenu, MenuRoot.PanelTransmisions.FADE );
-		else if(button.Action == Action.OK ) MenuRoot.Instance.SwitchPanel( OkMenu, MenuRoot.PanelTransmisions.FADE );
+		if(button.Action == Action.BACK ) MenuRoot.Instance.SwitchPanel( BackMenu, MenuRoot.PanelTransitions.FADE );
+		else if(button.Action == Action.OK ) MenuRoot.Instance.SwitchPanel( OkMenu, MenuRoot.PanelTransitions.FADE );
 		else if(button.Action == Action.PAGE ){ CurrentPage = button.Param; }
 		else if(button.Action == Action.MENU_PREV ){ PrevPage(); }
 		else if(button.Action == Action.MENU_NEXT ){ NextPage(); }

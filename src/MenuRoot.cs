@@ -54,12 +54,12 @@ public class MenuRoot : MonoBehaviour, IUpdate
 		return this;
 	}
 
-	public void SwitchPanel( Menu menu, PanelTransmisions transmision ) {
+	public void SwitchPanel( Menu menu, PanelTransitions transition ) {
 		MenuBase showMenu = GetMenu ( menu );
-		SwitchPanel ( showMenu, transmision );
+		SwitchPanel ( showMenu, transition );
 	}
 
-	public enum PanelTransmisions {
+	public enum PanelTransitions {
 		NONE   = 1 << 0,
 		FADE   = 1 << 1,
 		LOADING = 1 << 2,
@@ -78,7 +78,7 @@ public class MenuRoot : MonoBehaviour, IUpdate
 	/// A switch already in progress is only logged and then overwritten. hideBase and showBase are
 	/// replaced.
 	/// </summary>
-	public void SwitchPanel( MenuBase showMenu, PanelTransmisions transmision )  {
+	public void SwitchPanel( MenuBase showMenu, PanelTransitions transition )  {
 		if (IsSwitchingPanels())
 			Debug.Log ("[ERROR] Not allowed panel change");
 
@@ -92,7 +92,7 @@ public class MenuRoot : MonoBehaviour, IUpdate
 		hideBase = CurrentMenu;
 		showBase = showMenu;
 
-		WidgetFade.ShowFade(transmision);
+		WidgetFade.ShowFade(transition);
 
 		// Input stays off until the new menu reaches the clear state in MyUpdate.
 		GameMaster.Instance.InputEnabled = false;
@@ -112,7 +112,7 @@ public class MenuRoot : MonoBehaviour, IUpdate
 		// up and the next one is loaded in the same tick.
 		if (hideBase != null ) {
 
-			hideBase.UpdateVisibility( WidgetFade.fadeSoftInvIv );
+			hideBase.UpdateVisibility( WidgetFade.visibilityIv );
 
 			if (WidgetFade.IsLoadingState()) {
 				hideBase.CleanupMenu();
@@ -137,7 +137,7 @@ public class MenuRoot : MonoBehaviour, IUpdate
 
 				WidgetFade.HideFade();				
 			} else {
-				showBase.UpdateVisibility( WidgetFade.fadeSoftInvIv );
+				showBase.UpdateVisibility( WidgetFade.visibilityIv );
 				// Phase 3 ends once the fade has cleared. The new menu becomes current and input
 				// is turned back on.
 				if(WidgetFade.IsClearState()) {

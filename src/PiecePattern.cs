@@ -16,7 +16,7 @@ public class PiecePattern
    public List<Vector3> frontBorder = new List<Vector3>();
    public List<Vector3> backBorder = new List<Vector3>();
 
-   public List<Vector3>[,] colliderVertecsMatrix;
+   public List<Vector3>[,] colliderVerticesMatrix;
 
    public Vector3 massCenterOffset;
    public Vector3[] firstCellOffset;
@@ -33,8 +33,8 @@ public class PiecePattern
 
       GenerateTables(sourceTable);
       PrepareBorders();
-      GenerateColliderVertecs(sourceTable);
-      PerpareFirstCellOffset();
+      GenerateColliderVertices(sourceTable);
+      PrepareFirstCellOffset();
    }
 
 
@@ -101,11 +101,11 @@ public class PiecePattern
       }
    }
 
-   private void GenerateColliderVertecs(int[,] sourceTable)
+   private void GenerateColliderVertices(int[,] sourceTable)
    {
       GemGeometry geo = GemGeometry.GetGeometry(ShapeType);
 
-      colliderVertecsMatrix = new List<Vector3>[sourceTable.GetLength(0), sourceTable.GetLength(1)];
+      colliderVerticesMatrix = new List<Vector3>[sourceTable.GetLength(0), sourceTable.GetLength(1)];
 
       for (int i = 0; i < sourceTable.GetLength(1); i++)
       {
@@ -113,13 +113,13 @@ public class PiecePattern
          {
             if (sourceTable[j, i] != 0)
             {
-               colliderVertecsMatrix[j, i] = new List<Vector3>();
+               colliderVerticesMatrix[j, i] = new List<Vector3>();
                Vector3[] backpoly = GemMath.RotateByAngle(geo.GetBackVert(), 180 * (sourceTable[j, i] - 1));
                backpoly = geo.SetMatrixPos(backpoly, i, j, sourceTable[j, i]);
 
                for (int k = 0; k < backpoly.Length; k++)
                {
-                  colliderVertecsMatrix[j, i].Add(backpoly[k] + massCenterOffset);
+                  colliderVerticesMatrix[j, i].Add(backpoly[k] + massCenterOffset);
                }
             }
          }
@@ -140,7 +140,7 @@ public class PiecePattern
       geo.PrepareMesh(frontPolys, frontBorder, backBorder);
    }
 
-   private void PerpareFirstCellOffset()
+   private void PrepareFirstCellOffset()
    {
       GemGeometry geo = GemGeometry.GetGeometry(ShapeType);
 

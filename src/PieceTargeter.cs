@@ -21,7 +21,7 @@ public class PieceTargeter
    {
       Vector3 point = ShapeTargeter.PlaneHit(inlayPiece.RotationBase.transform, ray);
 
-      List<Vector3>[,] cells = inlayPiece.Pattern.colliderVertecsMatrix;
+      List<Vector3>[,] cells = inlayPiece.Pattern.colliderVerticesMatrix;
       for (int y = 0; y < cells.GetLength(0); y++)
       {
          for (int x = 0; x < cells.GetLength(1); x++)

@@ -29,7 +29,7 @@ public class PointsDisplay
 	public PointsDisplay()
 	{
 		pointsRoot = ToolkitUtils.CreateGameObject("PointsDisplay", GameRoot.Instance.transform);
-		pointsText = ToolkitUtils.CreateTextMeshPro2(pointsRoot.transform, "");
+		pointsText = ToolkitUtils.CreateCenteredTextMeshPro(pointsRoot.transform, "");
 		pointsText.transform.localScale = 1.5f * Texting.SCALE;
 		ToolkitUtils.ChangeLayer(pointsRoot, PuzzleInlay.GAME_LAYER);
 		pointsRoot.SetActive(false);
@@ -68,7 +68,7 @@ public class PointsDisplay
 	/// <summary>
 	/// Places the counter beside the hand piece and shows count.
 	/// </summary>
-	public void FallowPoints(GameObject target, int count)
+	public void FollowPoints(GameObject target, int count)
 	{
 		fading = false;
 		pointsStart = target.transform.position + GameRoot.ROOT_SCALE * COUNTER_OFFSET;

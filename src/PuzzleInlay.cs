@@ -19,8 +19,8 @@ public class PuzzleInlay : IUpdate, IVisibility
 
 	public static PuzzleInlay Instance { get; set; }
 
-	public TouchControll touchControll;
-	public WidgetOffseter widgetOffset;
+	public TouchControl touchControl;
+	public WidgetOffsetter widgetOffset;
 	public WinRays winRays;
 
 	public bool Cleanup { get; set; }
@@ -84,9 +84,9 @@ public class PuzzleInlay : IUpdate, IVisibility
 		GlobalScale = globalScale;
 		GlobalRotation = globalRotation;
 
-		touchControll = new TouchControll(this);
+		touchControl = new TouchControl(this);
 
-		widgetOffset = ToolkitUtils.CreateScriptedObject<WidgetOffseter>(
+		widgetOffset = ToolkitUtils.CreateScriptedObject<WidgetOffsetter>(
 			GameRoot.Instance.transform, "WidgetOffset");
 		widgetOffset.BuildWidget();
 		widgetOffset.gameObject.SetActive(false);
@@ -257,7 +257,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 		if (!ShapePattern.UseEnigma) return;
 
 		// e.g. red red red green red green red
-		string lastEngma = "none";
+		string lastEnigma = "none";
 		int equalCount = 0;
 		int counterId = -1;
 		bool containsDeckPiece = false;
@@ -265,7 +265,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 		// In enigma mode every slot is filled, so no slot is null here.
 		for (int i = 0; i < piecesHand.Count; i++)
 		{
-			if (!piecesHand[i].Pattern.rawName.Equals(lastEngma))
+			if (!piecesHand[i].Pattern.rawName.Equals(lastEnigma))
 			{
 				if (counterId >= 0)
 				{
@@ -278,13 +278,13 @@ public class PuzzleInlay : IUpdate, IVisibility
 						pointsDisplay[counterId].SetValue(equalCount);
 					}
 				}
-				lastEngma = piecesHand[i].Pattern.rawName;
+				lastEnigma = piecesHand[i].Pattern.rawName;
 				containsDeckPiece = false;
 				equalCount = 0;
 				counterId++;
 
 				// A held piece stays visible but does not count as unused.
-				if (touchControll.selectedPiece == piecesHand[i] && !(piecesHand[i].IsReturning()))
+				if (touchControl.selectedPiece == piecesHand[i] && !(piecesHand[i].IsReturning()))
 				{
 					piecesHand[i].SetMeshActive(true);
 				}
@@ -298,7 +298,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 			}
 			else
 			{
-				if (touchControll.selectedPiece == piecesHand[i] && !(piecesHand[i].IsReturning()))
+				if (touchControl.selectedPiece == piecesHand[i] && !(piecesHand[i].IsReturning()))
 				{
 					piecesHand[i].SetMeshActive(true);
 				}
@@ -364,7 +364,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 	/// </summary>
 	public void RotatePieces()
 	{
-		if (touchControll.selectedPiece != null) touchControll.selectedPiece.Rotate();
+		if (touchControl.selectedPiece != null) touchControl.selectedPiece.Rotate();
 		else
 		{
 			for (int i = 0; i < piecesHand.Count; i++)
@@ -453,13 +453,13 @@ public class PuzzleInlay : IUpdate, IVisibility
 			}
 			if (Book.currentBook.Counting.IsSuccess(InlayShape, Score))
 			{
-				MenuRoot.Instance.SwitchPanel(Menu.COMPLETE, MenuRoot.PanelTransmisions.NONE);
+				MenuRoot.Instance.SwitchPanel(Menu.COMPLETE, MenuRoot.PanelTransitions.NONE);
 				winRays.ShowWinRays();
 				if (!winParticles.isPlaying) winParticles.Play();
 			}
 			else
 			{
-				MenuRoot.Instance.SwitchPanel(Menu.FAILED, MenuRoot.PanelTransmisions.NONE);
+				MenuRoot.Instance.SwitchPanel(Menu.FAILED, MenuRoot.PanelTransitions.NONE);
 			}
 		}
 	}
@@ -637,7 +637,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 			}
 			piecesHand.Clear();
 			piecesDeck.Clear();
-			touchControll.ClearTileDictionary();
+			touchControl.ClearMeshDictionary();
 			InlayRotate = null;
 			InlayChest = null;
 			InlayTool = null;
@@ -680,7 +680,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 						new Vector3(-4.5f + col * (2 * 1.5f), 3.75f - (2.25f * row), 0f);
 					piecesHand[i].InitPositionAndShow(startPos);
 
-					pointsDisplay[index].FallowPoints(piecesHand[i].RootObject, 1);
+					pointsDisplay[index].FollowPoints(piecesHand[i].RootObject, 1);
 				}
 				else
 				{

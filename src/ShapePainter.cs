@@ -38,7 +38,7 @@ public class ShapePainter
 	}
 
 	/// <summary>
-	/// Lights the cells the piece would take if it were dropped now; call ClearHightlight first.
+	/// Lights the cells the piece would take if it were dropped now; call ClearHighlight first.
 	/// </summary>
 	public void UpdateHighlight(InlayPiece piece)
 	{
@@ -54,7 +54,7 @@ public class ShapePainter
 		}
 	}
 
-	public void ClearHightlight()
+	public void ClearHighlight()
 	{
 		for (int y = 0; y < inlayShape.RendererTable.GetLength(0); y++)
 		{

@@ -40,7 +40,7 @@ public class ShapesMenuChest : MenuBase
 
 		ShapePattern shapePattern = Book.currentBook.NextShape (PuzzleInlay.Instance.ShapePattern);
 		// No next shape means the book is finished, so return to the level list.
-		if(shapePattern == null) { MenuRoot.Instance.SwitchPanel (Menu.LEVELS, MenuRoot.PanelTransmisions.FADE); }
+		if(shapePattern == null) { MenuRoot.Instance.SwitchPanel (Menu.LEVELS, MenuRoot.PanelTransitions.FADE); }
 		else { GameMaster.Instance.ShowGamePanel (shapePattern); }
 	}
 }

@@ -33,11 +33,11 @@ public class ShapesMenuComplete : MenuBase
 		buttonMenu.SetKeyTrigger (KeyCode.Escape);
 
 		// Text
-		levelCompleteSign = ToolkitUtils.CreateTextMeshPro2(menuRoot.transform, "LEVEL COMPLETED!");
+		levelCompleteSign = ToolkitUtils.CreateCenteredTextMeshPro(menuRoot.transform, "LEVEL COMPLETED!");
 		levelCompleteSign.transform.SetParent (menuRoot.transform);
 		levelCompleteSign.transform.localScale = 0.7f * Texting.SCALE;
 
-		pointsMesh = ToolkitUtils.CreateTextMeshPro2(menuRoot.transform, "POINTS");
+		pointsMesh = ToolkitUtils.CreateCenteredTextMeshPro(menuRoot.transform, "POINTS");
 		pointsMesh.transform.localPosition = new Vector3 (0f, 0.3f, -0.2f);
 		pointsMesh.transform.localScale = 1.0f * Texting.SCALE;
 		pointsMesh.color = Color.white;
@@ -139,15 +139,15 @@ public class ShapesMenuComplete : MenuBase
 
 		// Any button sets Cleanup for the finished level before the next panel opens.
 		PuzzleInlay.Instance.Cleanup = true;
-        if (action == Action.MENU) { MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransmisions.FADE); }
-        else if (action == Action.RETRY) { MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransmisions.SWITCH_OFF); }
+        if (action == Action.MENU) { MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransitions.FADE); }
+        else if (action == Action.RETRY) { MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransitions.SWITCH_OFF); }
         else if (action == Action.NEXT) 
 		{
 			ShapePattern shapePattern = Book.currentBook.NextShape (PuzzleInlay.Instance.ShapePattern);
-			if(shapePattern == null) { MenuRoot.Instance.SwitchPanel (Menu.LEVELS, MenuRoot.PanelTransmisions.FADE); }
+			if(shapePattern == null) { MenuRoot.Instance.SwitchPanel (Menu.LEVELS, MenuRoot.PanelTransitions.FADE); }
 			else { GameMaster.Instance.ShowGamePanel (shapePattern); }
         }
-		else if (action == Action.NEXT_CHEST) { MenuRoot.Instance.SwitchPanel (Menu.CHEST, MenuRoot.PanelTransmisions.FADE); }
+		else if (action == Action.NEXT_CHEST) { MenuRoot.Instance.SwitchPanel (Menu.CHEST, MenuRoot.PanelTransitions.FADE); }
     }
 
 	void UnblockButtons()

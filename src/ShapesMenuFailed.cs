@@ -18,12 +18,12 @@ public class ShapesMenuFailed : MenuBase
 		buttonMenu.SetKeyTrigger (KeyCode.Escape);
 
         // Text
-		levelCompleteSign = ToolkitUtils.CreateTextMeshPro2(menuRoot.transform, "LEVEL FAILED!");
+		levelCompleteSign = ToolkitUtils.CreateCenteredTextMeshPro(menuRoot.transform, "LEVEL FAILED!");
 		levelCompleteSign.transform.SetParent (menuRoot.transform);
 		levelCompleteSign.transform.localScale = 0.7f * Texting.SCALE;
 		levelCompleteSign.color = Color.red;
 
-		pointsMesh = ToolkitUtils.CreateTextMeshPro2(menuRoot.transform, "POINTS");
+		pointsMesh = ToolkitUtils.CreateCenteredTextMeshPro(menuRoot.transform, "POINTS");
 		pointsMesh.transform.localPosition = new Vector3 (0f, 0.3f, -0.2f);
 		pointsMesh.transform.localScale = 1.0f * Texting.SCALE;
 		pointsMesh.color = Color.red;
@@ -74,7 +74,7 @@ public class ShapesMenuFailed : MenuBase
     {
         Action action = button.Action;
 		PuzzleInlay.Instance.Cleanup = true;
-        if (action == Action.MENU) { MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransmisions.FADE); }
-        else if (action == Action.RETRY) { MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransmisions.SWITCH_OFF); }
+        if (action == Action.MENU) { MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransitions.FADE); }
+        else if (action == Action.RETRY) { MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransitions.SWITCH_OFF); }
     }
 }

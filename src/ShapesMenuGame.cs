@@ -21,7 +21,7 @@ public class ShapesMenuGame : MenuBase {
         pointsRoot = new UnityEngine.GameObject("PointsRoot");
         pointsRoot.transform.parent = menuRoot.transform;
         pointsRoot.transform.localScale = UnityEngine.Vector3.one;
-        meshesPoints = ToolkitUtils.CreateTextMeshPro2(pointsRoot.transform, "0");
+        meshesPoints = ToolkitUtils.CreateCenteredTextMeshPro(pointsRoot.transform, "0");
         meshesPoints.transform.localScale = 0.62f * Texting.SCALE;
         meshesPoints.gameObject.SetActive(true);
         meshesPoints.transform.localPosition = new UnityEngine.Vector3(0, 0, 0);
@@ -80,9 +80,9 @@ public class ShapesMenuGame : MenuBase {
         if (button.Action == Action.PAUSE) {
             // The selection is cleared and enigma counters refreshed before the pause panel opens,
             // so it shows current state.
-            PuzzleInlay.Instance.touchControll.ClearPieceSelection();
+            PuzzleInlay.Instance.touchControl.ClearPieceSelection();
             PuzzleInlay.Instance.UpdateEnigmaCounters();
-            MenuRoot.Instance.SwitchPanel(Menu.PAUSE, MenuRoot.PanelTransmisions.NONE);
+            MenuRoot.Instance.SwitchPanel(Menu.PAUSE, MenuRoot.PanelTransitions.NONE);
         }
     }
 }

@@ -84,7 +84,7 @@ public class ShapesMenuHome : MenuBase {
                 // The prologue book has no entry in Book.books, so tapping it does nothing.
                 if (mode != Mode.PROLOGUE) {
                     Book.currentBook = Book.books[mode];
-                    MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransmisions.DEFAULT);
+                    MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransitions.DEFAULT);
                 }
 
                 break;
@@ -97,7 +97,7 @@ public class ShapesMenuHome : MenuBase {
                 ShapesMenuInfo info = MenuRoot.GetMenu(Menu.INFO) as ShapesMenuInfo;
                 info.SetInfoPages(Book.books[(Mode)button.Param].InfoPages);
 
-                MenuRoot.Instance.SwitchPanel(Menu.INFO, MenuRoot.PanelTransmisions.FADE);
+                MenuRoot.Instance.SwitchPanel(Menu.INFO, MenuRoot.PanelTransitions.FADE);
 
                 break;
         }

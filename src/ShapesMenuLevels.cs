@@ -178,7 +178,7 @@ public class ShapesMenuLevels : MenuBase {
             bookTabs = null;
         }
 
-        if (!Book.currentBook.Tabularyzed)
+        if (!Book.currentBook.Tabbed)
             return;
 
         if (bookTabs == null) {
@@ -309,7 +309,7 @@ public class ShapesMenuLevels : MenuBase {
 
                     levelButtons.Add(boxButton);
 
-                    var goldText = ToolkitUtils.CreateTextMeshPro2(leveltData.transform, DataStorage.GetLevelScore(pageLevels[f]).ToString());
+                    var goldText = ToolkitUtils.CreateCenteredTextMeshPro(leveltData.transform, DataStorage.GetLevelScore(pageLevels[f]).ToString());
                     goldText.transform.localPosition = new Vector3(0, -6.8f, -0.5f);
                     goldText.transform.localScale = 2.5f * Texting.SCALE;
                     goldText.color = Color.white;

@@ -53,15 +53,15 @@ public class ShapesMenuPause : MenuBase {
     public override void UpdateAction(Button3D button) {
         Action action = button.Action;
         if (action == Action.GAME)
-            MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransmisions.NONE);
+            MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransitions.NONE);
         else if (action == Action.RETRY) {
             // Retry and back-to-levels both flag the puzzle for cleanup before switching panel,
             // but resume does not, so the running puzzle is kept.
             PuzzleInlay.Instance.Cleanup = true;
-            MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransmisions.RETRY);
+            MenuRoot.Instance.SwitchPanel(Menu.GAME, MenuRoot.PanelTransitions.RETRY);
         } else if (action == Action.MENU) {
             PuzzleInlay.Instance.Cleanup = true;
-            MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransmisions.FADE);
+            MenuRoot.Instance.SwitchPanel(Menu.LEVELS, MenuRoot.PanelTransitions.FADE);
         }
     }
     #endregion

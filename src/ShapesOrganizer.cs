@@ -37,7 +37,7 @@ public class ShapesOrganizer
 		}
 	}
 
-	public static Dictionary<OrganizerType, ShapesOrganizer> dictionaryOrganizer = new Dictionary<OrganizerType, ShapesOrganizer>();
+	public static Dictionary<OrganizerType, ShapesOrganizer> organizers = new Dictionary<OrganizerType, ShapesOrganizer>();
 	private int levelsPerPage;
 	private int _currentPage;
 	public ShapesOrganizer(OrganizerType organizerType, Shape shapeType, List<ShapePattern> newShapeList, List<PiecePattern> newPiecesList,
@@ -61,17 +61,17 @@ public class ShapesOrganizer
 		}
 		_currentPage = DataStorage.GetOrganizerPage(this);
 		// Constructing an organizer replaces any cached one of the same type.
-		dictionaryOrganizer[organizerType] = this;
+		organizers[organizerType] = this;
 	}
 
 	public static bool IsAvailable(OrganizerType type)
 	{
-		return dictionaryOrganizer.ContainsKey(type);
+		return organizers.ContainsKey(type);
 	}
 
-	public static ShapesOrganizer GetOrganizerType(OrganizerType type)
+	public static ShapesOrganizer GetOrganizer(OrganizerType type)
 	{
-		return dictionaryOrganizer[type];
+		return organizers[type];
 	}
 
 	public void UpdatePage(ShapePattern shapesLevel)

@@ -74,7 +74,7 @@ public class ToolkitUtils
 	/// <summary>
 	/// Centred label for titles and numbers.
 	/// </summary>
-	public static TextMeshPro CreateTextMeshPro2(Transform parent, string text)
+	public static TextMeshPro CreateCenteredTextMeshPro(Transform parent, string text)
 	{
 		TextMeshPro tm = CreateTextMeshPro(parent, text);
 		tm.alignment = TextAlignmentOptions.Center;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The curtain between two menus. ShowFade brings fadeSoftInvIv from 1 down to 0 (the old menu's
+/// The curtain between two menus. ShowFade brings visibilityIv from 1 down to 0 (the old menu's
 /// visibility), the loading state then holds until HideFade, which brings it back up to 1 (the new
 /// menu's visibility) and returns to the clear state. NONE switches at once, without the curtain.
 /// </summary>
@@ -14,7 +14,7 @@ public class WidgetFade : MonoBehaviour
 	/// </summary>
 	const float FADE_SPEED = 4f;
 
-	public float fadeSoftInvIv = 1f;
+	public float visibilityIv = 1f;
 
 	FadeState state = FadeState.CLEAR;
 
@@ -38,11 +38,11 @@ public class WidgetFade : MonoBehaviour
 		curtain.SetActive( false );
 	}
 
-	public void ShowFade( MenuRoot.PanelTransmisions transmision ) {
-		useCurtain = transmision != MenuRoot.PanelTransmisions.NONE;
+	public void ShowFade( MenuRoot.PanelTransitions transition ) {
+		useCurtain = transition != MenuRoot.PanelTransitions.NONE;
 		if( useCurtain ) state = FadeState.FADE_OUT;
 		else {
-			fadeSoftInvIv = 0;
+			visibilityIv = 0;
 			state = FadeState.LOADING;
 		}
 		curtain.SetActive( useCurtain );
@@ -51,29 +51,29 @@ public class WidgetFade : MonoBehaviour
 	public void HideFade() {
 		if( useCurtain ) state = FadeState.FADE_IN;
 		else {
-			fadeSoftInvIv = 1;
+			visibilityIv = 1;
 			state = FadeState.CLEAR;
 		}
 	}
 
 	public void FadeRoutine( float dt ) {
 		if( state == FadeState.FADE_OUT ) {
-			fadeSoftInvIv -= FADE_SPEED * dt;
-			if( fadeSoftInvIv <= 0 ) {
-				fadeSoftInvIv = 0;
+			visibilityIv -= FADE_SPEED * dt;
+			if( visibilityIv <= 0 ) {
+				visibilityIv = 0;
 				state = FadeState.LOADING;
 			}
 		}
 		else if( state == FadeState.FADE_IN ) {
-			fadeSoftInvIv += FADE_SPEED * dt;
-			if( fadeSoftInvIv >= 1 ) {
-				fadeSoftInvIv = 1;
+			visibilityIv += FADE_SPEED * dt;
+			if( visibilityIv >= 1 ) {
+				visibilityIv = 1;
 				state = FadeState.CLEAR;
 				curtain.SetActive( false );
 			}
 		}
 		// The curtain is opaque while the menus are hidden and clear while they are shown.
-		curtainMaterial.color = new Color( 0, 0, 0, 1 - fadeSoftInvIv );
+		curtainMaterial.color = new Color( 0, 0, 0, 1 - visibilityIv );
 	}
 
 	public bool IsLoadingState() {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Marks the pointer while a piece is held; the piece itself is drawn currentOffset above it, so
 /// the finger does not hide it.
 /// </summary>
-public class WidgetOffseter : MonoBehaviour
+public class WidgetOffsetter : MonoBehaviour
 {
 	/// <summary>
 	/// GameRoot-local offset of a held piece from the pointer, scaled by the piece's press offset.

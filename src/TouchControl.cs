@@ -5,22 +5,22 @@ using UnityEngine;
 /// Turns the three press states into picking pieces or tools, dragging them and dropping them. Only
 /// meshes in the dictionary can be picked.
 /// </summary>
-public class TouchControll : IInput
+public class TouchControl : IInput
 {
 	private PuzzleInlay game;
-	Dictionary<GameObject, InlayMesh> rendererDictionary = new Dictionary<GameObject, InlayMesh>();
+	Dictionary<GameObject, InlayMesh> meshDictionary = new Dictionary<GameObject, InlayMesh>();
 
 	public InlayPiece selectedPiece;
 	private InlayTool selectedTool;
 
-	public TouchControll(PuzzleInlay shapesGame)
+	public TouchControl(PuzzleInlay shapesGame)
 	{
 		this.game = shapesGame;
 	}
 
-	public void ClearTileDictionary()
+	public void ClearMeshDictionary()
 	{
-		rendererDictionary.Clear();
+		meshDictionary.Clear();
 		selectedPiece = null;
 	}
 
@@ -30,13 +30,13 @@ public class TouchControll : IInput
 	/// </summary>
 	public void InitMeshDictionary()
 	{
-		rendererDictionary.Clear();
+		meshDictionary.Clear();
 		for (int i = 0; i < InlayMesh.Meshes.Count; i++)
 		{
 			InlayMesh tile = InlayMesh.Meshes[i];
 			if (tile.RootObject != null)
 			{
-				rendererDictionary[tile.RootObject] = tile;
+				meshDictionary[tile.RootObject] = tile;
 			}
 		}
 	}
@@ -51,9 +51,9 @@ public class TouchControll : IInput
 			for (int i = 0; i < InputState.hitTable.Count; i++)
 			{
 				GameObject hitGameObject = InputState.hitTable[i].transform.gameObject;
-				if (rendererDictionary.ContainsKey(hitGameObject))
+				if (meshDictionary.ContainsKey(hitGameObject))
 				{
-					InlayMesh tile = rendererDictionary[hitGameObject];
+					InlayMesh tile = meshDictionary[hitGameObject];
 					return tile;
 				}
 			}
@@ -156,7 +156,7 @@ public class TouchControll : IInput
 			}
 			selectedPiece.PressingLocalPosition = GameRoot.Instance.GetMouseLocalPos();
 
-			game.InlayShape.Painter.ClearHightlight();
+			game.InlayShape.Painter.ClearHighlight();
 			game.InlayShape.Painter.UpdateHighlight(selectedPiece);
 
 			bool hintStore = false;
@@ -211,7 +211,7 @@ public class TouchControll : IInput
 		// The order matters: placing on the board is tried first, then burning, then storing in
 		// the chest, then a rotation on a plain click, else the piece goes back home when it is
 		// close.
-		game.InlayShape.Painter.ClearHightlight();
+		game.InlayShape.Painter.ClearHighlight();
 
 		if (selectedTool != null)
 		{
