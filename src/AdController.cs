@@ -8,13 +8,13 @@ public class AdController : MonoBehaviour {
     private const float AD_CLEAR_DELAY = 1.0f;//seconds
     private const string KEY_COUNT = "ad_counter";
     private const float AD_DELAY = 300f;//seconds
-    private const int START_MAD_COUNT = 4;
-    private const int NEXT_MAD_COUNT = 2;
+    private const int START_MAX_AD_COUNT = 4;
+    private const int NEXT_MAX_AD_COUNT = 2;
 
-    private float lastPlayed = 0;
+    private float lastPlayed;
     private float _delay = -1;
 
-    private int maxAdCount = START_MAD_COUNT;
+    private int maxAdCount = START_MAX_AD_COUNT;
 
     public bool PlayPostponeAd
     {
@@ -40,7 +40,7 @@ public class AdController : MonoBehaviour {
         }
     }
 
-    private AdController.Execute onAdClear;
+    private Execute onAdClear;
 
 	public delegate void Execute();
 
@@ -80,7 +80,7 @@ public class AdController : MonoBehaviour {
 		return IncCheckCounter() && CheckTime();
 	}
 
-    public void DelayAd(float delay, AdController.Execute onAdClear)
+    public void DelayAd(float delay, Execute onAdClear)
     {
         Delay = delay;
         this.onAdClear = onAdClear;
@@ -93,7 +93,7 @@ public class AdController : MonoBehaviour {
         PlayPostponeAd = false;
         lastPlayed = Time.time;
         // The first ad needs 4 checks, later ones only 2.
-        maxAdCount = NEXT_MAD_COUNT;
+        maxAdCount = NEXT_MAX_AD_COUNT;
         PlayerPrefs.SetInt(KEY_COUNT, 0);
         Advertisement.Show();
     }

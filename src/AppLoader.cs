@@ -14,7 +14,7 @@ public class AppLoader : MonoBehaviour
 
     private int currentStage;
     private float rotationAngle;
-    private float rotationAngle2;
+    private float counterAngle;
     private bool loading = true;
     private int tickMiss = MAX_TICK_MISS;
     private float backFadeIv = 1f;
@@ -46,8 +46,8 @@ public class AppLoader : MonoBehaviour
         // length, so gears needs twice that many entries.
         if (currentStage < gearsRoot.Length)
         {
-            gears[currentStage * 2].gameObject.SetActive(false);
-            gears[currentStage * 2 + 1].gameObject.SetActive(true);
+            gears[currentStage * 2].SetActive(false);
+            gears[currentStage * 2 + 1].SetActive(true);
         }
         tickMiss = MAX_TICK_MISS;
         currentStage++;
@@ -78,37 +78,37 @@ public class AppLoader : MonoBehaviour
             gameObject.SetActive(false);
             return false;
         }
-        backSprite2.color = Color.Lerp(new Color(0f, 0.11764705882352941f, 0.13725490196078433f), new Color(0f, 0f, 0f, 0f),
+        backSprite2.color = Color.Lerp(new Color(0f, 30f / 255f, 35f / 255f), new Color(0f, 0f, 0f, 0f),
             1f - backFadeIv);
         return true;
     }
 
     public void UpdateRotation()
     {
-        this.rotationAngle += Time.deltaTime * 100f;
-        if (this.rotationAngle > 360f)
+        rotationAngle += Time.deltaTime * 100f;
+        if (rotationAngle > 360f)
         {
-            this.rotationAngle -= 360f;
+            rotationAngle -= 360f;
         }
-        if (this.rotationAngle < -0f)
+        if (rotationAngle < 0f)
         {
-            this.rotationAngle += 360f;
+            rotationAngle += 360f;
         }
         // Even-indexed gears turn the other way, offset by 30 degrees, so neighbours appear
         // meshed.
-        rotationAngle2 = -this.rotationAngle + 30f;
-        for (int i = 0; i < this.gearsRoot.Length; i++)
+        counterAngle = -rotationAngle + 30f;
+        for (int i = 0; i < gearsRoot.Length; i++)
         {
-            float angle = this.rotationAngle;
+            float angle = rotationAngle;
             if (i%2 == 0)
             {
-                angle = rotationAngle2;
+                angle = counterAngle;
                 
             }
             // The rotation is reset before Rotate so the angle is absolute rather than accumulated
             // each frame.
-            this.gearsRoot[i].transform.localRotation = Quaternion.identity;
-            this.gearsRoot[i].transform.Rotate(Vector3.back, angle, Space.Self);    
+            gearsRoot[i].transform.localRotation = Quaternion.identity;
+            gearsRoot[i].transform.Rotate(Vector3.back, angle, Space.Self);    
         }
     }
 }

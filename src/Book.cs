@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,8 +19,8 @@ public class Book
 
 	private List<ShapesOrganizer> _tabOrganizers;
 
-	public int Rows = 4;
-	public int Cols = 3;
+	public int LevelsPerRow = 4;
+	public int RowsPerPage = 3;
 	public int LevelsPerPage = 12;
 
 	public Mode Mode { get; set; }
@@ -38,19 +37,19 @@ public class Book
 		{
 			_tabOrganizers = value;
 			shapes = new List<ShapePattern>();
-			var count = 0;
-			var tabCounter = 0;
+			var levelIndex = 0;
+			var tabIndex = 0;
 			// Interleaves levels round-robin across tabs (tab0[0], tab1[0], tab2[0], tab0[1]...);
 			// the loop stops at the first tab that runs out, so later levels of longer tabs are
 			// left out.
-			while (count < _tabOrganizers[tabCounter].Levels.Count)
+			while (levelIndex < _tabOrganizers[tabIndex].Levels.Count)
 			{
-				shapes.Add(_tabOrganizers[tabCounter].Levels[count]);
-				tabCounter++;
-				if (tabCounter >= _tabOrganizers.Count)
+				shapes.Add(_tabOrganizers[tabIndex].Levels[levelIndex]);
+				tabIndex++;
+				if (tabIndex >= _tabOrganizers.Count)
 				{
-					tabCounter = 0;
-					count++;
+					tabIndex = 0;
+					levelIndex++;
 				}
 			}
 
@@ -176,22 +175,21 @@ public class Book
 
 	public bool IsLocked(ShapePattern shapePattern)
 	{
-		int shapesIndex;
 		// In untabbed mode a level is open if it is first, its predecessor has a score, or it
 		// already has its own score.
 		if (_currentTab == -1)
 		{
-			shapesIndex = shapes.IndexOf(shapePattern);
+			int shapesIndex = shapes.IndexOf(shapePattern);
 			return shapesIndex != 0 && DataStorage.GetLevelScore(shapes[shapesIndex - 1]) == 0 &&
 			       DataStorage.GetLevelScore(shapePattern) == 0;
 		}
 		else
 		{
-			var organiser = GetShapeOrganizer(shapePattern);
-			int tabLevelsIndex = organiser.Levels.IndexOf(shapePattern);
+			var organizer = GetShapeOrganizer(shapePattern);
+			int tabLevelsIndex = organizer.Levels.IndexOf(shapePattern);
 			// In tabbed mode only the predecessor within the same tab decides; the level's own
 			// score is not checked.
-			return tabLevelsIndex != 0 && DataStorage.GetLevelScore(organiser.Levels[tabLevelsIndex - 1]) == 0;
+			return tabLevelsIndex != 0 && DataStorage.GetLevelScore(organizer.Levels[tabLevelsIndex - 1]) == 0;
 		}
 	}
 
@@ -210,10 +208,9 @@ public class Book
 
 	public ShapePattern NextShape(ShapePattern currentShape)
 	{
-		int shapesIndex;
 		if (_currentTab == -1)
 		{
-			shapesIndex = shapes.IndexOf(currentShape);
+			int shapesIndex = shapes.IndexOf(currentShape);
 			if (shapesIndex + 1 < shapes.Count)
 			{
 				return shapes[shapesIndex + 1];
@@ -269,8 +266,7 @@ public class Book
 		var page = Page;
 		if (page > 0)
 		{
-			page = page - 1;
-			Page = page;
+			Page = page - 1;
 			return true;
 		}
 		return false;
@@ -281,8 +277,7 @@ public class Book
 		var page = Page;
 		if (page < MaxPage)
 		{
-			page = page + 1;
-			Page = page;
+			Page = page + 1;
 			return true;
 		}
 		return false;

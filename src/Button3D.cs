@@ -1,18 +1,17 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Button with sound
+/// <summary>
+/// Button with sound that runs its action on a tap released on itself or on a bound key, unless
+/// blocked or inactive.
+/// </summary>
 public class Button3D : MonoBehaviour, IInput
 {
-    /// <summary>
-    /// Button that runs its action on a tap released on itself or on a bound key, unless blocked or
-    /// inactive.
-    /// </summary>
-    public static Vector3 BUTTON_SCALE = 1.0f * Vector3.one;
+    public static Vector3 BUTTON_SCALE = Vector3.one;
     public static Vector3 ICON_SCALE = 0.67f * Vector3.one;
 
     private int _sound;
-    private bool _block = false;
+    private bool _block;
 
     /// <summary>
     /// Registry of live buttons. AddButton ignores duplicates, and RemoveButton does nothing for an
@@ -50,7 +49,7 @@ public class Button3D : MonoBehaviour, IInput
             if (iconRenderer != null)
             {
                 // Material index 0 is used when unblocked, 1 when blocked.
-                iconRenderer.material = GemMaterial.Instance.ButtonMaterials[!_block ? 0 : 1];
+                iconRenderer.material = GemMaterial.Instance.ButtonMaterials[_block ? 1 : 0];
             }
         }
     }
@@ -64,7 +63,7 @@ public class Button3D : MonoBehaviour, IInput
     /// </summary>
     public static Button3D CreateIconButton(string icon, string back, IAction actionListener, Action action)
     {
-        Button3D r = ToolkitUtils.CreateScriptedObject<Button3D>(null, "Button3D");
+        Button3D button = ToolkitUtils.CreateScriptedObject<Button3D>(null, "Button3D");
 
         GameObject g;
 
@@ -72,38 +71,38 @@ public class Button3D : MonoBehaviour, IInput
         if (back != null)
         {
             g = ToolkitUtils.InstantiateResource(back);
-            g.transform.parent = r.transform;
+            g.transform.parent = button.transform;
             g.transform.localPosition = Vector3.zero;
             g.transform.localScale = Vector3.one;
-            r.BackObject = g;
+            button.BackObject = g;
         }
 
         // Icon
         if (icon != null)
         {
             g = ToolkitUtils.InstantiateResource(icon);
-            g.transform.parent = r.transform;
+            g.transform.parent = button.transform;
             g.transform.localPosition = Vector3.zero;
             // Turned 180 degrees about y so the icon faces the camera side the backing faces.
             g.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
             g.transform.localScale = Vector3.one;
-            r.IconObject = g;
-            r.iconRenderer = g.GetComponentInChildren<MeshRenderer>(true);
+            button.IconObject = g;
+            button.iconRenderer = g.GetComponentInChildren<MeshRenderer>(true);
         }
 
-        BoxCollider c = r.gameObject.AddComponent<BoxCollider>();
+        BoxCollider c = button.gameObject.AddComponent<BoxCollider>();
         // Thin box, 1.25 square and 0.3 deep, centered on the button, used for raycast picking.
         c.size = new Vector3(1.25f, 1.25f, 0.3f);
-        c.center = new Vector3(0.0f, 0.0f, 0.0f);
-        r.InitButton(action, actionListener);
+        c.center = Vector3.zero;
+        button.InitButton(action, actionListener);
 
-        return r;
+        return button;
     }
 
-    public void InitButton(Action action, IAction aListener)
+    public void InitButton(Action action, IAction listener)
     {
         this.Action = action;
-        this.actionListener = aListener;
+        this.actionListener = listener;
         // Picks up whichever collider is on the object, not necessarily the one CreateIconButton
         // added.
         this.ButtonCollider = GetComponent<Collider>();

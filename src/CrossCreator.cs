@@ -16,8 +16,7 @@ public class CrossCreator
         float star_length = 1f;
         float star_thickness = 0.1f;
 
-        int i;
-        for (i = 0; i < 4; i++) {
+        for (int i = 0; i < 4; i++) {
             // Each arm is rotated by i·90° about Z, so the four arms point up, left, down and
             // right.
             vertexList.Add(Quaternion.Euler(0, 0, i * 90) * new Vector3(-star_radius, star_radius, 0));
@@ -33,29 +32,26 @@ public class CrossCreator
 
         // Triangle indices are sequential, 24 vertices making 8 triangles. UV maps x,y from [-1,1]
         // to [0,1]: the tip (0,1) gets UV (0.5,1).
-        for (i = 0; i < vertexList.Count; i++) {
+        for (int i = 0; i < vertexList.Count; i++) {
             triangles.Add(i);
             uvList.Add(0.5f * (vertexList[i] + new Vector3(1, 1, 0)));
         }
                
-        GameObject gem = new GameObject("GemMesh");
+        GameObject star = new GameObject("GemMesh");
 
-        MeshFilter meshFilter = gem.AddComponent<MeshFilter>();
-        MeshRenderer meshRenderer = gem.AddComponent<MeshRenderer>() as MeshRenderer;
+        MeshFilter meshFilter = star.AddComponent<MeshFilter>();
+        MeshRenderer meshRenderer = star.AddComponent<MeshRenderer>();
 
         meshRenderer.sharedMaterial = material;
 
-        Vector3[] vertices = vertexList.ToArray();
-        Vector2[] uvs = uvList.ToArray();
-        int[] tris = triangles.ToArray();
         Mesh mesh = new Mesh();
         meshFilter.mesh = mesh;
-        mesh.vertices = vertices;
-        mesh.uv = uvs;
-        mesh.triangles = tris;
+        mesh.vertices = vertexList.ToArray();
+        mesh.uv = uvList.ToArray();
+        mesh.triangles = triangles.ToArray();
         mesh.RecalculateBounds();
         mesh.RecalculateNormals();
-        return gem;
+        return star;
     }
 
 }

@@ -103,21 +103,21 @@ public class DataStorage
         var counter = PlayerPrefs.GetInt(KEY_TOOL_COUNTER + tool);
         ++counter;
         // Every third chest for a tool awards one extra of that tool and resets the counter.
-        if (counter >= 3)
+        if (counter >= PuzzleInlay.BONUS_TOOL_FREQ)
         {
             bonus = true;
             counter = 0;
-            var pref = GetTool(tool);
-            ++pref;
-            SetTool(tool, pref);
+            var toolCount = GetTool(tool);
+            ++toolCount;
+            SetTool(tool, toolCount);
         }
         PlayerPrefs.SetInt(KEY_TOOL_COUNTER + tool, counter);
         return bonus;
     }
 
-    public static int GetChestPieces(Shape type)
+    public static int GetChestPieces(Shape shape)
     {
-        return PlayerPrefs.GetInt(KEY_CHEST_PIECES + type);
+        return PlayerPrefs.GetInt(KEY_CHEST_PIECES + shape);
     }
 
     public static void SetModeStorage(Mode bookType, int pieces)
@@ -183,8 +183,7 @@ public class DataStorage
     public static void UpdateBookStats(Book book)
     {
         int gauge = 0;
-        int i;
-        for (i = 0; i < book.TabOrganizers.Count; i++)
+        for (int i = 0; i < book.TabOrganizers.Count; i++)
         {
             gauge += GetOrganizerStats(book.TabOrganizers[i]);
         }

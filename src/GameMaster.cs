@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Bootstraps the app from Update: runs the staged loader one step per frame, then drives input,
@@ -36,7 +35,7 @@ public class GameMaster : MonoBehaviour
             InputState.ResetState();
         }
     }
-    private bool _inputEnabled = false;
+    private bool _inputEnabled;
 
     private void Start() {
         Debug.Log("HELLO INLAY");
@@ -47,7 +46,7 @@ public class GameMaster : MonoBehaviour
         RenderSettings.ambientLight = new Color(0.5f, 0.5f, 0.5f);
     }
 
-    private static int uniqueId = 0;
+    private static int uniqueId;
 
     private string codeString = "s";
 
@@ -71,7 +70,7 @@ public class GameMaster : MonoBehaviour
 
         MenuCamera = camHolder.GetComponent<Camera>();
         // GetChild(0) throws when the camera prefab has no children rather than returning null, so
-        // the fallback to MenuCamera only guards a child without a Camera-less result.
+        // the fallback to MenuCamera is never taken.
         GameCamera = camHolder.transform.GetChild(0) != null ? camHolder.transform.GetChild(0).GetComponent<Camera>() : MenuCamera;
 
         Camera[] cameras = camHolder.GetComponentsInChildren<Camera>(true);
@@ -105,13 +104,12 @@ public class GameMaster : MonoBehaviour
         switch (stage) {
             case 0: {
                 DataStorage.InitData();
-                GemMaterial mat = new GemMaterial();
-                mat.InitInstance();
+                new GemMaterial().InitInstance();
 
                 sounds.InitInstance();
                 // Order must match the Sound enum: index i is played for the enum value i, so
                 // inserting or reordering here remaps every effect.
-                string[] SFX = { 
+                string[] sfx = { 
                     "Builder_Game_Switch_Tiny_10", //0 block create
                     "magic_spell_book_page_flips_13_2", //1 pool fill,
                     "magic_spell_book_page_flips_13_2", //2 kingdom fill,
@@ -133,17 +131,16 @@ public class GameMaster : MonoBehaviour
                     "footstep_wood_walk_14_2", // 18 vault free move
                     "Builder_Game_Stone_Break_Small_3_2"   //19 vault free end
                 };
-                int i;
-                for (i = 0; i < SFX.Length; i++) SFX[i] = "Sounds/Sfx/" + SFX[i];
+                for (int i = 0; i < sfx.Length; i++) sfx[i] = "Sounds/Sfx/" + sfx[i];
 
-                string[] Music = new string[]{
+                string[] music = new string[]{
                     "Sounds/MusicMenu/day-by-day",
                     "Sounds/MusicMenu/exhale",
                     "Sounds/MusicGame/moonlight-dance",
                     "Sounds/MusicGame/peaceful-now",
                     "Sounds/MusicGame/venus-isle",
                 };
-                Sounds.instance.SetSoundsToLoad(SFX, Music);
+                Sounds.instance.SetSoundsToLoad(sfx, music);
                 Create3DCamera();
                 break;
             }

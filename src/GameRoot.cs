@@ -20,7 +20,7 @@ public class GameRoot : MonoBehaviour
         rootPlacement.transform.localScale = ROOT_SCALE * Vector3.one;
         rootPlacement.transform.localPosition = new Vector3(0, 1.25f, 0);
         transform.parent = rootPlacement.transform;
-        transform.localScale = 1 * Vector3.one;
+        transform.localScale = Vector3.one;
         transform.localPosition = Vector3.zero;
 
         visualStorage = new GameObject("VisualStorage");
@@ -57,8 +57,8 @@ public class GameRoot : MonoBehaviour
     /// gives the top-centre of the view at depth 40, in root local space.
     /// </summary>
     public Vector3 GetLocalTop() {
-        Vector3 LoaclZeroWorldPos = this.transform.position - GameMaster.Instance.GameCamera.transform.position;
-        float forwardLength = Vector3.Dot(LoaclZeroWorldPos, GameMaster.Instance.GameCamera.transform.forward.normalized);
+        Vector3 rootOffset = this.transform.position - GameMaster.Instance.GameCamera.transform.position;
+        float forwardLength = Vector3.Dot(rootOffset, GameMaster.Instance.GameCamera.transform.forward.normalized);
 
         Vector3 pos = GameMaster.Instance.GameCamera.ViewportToWorldPoint(
             new Vector3(0.5f, 1.0f, forwardLength));
@@ -66,8 +66,8 @@ public class GameRoot : MonoBehaviour
     }
 
     public Vector3 GetLocalBottom() {
-        Vector3 LoaclZeroWorldPos = this.transform.position - GameMaster.Instance.GameCamera.transform.position;
-        float forwardLength = Vector3.Dot(LoaclZeroWorldPos, GameMaster.Instance.GameCamera.transform.forward.normalized);
+        Vector3 rootOffset = this.transform.position - GameMaster.Instance.GameCamera.transform.position;
+        float forwardLength = Vector3.Dot(rootOffset, GameMaster.Instance.GameCamera.transform.forward.normalized);
 
         Vector3 pos = GameMaster.Instance.GameCamera.ViewportToWorldPoint(
             new Vector3(0.5f, 0.0f, forwardLength));
@@ -79,12 +79,11 @@ public class GameRoot : MonoBehaviour
     /// to root local space.
     /// </summary>
     public Vector3 GetMouseLocalPos() {
-        Vector3 LoaclZeroWorldPos = this.transform.position - GameMaster.Instance.GameCamera.transform.position;
-        float forwardLength = Vector3.Dot(LoaclZeroWorldPos, GameMaster.Instance.GameCamera.transform.forward.normalized);
+        Vector3 rootOffset = this.transform.position - GameMaster.Instance.GameCamera.transform.position;
+        float forwardLength = Vector3.Dot(rootOffset, GameMaster.Instance.GameCamera.transform.forward.normalized);
 
         Vector3 pos = GameMaster.Instance.GameCamera.ScreenToWorldPoint(
             new Vector3(InputState.touchPos.x, InputState.touchPos.y, forwardLength));
-        pos = this.transform.InverseTransformPoint(pos);
-        return pos;
+        return this.transform.InverseTransformPoint(pos);
     }
 }

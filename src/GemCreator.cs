@@ -13,42 +13,41 @@ public class GemCreator {
 	public static Vector2 MAX;
 	
 	public static Vector3 GetPolyUv(Vector3 localPos){
-			Vector3 uv = new Vector3((localPos.x-MIN.x)/(MAX.x-MIN.x), 
+			return new Vector3((localPos.x-MIN.x)/(MAX.x-MIN.x), 
 		                         (localPos.y-MIN.y)/(MAX.y-MIN.y));
-			return uv;
 		}
 		/// <summary>
 		/// Maps a point into one cell of a 4x4 texture atlas. The cell is filled to 90 percent and
-		/// offset by 0.0125, which leaves a margin around it. For example, sel 5 gives column 1,
+		/// offset by 0.0125, which leaves a margin around it. For example, cell 5 gives column 1,
 		/// row 1, so u and v both run from 0.2625 to 0.4875.
 		/// </summary>
-		public static Vector3 GetPolyUv(Vector3 localPos,int sel){
+		public static Vector3 GetPolyUv(Vector3 localPos,int cell){
 			int widthCount = 4;
 			int heightCount = 4;
 			Vector3 uv = new Vector3((localPos.x-MIN.x)/(MAX.x-MIN.x), 
 		                         (localPos.y-MIN.y)/(MAX.y-MIN.y));
-			float stepWidth = (1.0f)/widthCount;
-			float stepHeight = (1.0f)/heightCount;
+			float stepWidth = 1.0f/widthCount;
+			float stepHeight = 1.0f/heightCount;
 			uv.x /= widthCount;
 			uv.y /= heightCount;
-			uv.x *= (0.9f);
-			uv.y *= (0.9f);
-			uv.x+=(sel%widthCount)*stepWidth + 0.0125f;
-			uv.y+=(sel/widthCount)*stepHeight + 0.0125f;
+			uv.x *= 0.9f;
+			uv.y *= 0.9f;
+			uv.x+=(cell%widthCount)*stepWidth + 0.0125f;
+			uv.y+=(cell/widthCount)*stepHeight + 0.0125f;
 			return uv;
 		}
 	/// <summary>
 	/// An empty list leaves MIN at float.MaxValue and MAX at float.MinValue, so any later UV would
 	/// be meaningless. If all points share an x or a y, the division in GetPolyUv is by zero.
 	/// </summary>
-	public static void CountMinMax(List<Vector3> vertecList){
+	public static void CountMinMax(List<Vector3> vertexList){
 		MIN = new Vector2(float.MaxValue,float.MaxValue);
 		MAX = new Vector2(float.MinValue,float.MinValue);
-		for(int i=0;i<vertecList.Count;i++) {
-			if(vertecList[i].x < MIN.x)MIN.x = vertecList[i].x;
-			if(vertecList[i].x > MAX.x)MAX.x = vertecList[i].x;
-			if(vertecList[i].y < MIN.y)MIN.y = vertecList[i].y;
-			if(vertecList[i].y > MAX.y)MAX.y = vertecList[i].y;
+		for(int i=0;i<vertexList.Count;i++) {
+			if(vertexList[i].x < MIN.x)MIN.x = vertexList[i].x;
+			if(vertexList[i].x > MAX.x)MAX.x = vertexList[i].x;
+			if(vertexList[i].y < MIN.y)MIN.y = vertexList[i].y;
+			if(vertexList[i].y > MAX.y)MAX.y = vertexList[i].y;
 		}
 	}
 	
@@ -64,7 +63,7 @@ public class GemCreator {
 		List<Vector2> newUV = new List<Vector2>();
 		
 		float depth = 0.3f;
-		float half = 0.1f;
+		float bevelDepth = 0.1f;
 		
 		// UVs are normalised against the outer back border, so the front and bevel points map
 		// inside the same square.
@@ -75,7 +74,7 @@ public class GemCreator {
 			newTriangles.Add(newTriangles.Count);
 			newUV.Add(GetPolyUv(frontList[i],0));
 		}
-		int innerCount = 1;
+		int cell = 1;
 		for(int i=0;i<frontBorderList.Count;i++) {
 			// The modulo wraps the last edge back to the first point, closing the ring.
 			int j = (i + 1) % frontBorderList.Count;//next Index
@@ -83,82 +82,78 @@ public class GemCreator {
 			//FRONT quad 1
 			newVertices.Add(new Vector3(frontBorderList[i].x,frontBorderList[i].y,-depth));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(frontBorderList[i],innerCount));
+			newUV.Add(GetPolyUv(frontBorderList[i],cell));
 			
 			//BACK  quad 1
-			newVertices.Add(new Vector3(backBorderList[i].x,backBorderList[i].y,-half));
+			newVertices.Add(new Vector3(backBorderList[i].x,backBorderList[i].y,-bevelDepth));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(backBorderList[i],innerCount));
+			newUV.Add(GetPolyUv(backBorderList[i],cell));
 			
 			//FRONT quad 2
 			newVertices.Add(new Vector3(frontBorderList[j].x,frontBorderList[j].y,-depth));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(frontBorderList[j],innerCount));
+			newUV.Add(GetPolyUv(frontBorderList[j],cell));
 			
 			newVertices.Add(new Vector3(frontBorderList[j].x,frontBorderList[j].y,-depth));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(frontBorderList[j],innerCount));
+			newUV.Add(GetPolyUv(frontBorderList[j],cell));
 			
 			//BACK quad 2
-			newVertices.Add(new Vector3(backBorderList[i].x,backBorderList[i].y,-half));
+			newVertices.Add(new Vector3(backBorderList[i].x,backBorderList[i].y,-bevelDepth));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(backBorderList[i],innerCount));
+			newUV.Add(GetPolyUv(backBorderList[i],cell));
 			
-			newVertices.Add(new Vector3(backBorderList[j].x,backBorderList[j].y,-half));
+			newVertices.Add(new Vector3(backBorderList[j].x,backBorderList[j].y,-bevelDepth));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(backBorderList[j],innerCount));
+			newUV.Add(GetPolyUv(backBorderList[j],cell));
 			
 			// Each bevel edge takes the next atlas cell, beginning at 1 because cell 0 belongs to
 			// the front face. A ring of more than 15 edges runs past the 16 cells.
-			innerCount++;
+			cell++;
 		}
-		// The rim joins z = -half down to z = 0 with two triangles per edge, continuing the cell
-		// numbering after the bevel.
+		// The rim joins z = -bevelDepth down to z = 0 with two triangles per edge, continuing the
+		// cell numbering after the bevel.
 		for(int i=0;i<backBorderList.Count;i++) {
 			int j = (i + 1) % backBorderList.Count;//next Index
 			//BORDER
-			newVertices.Add(new Vector3(backBorderList[i].x,backBorderList[i].y,-half));
+			newVertices.Add(new Vector3(backBorderList[i].x,backBorderList[i].y,-bevelDepth));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(backBorderList[i],innerCount));
+			newUV.Add(GetPolyUv(backBorderList[i],cell));
 			
 			newVertices.Add(new Vector3(backBorderList[i].x,backBorderList[i].y,0));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(backBorderList[i],innerCount));
+			newUV.Add(GetPolyUv(backBorderList[i],cell));
 			
-			newVertices.Add(new Vector3(backBorderList[j].x,backBorderList[j].y,-half));
+			newVertices.Add(new Vector3(backBorderList[j].x,backBorderList[j].y,-bevelDepth));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(backBorderList[j],innerCount));
+			newUV.Add(GetPolyUv(backBorderList[j],cell));
 			
-			newVertices.Add(new Vector3(backBorderList[j].x,backBorderList[j].y,-half));
+			newVertices.Add(new Vector3(backBorderList[j].x,backBorderList[j].y,-bevelDepth));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(backBorderList[j],innerCount));
+			newUV.Add(GetPolyUv(backBorderList[j],cell));
 			
 			newVertices.Add(new Vector3(backBorderList[i].x,backBorderList[i].y,0));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(backBorderList[i],innerCount));
+			newUV.Add(GetPolyUv(backBorderList[i],cell));
 			
 			newVertices.Add(new Vector3(backBorderList[j].x,backBorderList[j].y,0));
 			newTriangles.Add(newTriangles.Count);
-			newUV.Add(GetPolyUv(backBorderList[j],innerCount));
-			innerCount++;
+			newUV.Add(GetPolyUv(backBorderList[j],cell));
+			cell++;
 		}
 		
-		GameObject reff = new GameObject("GemMesh");
-		MeshFilter filter = reff.AddComponent<MeshFilter>();
-		
-		Vector3[] verices = newVertices.ToArray();
-		int[] tris = newTriangles.ToArray();
-		Vector2[] uvs = newUV.ToArray();
+		GameObject gem = new GameObject("GemMesh");
+		MeshFilter filter = gem.AddComponent<MeshFilter>();
 		
 		Mesh mesh = new Mesh();
 		filter.mesh = mesh;
-		mesh.vertices = verices;
-		mesh.uv = uvs;
-		mesh.triangles = tris;
+		mesh.vertices = newVertices.ToArray();
+		mesh.uv = newUV.ToArray();
+		mesh.triangles = newTriangles.ToArray();
 		mesh.RecalculateBounds();
 		// Vertices are not shared, so the recalculated normals stay faceted for each triangle.
 		mesh.RecalculateNormals();
-		return 	reff;	
+		return 	gem;	
 	}
 	public static MeshRenderer SetGemMaterial (GameObject gemObject, Material material) {
 		MeshRenderer renderer = gemObject.AddComponent<MeshRenderer>();
@@ -193,38 +188,35 @@ public class GemCreator {
 			i++;
 		}
 		
-		GameObject reff = new GameObject("GemMesh");
-		MeshFilter filter = reff.AddComponent<MeshFilter>();
-		MeshRenderer renderer = reff.AddComponent<MeshRenderer>(); 
+		GameObject gem = new GameObject("GemMesh");
+		MeshFilter filter = gem.AddComponent<MeshFilter>();
+		MeshRenderer renderer = gem.AddComponent<MeshRenderer>(); 
 		renderer.sharedMaterial = material;	
-		Vector3[] verices = verticesList.ToArray();
-		Vector2[] uvs = newUV.ToArray();
-		int[] tris = newTriangles.ToArray();
 		Mesh mesh = new Mesh();
 		filter.mesh = mesh;
-		mesh.vertices = verices;
-		mesh.uv = uvs;
-		mesh.triangles = tris;
+		mesh.vertices = verticesList.ToArray();
+		mesh.uv = newUV.ToArray();
+		mesh.triangles = newTriangles.ToArray();
 		mesh.RecalculateBounds();
 		mesh.RecalculateNormals();
-		return 	reff;
+		return 	gem;
 	}
 	
 	/// <summary>
 	/// Splits each group of four vertices into triangles (0,1,2) and (0,2,3). The count should be a
 	/// multiple of 4, or the indices will run past the end of the list.
 	/// </summary>
-	public static List<int> GetQuadTri(List<Vector3> vec) {
-		List<int> list = new List<int>();
-		for(int i=0;i<vec.Count;i+=4) {
-			list.Add(i);
-			list.Add(i+1);
-			list.Add(i+2);			
-			list.Add(i);			
-			list.Add(i+2);			
-			list.Add(i+3);			
+	public static List<int> GetQuadTri(List<Vector3> vertices) {
+		List<int> triangles = new List<int>();
+		for(int i=0;i<vertices.Count;i+=4) {
+			triangles.Add(i);
+			triangles.Add(i+1);
+			triangles.Add(i+2);			
+			triangles.Add(i);			
+			triangles.Add(i+2);			
+			triangles.Add(i+3);			
 		}
-		return list;
+		return triangles;
 	}
 	
 	

@@ -58,7 +58,7 @@ public abstract class GemGeometry {
     /// </summary>
     public abstract Vector3 GetCenterPosition(int x, int y, int r);
     /// <summary>
-    /// mash vertex for the back layer
+    /// mesh vertex for the back layer
     /// </summary>
     public abstract Vector3[] GetBackVert();
     /// <summary>
@@ -90,7 +90,7 @@ public abstract class GemGeometry {
     public abstract Vector3[] GetFrontPoly();
 
     /// <summary>
-    /// takes th front poly vertex array as an input
+    /// takes the front poly vertex array as an input
     /// </summary>
     /// <param name="table">gem cell-filling table</param>
     public abstract List<Vector3> GetFrontVert(int[,] table);
@@ -124,14 +124,14 @@ public abstract class GemGeometry {
     }
 
     /// <summary>
-    /// the fillind method flag
+    /// the filling method flag
     /// </summary>
     public virtual int GetRotationId(int x, int y, int mod) {
         return 1;
     }
 
     /// <summary>
-    /// gets poly mesh uv frame of the back layes
+    /// gets poly mesh uv frame of the back layer
     /// </summary>
     public virtual Vector3 GetBackUv(int i) {
         return Vector3.zero;
@@ -169,25 +169,25 @@ public abstract class GemGeometry {
     public virtual int[,] TrimTable(int[,] tab) {
         // These start at the extreme int values so that the first non-zero cell sets all four
         // bounds.
-        int mixX=int.MaxValue;
-        int mixY=int.MaxValue;
-        int mxX=int.MinValue;
-        int mxY=int.MinValue;
+        int minX=int.MaxValue;
+        int minY=int.MaxValue;
+        int maxX=int.MinValue;
+        int maxY=int.MinValue;
         int x,y;
         for (x=0;x<tab.GetLength(1);x++) {
             for (y=0;y<tab.GetLength(0);y++) {
                 if (tab[y,x]!=0) {
-                    if (x<mixX) {
-                        mixX=x;
+                    if (x<minX) {
+                        minX=x;
                     }
-                    if (x>mxX) {
-                        mxX=x;
+                    if (x>maxX) {
+                        maxX=x;
                     }
-                    if (y<mixY) {
-                        mixY=y;
+                    if (y<minY) {
+                        minY=y;
                     }
-                    if (y>mxY) {
-                        mxY=y;
+                    if (y>maxY) {
+                        maxY=y;
                     }
                 }
             }
@@ -195,13 +195,13 @@ public abstract class GemGeometry {
         // If the table has no non-zero cell, the bounds stay at their start values. The size
         // expression then overflows and the array allocation throws, so callers must pass at least
         // one filled cell.
-        int[,] ret=new int[mxY-mixY+1,mxX-mixX+1];
+        int[,] ret=new int[maxY-minY+1,maxX-minX+1];
         for (x=0;x<tab.GetLength(1);x++) {
             for (y=0;y<tab.GetLength(0);y++) {
                 if (tab[y,x]!=0) {
                     // Cell values are copied unchanged, shifted so the filled area starts at
                     // [0,0]. For example, a single filled cell at [2,3] becomes a 1x1 table.
-                    ret[y-mixY,x-mixX]=tab[y,x];
+                    ret[y-minY,x-minX]=tab[y,x];
                 }
             }
         }

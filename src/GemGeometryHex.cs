@@ -12,7 +12,7 @@ public class GemGeometryHex : GemGeometry {
 	/// Evaluates to a*sqrt(3)/2, which is about 0.693 for a = 0.8. This is the distance between
 	/// flat sides, so one row step.
 	/// </summary>
-	public static float hex_h = 2 * (.5f * hex_a * Mathf.Sqrt(3f)) / 2f;
+	public static float hex_h = .5f * hex_a * Mathf.Sqrt(3f);
 
 	public GemGeometryHex()
 	{
@@ -114,8 +114,7 @@ public class GemGeometryHex : GemGeometry {
 					Vector3[] rotClone = GemMath.RotateByAngle(GetBackVert(), 180*(table[cy,cx]-1));
 					// RotateByAngle returns the array that SetMatrixPos shifts in place, so the
 					// template arrays from GetBackVert are never shared.
-					Vector3[] add = SetMatrixPos(rotClone, cx, cy, table[cy,cx]);
-					verts.AddRange(add);
+					verts.AddRange(SetMatrixPos(rotClone, cx, cy, table[cy,cx]));
 				}
 			}
 		}
@@ -131,8 +130,7 @@ public class GemGeometryHex : GemGeometry {
 				if(table[cy,cx]!=0)
 				{
 					Vector3[] rotClone = GemMath.RotateByAngle(GetBackPoly(), 180*(table[cy,cx]-1));
-					Vector3[] add = SetMatrixPos(rotClone, cx, cy, table[cy,cx]);
-					verts.AddRange(add);
+					verts.AddRange(SetMatrixPos(rotClone, cx, cy, table[cy,cx]));
 				}
 			}
 		}
@@ -149,8 +147,7 @@ public class GemGeometryHex : GemGeometry {
 				if(table[cy,cx]!=0)
 				{
 					Vector3[] rotClone = GemMath.RotateByAngle(GetFrontVert(), 180*(table[cy,cx]-1));
-					Vector3[] add = SetMatrixPos(rotClone, cx, cy, table[cy,cx]);
-					verts.AddRange(add);
+					verts.AddRange(SetMatrixPos(rotClone, cx, cy, table[cy,cx]));
 				}
 			}
 		}
@@ -166,8 +163,7 @@ public class GemGeometryHex : GemGeometry {
 				if(table[cy,cx]!=0)
 				{
 					Vector3[] rotClone = GemMath.RotateByAngle(GetFrontPoly(), 180*(table[cy,cx]-1));
-					Vector3[] add = SetMatrixPos(rotClone, cx, cy, table[cy,cx]);
-					verts.AddRange(add);
+					verts.AddRange(SetMatrixPos(rotClone, cx, cy, table[cy,cx]));
 				}
 			}
 		}
@@ -194,31 +190,30 @@ public class GemGeometryHex : GemGeometry {
 		int shiftX = 0;
 		int shiftY = 10;
 		
-		bool got = false;
+		bool done = false;
 		int step = 0;
 
-		while (!got)
+		while (!done)
 		{
 
-			for (int russX = 0; russX < sourceTab.GetLength(1); russX++)
+			for (int px = 0; px < sourceTab.GetLength(1); px++)
 			{
 				int dx = shiftX+step;
 
 				// Each source column is drawn along a diagonal on the hex grid. Every second step
 				// moves the row up by one.
-				int dy = shiftY - russX + step/2;
+				int dy = shiftY - px + step/2;
 
-				int px = russX;
 				// Off-table (py,px) pairs read as 0 through GetTableCell, so early steps with
 				// negative py write empty cells.
-				int py = step - (russX + 1)/2 ;
+				int py = step - (px + 1)/2 ;
 
 				tabRes[dy,dx] = GetTableCell(sourceTab, py, px);
 				tilesRes[dy,dx] = GetTableCell(sourceTiles, py, px);
 				
 				// The loop stops only after the last source cell (bottom-right) has been copied.
 				if(px == sourceTab.GetLength(1) - 1 && py == sourceTab.GetLength(0) - 1)
-					got = true;
+					done = true;
 
 			}
 			step++;
@@ -307,26 +302,26 @@ public class GemGeometryHex : GemGeometry {
 			back.RemoveAt(0);
 		}
 
-		int fail = 0;
+		int passes = 0;
 		// Cells that touch the loop in fewer than two corners are skipped and retried on later
 		// passes. The counter caps this if some cells never connect.
-		while(back.Count > 0 && fail < 10000)
+		while(back.Count > 0 && passes < 10000)
 		{
-			fail++;
+			passes++;
 
-			int q = 0;
-			for (int j = 0; j < back.Count && q < 2; j+=vertexCount)
+			int sharedCorners = 0;
+			for (int j = 0; j < back.Count && sharedCorners < 2; j+=vertexCount)
 			{
-				q = 0;
+				sharedCorners = 0;
 				for (int i = j; i < j+vertexCount; i++)
 				{
 					if(GemMath.GetWeldable(bottomNormal, back[i]) >= 0)
-						q++;
+						sharedCorners++;
 				}
 	
 				// Requiring at least 2 and at most 5 shared corners means the cell shares an edge
 				// with the loop. A cell sharing every corner is never merged.
-				if(q >= 2 && q <= vertexCount - 1)
+				if(sharedCorners >= 2 && sharedCorners <= vertexCount - 1)
 				{
 					List<Vector3> addToBottomNormal = new List<Vector3>();
 					List<VectorWeld> addToBottomWelded = new List<VectorWeld>();
@@ -376,8 +371,8 @@ public class GemGeometryHex : GemGeometry {
 										// removed.
 										while(k != h1)
 										{
-											int vv = GemMath.GetWeldable(addToBottomNormal, bottomNormal[k]);
-											bottomWelded[k].WeldVectorWeld(addToBottomWelded[vv]);
+											int weldIndex = GemMath.GetWeldable(addToBottomNormal, bottomNormal[k]);
+											bottomWelded[k].WeldVectorWeld(addToBottomWelded[weldIndex]);
 											bottomNormal.RemoveAt(k);
 											bottomWelded.RemoveAt(k);
 											// A removal before h1 shifts h1 down by one.
@@ -402,7 +397,7 @@ public class GemGeometryHex : GemGeometry {
 
 		// This message is identical in the square file, so the log line alone does not tell the
 		// two apart.
-		if(fail >= 10000)
+		if(passes >= 10000)
 			Debug.Log("[ERROR] FAILSAFE SQR");
 
 		front.Clear();

@@ -87,8 +87,7 @@ public class GemGeometrySqr : GemGeometry {
 					// A 180*(r-1) rotation is symmetric for a square, so it only changes the
 					// vertex order.
 					Vector3[] rotClone = GemMath.RotateByAngle(GetBackVert(), 180*(table[cy,cx]-1));
-					Vector3[] add = SetMatrixPos(rotClone, cx, cy, table[cy,cx]);
-					verts.AddRange(add);
+					verts.AddRange(SetMatrixPos(rotClone, cx, cy, table[cy,cx]));
 				}
 			}
 		}
@@ -104,8 +103,7 @@ public class GemGeometrySqr : GemGeometry {
 				if(table[cy,cx]!=0)
 				{
 					Vector3[] rotClone = GemMath.RotateByAngle(GetBackPoly(), 180*(table[cy,cx]-1));
-					Vector3[] add = SetMatrixPos(rotClone, cx, cy, table[cy,cx]);
-					verts.AddRange(add);
+					verts.AddRange(SetMatrixPos(rotClone, cx, cy, table[cy,cx]));
 				}
 			}
 		}
@@ -122,8 +120,7 @@ public class GemGeometrySqr : GemGeometry {
 				if(table[cy,cx]!=0)
 				{
 					Vector3[] rotClone = GemMath.RotateByAngle(GetFrontVert(), 180*(table[cy,cx]-1));
-					Vector3[] add = SetMatrixPos(rotClone, cx, cy, table[cy,cx]);
-					verts.AddRange(add);
+					verts.AddRange(SetMatrixPos(rotClone, cx, cy, table[cy,cx]));
 				}
 			}
 		}
@@ -139,8 +136,7 @@ public class GemGeometrySqr : GemGeometry {
 				if(table[cy,cx]!=0)
 				{
 					Vector3[] rotClone = GemMath.RotateByAngle(GetFrontPoly(), 180*(table[cy,cx]-1));
-					Vector3[] add = SetMatrixPos(rotClone, cx, cy, table[cy,cx]);
-					verts.AddRange(add);
+					verts.AddRange(SetMatrixPos(rotClone, cx, cy, table[cy,cx]));
 				}
 			}
 		}
@@ -234,25 +230,25 @@ public class GemGeometrySqr : GemGeometry {
 			back.RemoveAt(0);
 		}
 
-		int fail = 0;
-		while(back.Count > 0 && fail < 10000)
+		int passes = 0;
+		while(back.Count > 0 && passes < 10000)
 		{
-			fail++;
+			passes++;
 
 
-			int k = 0;
-			for (int j = 0; j < back.Count && k < 2; j+=4)
+			int sharedCorners = 0;
+			for (int j = 0; j < back.Count && sharedCorners < 2; j+=4)
 			{
-				k = 0;
+				sharedCorners = 0;
 				for (int i = j; i < j+4; i++)
 				{
 					if(GemMath.GetWeldable(bottomNormal, back[i]) >= 0)
-						k++;
+						sharedCorners++;
 				}
 	
 				// A cell sharing 2 or 3 corners shares an edge with the loop. At 4 shared corners
 				// it is never merged.
-				if(k == 2 || k == 3)
+				if(sharedCorners == 2 || sharedCorners == 3)
 				{
 
 					List<Vector3> addToBottomNormal = new List<Vector3>();
@@ -299,23 +295,23 @@ public class GemGeometrySqr : GemGeometry {
 										// Walks forward from just past the inserted corners to the
 										// exit corner. Every loop vertex passed on the way is now
 										// interior to the merged outline.
-										int k1 = (i+1+insertedCount) % bottomNormal.Count;
-										while(k1 != h1)
+										int k = (i+1+insertedCount) % bottomNormal.Count;
+										while(k != h1)
 										{
-											int v11 = GemMath.GetWeldable(addToBottomNormal, bottomNormal[k1]);
+											int weldIndex = GemMath.GetWeldable(addToBottomNormal, bottomNormal[k]);
 
-											bottomWelded[k1].WeldVectorWeld(addToBottomWelded[v11]);
-											bottomNormal.RemoveAt(k1);
-											bottomWelded.RemoveAt(k1);
+											bottomWelded[k].WeldVectorWeld(addToBottomWelded[weldIndex]);
+											bottomNormal.RemoveAt(k);
+											bottomWelded.RemoveAt(k);
 
-											if(k1 < h1)
+											if(k < h1)
 												h1--;
 
-											// Because RemoveAt shifts the next vertex into k1,
-											// stepping back then forward keeps k1 in place, now
+											// Because RemoveAt shifts the next vertex into k,
+											// stepping back then forward keeps k in place, now
 											// wrapped to the shorter loop.
-											k1--;
-											k1 = (k1+1)%bottomNormal.Count;
+											k--;
+											k = (k+1)%bottomNormal.Count;
 										}
 										break;
 									}
@@ -330,7 +326,7 @@ public class GemGeometrySqr : GemGeometry {
 			}
 		}
 
-		if(fail >= 10000)
+		if(passes >= 10000)
 			Debug.Log("[ERROR] FAILSAFE SQR");
 
 

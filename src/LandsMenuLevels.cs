@@ -5,8 +5,8 @@ using UnityEngine.UI;
 public class LandsMenuLevels : MenuBase 
 {
     /// <summary>
-    /// Room the level grid takes on a page; it is split by Rows across and Cols down to give the
-    /// cell spacing.
+    /// Room the level grid takes on a page; it is split by LevelsPerRow across and RowsPerPage
+    /// down to give the cell spacing.
     /// </summary>
     private const float PAGE_WIDTH = 5.2f;
     private const float PAGE_HEIGHT = 6f;
@@ -56,8 +56,8 @@ public class LandsMenuLevels : MenuBase
 
     // Reset Level's color
     public override void LoadMenu() {
-        // Sets up the current book before the level grid reads its PageLevels, Rows, Cols and lock
-        // state.
+        // Sets up the current book before the level grid reads its PageLevels, LevelsPerRow,
+        // RowsPerPage and lock state.
         Book.currentBook.InitBook();
         MaxPages = Book.currentBook.MaxPage + 1;
         PrepareLevels();
@@ -101,10 +101,9 @@ public class LandsMenuLevels : MenuBase
             // REAL PAGE CREATION
             List<ShapePattern> levelsToUse = Book.currentBook.PageLevels;
             Vector3 insidePageOffset = new Vector3 (0.65f, 2f, -0.03f);
-            // Rows is used as the number of columns across and Cols as the number down: with Rows
-            // 4, cells are 5.2 / 4 = 1.3 apart.
-            float xPageSpacing = PAGE_WIDTH / Book.currentBook.Rows;
-            float yPageSpacing = PAGE_HEIGHT / Book.currentBook.Cols;
+            // With 4 levels per row, cells are 5.2 / 4 = 1.3 apart.
+            float xPageSpacing = PAGE_WIDTH / Book.currentBook.LevelsPerRow;
+            float yPageSpacing = PAGE_HEIGHT / Book.currentBook.RowsPerPage;
 
             levelsFrames = new GameObject[levelsToUse.Count];
             for (int count = 0; count < levelsToUse.Count; count ++) {
@@ -113,9 +112,9 @@ public class LandsMenuLevels : MenuBase
                 GameObject levelParent = new GameObject ("Level");
                 levelParent.transform.parent       = page.transform;
                 levelParent.transform.localScale   = 0.1f * Vector3.one;
-                // Cells fill row by row. Integer division gives the row: with Rows 4, level 5 goes
+                // Cells fill row by row. Integer division gives the row: with 4 levels a row, level 5 goes
                 // to column 1, row 1, so x = 1.3 and y = -yPageSpacing, both plus the offset.
-                levelParent.transform.localPosition = new Vector3 (count % Book.currentBook.Rows * xPageSpacing, -count / Book.currentBook.Rows * yPageSpacing, 0f) + insidePageOffset;
+                levelParent.transform.localPosition = new Vector3 (count % Book.currentBook.LevelsPerRow * xPageSpacing, -count / Book.currentBook.LevelsPerRow * yPageSpacing, 0f) + insidePageOffset;
                 // Store the frames in order to select the level
                 levelsFrames[count] = levelParent;
 

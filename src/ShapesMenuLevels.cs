@@ -235,7 +235,7 @@ public class ShapesMenuLevels : MenuBase {
     }
     /// <summary>
     /// Rebuilds the page from PageLevels on every page turn. Cards are filled row by row: card f
-    /// sits in column f % Rows and line f / Rows.
+    /// sits in column f % LevelsPerRow and line f / LevelsPerRow.
     /// </summary>
     private void PrepareLevels() {
         if (page != null) {
@@ -257,10 +257,9 @@ public class ShapesMenuLevels : MenuBase {
 
             Vector3 offset = new Vector3(0.65f, 2f, -0.03f);
 
-            // Rows sets both the column count and the horizontal step here. With 4 Rows, dx = 5.2
-            // / 4 = 1.3.
-            float dx = PAGE_WIDTH / Book.currentBook.Rows;
-            float dy = PAGE_HEIGHT / Book.currentBook.Cols;
+            // With 4 levels per row, dx = 5.2 / 4 = 1.3.
+            float dx = PAGE_WIDTH / Book.currentBook.LevelsPerRow;
+            float dy = PAGE_HEIGHT / Book.currentBook.RowsPerPage;
 
             levelsFrames = new GameObject[pageLevels.Count];
 
@@ -271,7 +270,7 @@ public class ShapesMenuLevels : MenuBase {
                 GameObject leveltData = new GameObject("Level");
                 leveltData.transform.parent = page.transform;
                 leveltData.transform.localScale = 0.1f * Vector3.one;
-                leveltData.transform.localPosition = new Vector3((f % Book.currentBook.Rows) * dx, -(f / Book.currentBook.Rows) * dy, 0) + offset;
+                leveltData.transform.localPosition = new Vector3((f % Book.currentBook.LevelsPerRow) * dx, -(f / Book.currentBook.LevelsPerRow) * dy, 0) + offset;
 
                 levelsFrames[f] = leveltData;
 
