@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,9 +17,9 @@ public class GemGeometryTri : GemGeometry
     /// <summary>
     /// h / 3 is about 0.289, the distance from the centroid of the upward triangle to its base.
     /// </summary>
-    public float rotatedYOffset = h * 1f / 3;
+    public float rotatedYOffset = h / 3;
 
-    public GemGeometryTri() : base()
+    public GemGeometryTri()
     {
         maxRotations = 6;
         // Offset 0 is the cell centre. Six more points follow at radius 0.5, 60 degrees apart,
@@ -81,23 +80,21 @@ public class GemGeometryTri : GemGeometry
     /// </summary>
     public override List<Vector3> GetBackVert(int[,] table)
     {
-        List<Vector3> vectors;
-        int[,] tableA = table;
-        int width = tableA.GetLength(1);
-        int heigh = tableA.GetLength(0);
-        vectors = new List<Vector3>();
+        List<Vector3> vectors = new List<Vector3>();
+        int width = table.GetLength(1);
+        int height = table.GetLength(0);
 
         for (int x = 0; x < width; x++)
         {
-            for (int y = 0; y < heigh; y++)
+            for (int y = 0; y < height; y++)
             {
-                if (tableA[y, x] != 0)
+                if (table[y, x] != 0)
                 {
 
-                    int iRotation = tableA[y, x] - 1;
+                    int iRotation = table[y, x] - 1;
                     // Value 1 gives 0 degrees and value 2 gives 180 degrees.
                     Vector3[] backVerts = GemMath.RotateByAngle(GetBackVert(), iRotation * 180);
-                    Vector3[] vertsMatrix = SetMatrixPos(backVerts, x, y, tableA[y, x]);
+                    Vector3[] vertsMatrix = SetMatrixPos(backVerts, x, y, table[y, x]);
                     vectors.AddRange(vertsMatrix);
 
                 }
@@ -117,22 +114,20 @@ public class GemGeometryTri : GemGeometry
     /// </summary>
     public override List<Vector3> GetFrontVert(int[,] table)
     {
-        List<Vector3> vectors;
-        int[,] tableA = table;
-        int width = tableA.GetLength(1);
-        int heigh = tableA.GetLength(0);
-        vectors = new List<Vector3>();
+        List<Vector3> vectors = new List<Vector3>();
+        int width = table.GetLength(1);
+        int height = table.GetLength(0);
 
         for (int x = 0; x < width; x++)
         {
-            for (int y = 0; y < heigh; y++)
+            for (int y = 0; y < height; y++)
             {
-                if (tableA[y, x] != 0)
+                if (table[y, x] != 0)
                 {
 
-                    int iRotation = tableA[y, x] - 1;
-                    Vector3[] backVerts = GemMath.RotateByAngle(GetFrontVert(), iRotation * 180);
-                    Vector3[] vertsMatrix = SetMatrixPos(backVerts, x, y, tableA[y, x]);
+                    int iRotation = table[y, x] - 1;
+                    Vector3[] frontVerts = GemMath.RotateByAngle(GetFrontVert(), iRotation * 180);
+                    Vector3[] vertsMatrix = SetMatrixPos(frontVerts, x, y, table[y, x]);
                     vectors.AddRange(vertsMatrix);
                 }
             }
@@ -193,9 +188,9 @@ public class GemGeometryTri : GemGeometry
         
         // The origin is the first cell equal to 1, scanning column by column. If there is none, it
         // stays at (0, 0).
-        for(int x = 0; x < sourceTab.GetLength(1) && setOrigin != false; x++)
+        for(int x = 0; x < sourceTab.GetLength(1) && setOrigin; x++)
         {
-            for (int y = 0; y < sourceTab.GetLength(0) && setOrigin != false; y++)
+            for (int y = 0; y < sourceTab.GetLength(0) && setOrigin; y++)
             {
                 if(sourceTab[y, x] == 1)
                 {
@@ -239,8 +234,7 @@ public class GemGeometryTri : GemGeometry
         // C# integer division truncates toward zero, so negative values use (p2 - 1) / 2 to floor.
         // Examples: -1 gives -1, -3 gives -2.
         int p2 = x - (ox + (y - oy));
-        int output = p2 < 0 ? (p2 - 1) / 2 : p2 / 2;
-        return output;
+        return p2 < 0 ? (p2 - 1) / 2 : p2 / 2;
     }
 
     public int GetTriLineOff(int x, int y, int ox, int oy)
@@ -306,30 +300,30 @@ public class GemGeometryTri : GemGeometry
         while (back.Count > 0)
         {
             
-            // After any merge j is 2 or 3, which ends this pass. The scan then restarts from the
-            // first remaining triangle, because removals shifted the indices.
-            for (int j = 0, i = 0; i < back.Count && j < 2; i += 3)
+            // After any merge sharedCount is 2 or 3, which ends this pass. The scan then restarts
+            // from the first remaining triangle, because removals shifted the indices.
+            for (int sharedCount = 0, i = 0; i < back.Count && sharedCount < 2; i += 3)
             {
-                j = 0;
+                sharedCount = 0;
                 for (int k = i; k < i + 3; k++)
                 {
 
                     int check = GemMath.GetWeldable(newBackVectors, back[k]);
                     if (check >= 0)
                     {
-                        j++;
+                        sharedCount++;
                     }
                 }
-                if (j == 2)
+                if (sharedCount == 2)
                 {
-                    List<Vector3> welds = new List<Vector3>();
+                    List<Vector3> triVectors = new List<Vector3>();
                     
-                    List<VectorWeld> weldWeld = new List<VectorWeld>();
+                    List<VectorWeld> triWelds = new List<VectorWeld>();
                     for (int k = 0; k < 3; k++)
                     {
-                        welds.Add(back[i]);
+                        triVectors.Add(back[i]);
                         back.RemoveAt(i);
-                        weldWeld.Add(frontWelds[i]);
+                        triWelds.Add(frontWelds[i]);
                         frontWelds.RemoveAt(i);
                     }
                     bool found = false;
@@ -338,7 +332,7 @@ public class GemGeometryTri : GemGeometry
                     // list is still found at its start. Exit is only by break.
                     for (int k = 0; k < newBackVectors.Count * 2; k = (k + 1) % newBackVectors.Count)
                     {
-                        int check = GemMath.GetWeldable(welds, newBackVectors[k]);
+                        int check = GemMath.GetWeldable(triVectors, newBackVectors[k]);
                         if (check < 0)
                         {
                             found = true;
@@ -347,26 +341,26 @@ public class GemGeometryTri : GemGeometry
                         {
                             if (found)
                             {
-                                newBack[k].WeldVectorWeld(weldWeld[check]);
+                                newBack[k].WeldVectorWeld(triWelds[check]);
 
                                 int w = 0;
 
                                 // Walks the triangle's other corners. Unshared ones are inserted
                                 // after k in order; the next shared one is welded and ends the
                                 // walk.
-                                for(int p = check + 1; p < check + welds.Count; p++)
+                                for(int p = check + 1; p < check + triVectors.Count; p++)
                                 {
-                                    Vector3 pos = welds[p % welds.Count];
-                                    int check2 = GemMath.GetWeldable(newBackVectors, pos);
-                                    if(check2 < 0)
+                                    Vector3 pos = triVectors[p % triVectors.Count];
+                                    int outlineIndex = GemMath.GetWeldable(newBackVectors, pos);
+                                    if(outlineIndex < 0)
                                     {
                                         newBackVectors.Insert(k + 1 + w, pos);
-                                        newBack.Insert(k + 1 + w, weldWeld[p % welds.Count]);
+                                        newBack.Insert(k + 1 + w, triWelds[p % triVectors.Count]);
                                         w++;
                                     }
                                     else
                                     {
-                                        newBack[check2].WeldVectorWeld(weldWeld[p % welds.Count]);
+                                        newBack[outlineIndex].WeldVectorWeld(triWelds[p % triVectors.Count]);
                                         break;
                                     }
 
@@ -379,17 +373,17 @@ public class GemGeometryTri : GemGeometry
 
 
                 }
-                else if (j == 3)
+                else if (sharedCount == 3)
                 {
 
-                    List<Vector3> welds = new List<Vector3>();
+                    List<Vector3> triVectors = new List<Vector3>();
                     
-                    List<VectorWeld> weldWeld = new List<VectorWeld>();
+                    List<VectorWeld> triWelds = new List<VectorWeld>();
                     for (int k = 0; k < 3; k++)
                     {
-                        welds.Add(back[i]);
+                        triVectors.Add(back[i]);
                         back.RemoveAt(i);
-                        weldWeld.Add(frontWelds[i]);
+                        triWelds.Add(frontWelds[i]);
                         frontWelds.RemoveAt(i);
                     }
                     
@@ -397,7 +391,7 @@ public class GemGeometryTri : GemGeometry
 
                     for (int k = 0; k < newBackVectors.Count * 2; k = (k + 1) % newBackVectors.Count)
                     {
-                        int check = GemMath.GetWeldable(welds, newBackVectors[k]);
+                        int check = GemMath.GetWeldable(triVectors, newBackVectors[k]);
                         if (check < 0)
                         {
                             found = true;
@@ -406,15 +400,15 @@ public class GemGeometryTri : GemGeometry
                         {
                             if (found)
                             {
-                                newBack[k].WeldVectorWeld(weldWeld[check]);
+                                newBack[k].WeldVectorWeld(triWelds[check]);
 
                                 int w;
 
-                                w = GemMath.GetWeldable(newBackVectors, welds[(check + 1) % welds.Count]);
-                                newBack[w].WeldVectorWeld(weldWeld[(check + 1) % welds.Count]);
+                                w = GemMath.GetWeldable(newBackVectors, triVectors[(check + 1) % triVectors.Count]);
+                                newBack[w].WeldVectorWeld(triWelds[(check + 1) % triVectors.Count]);
 
-                                w = GemMath.GetWeldable(newBackVectors, welds[(check + 2) % welds.Count]);
-                                newBack[w].WeldVectorWeld(weldWeld[(check + 2) % welds.Count]);
+                                w = GemMath.GetWeldable(newBackVectors, triVectors[(check + 2) % triVectors.Count]);
+                                newBack[w].WeldVectorWeld(triWelds[(check + 2) % triVectors.Count]);
 
                                 w = (k + 1) % newBack.Count;
                                 newBack.RemoveAt(w);
@@ -491,7 +485,7 @@ public class GemGeometryTri : GemGeometry
                     if(newParity == initParity)
                         output[y, x] = newRowIsEven != initRowIsEven ? ( mod == 1 ? 2 : 1) : mod;
                     else 
-                        output[y, x] = newRowIsEven != initRowIsEven ? mod : (mod == 1 ? 2 : 1); ;
+                        output[y, x] = newRowIsEven != initRowIsEven ? mod : (mod == 1 ? 2 : 1);
                 }
             }
         }

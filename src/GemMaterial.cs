@@ -53,7 +53,7 @@ public class GemMaterial
 	public static Color TOOL_SELECTION = new Color(0.7f, 0.2f, 0.2f);
 
 	// MATERIALS
-	public const int MAX_COLORS = 2;	// END OF GEM PALETE
+	public const int MAX_COLORS = 2;
     /// <summary>
     /// Indices into GemMaterials; each must stay below its length of 10.
     /// </summary>
@@ -206,12 +206,12 @@ public class GemMaterial
 	public void RandomizeColors()
 	{
 		Color[] colors = new Color[MAX_COLORS];
-		// The int overload of Random.Range excludes the upper bound, so pcolor is 0, 1 or 2 and
+		// The int overload of Random.Range excludes the upper bound, so theme is 0, 1 or 2 and
 		// one of the branches below always fills both colours.
-		int pcolor = Random.Range (0,3);
-		if(pcolor == 0) { colors[0] = JEWEL_GREEN; colors[1] = JEWEL_ORANGE; }
-		if(pcolor == 1) { colors[0] = JEWEL_ORANGE; colors[1] = JEWEL_RED; }
-		if(pcolor == 2) { colors[0] = JEWEL_BLUE; colors[1] = JEWEL_VIOLET; }
+		int theme = Random.Range (0,3);
+		if(theme == 0) { colors[0] = JEWEL_GREEN; colors[1] = JEWEL_ORANGE; }
+		if(theme == 1) { colors[0] = JEWEL_ORANGE; colors[1] = JEWEL_RED; }
+		if(theme == 2) { colors[0] = JEWEL_BLUE; colors[1] = JEWEL_VIOLET; }
 		for (int i=1; i<GemColorMaterials.Length; i++)
 		{
 			GemColorMaterials [i].color = colors [i-1];
@@ -219,14 +219,14 @@ public class GemMaterial
 
 		// Lightening amount grows with the theme: 0.4 for theme 0, 0.45 for 1, 0.5 for 2, where
 		// 0.5 lands halfway between the colour and white.
-		float lightMix = 0.4f + pcolor * 0.05f;
+		float lightMix = 0.4f + theme * 0.05f;
 		for (int i=0; i<GemBack.GetLength(0); i++)
 		{
 			for (int j=1; j<GemBack.GetLength(1); j++)
 			{
 				// Column j uses theme colour j-1; column 0 is skipped so the untinted resource is
 				// left alone.
-				GemBack [i, j].color = Color.Lerp (colors [j - 1], new Color (1f, 1f, 1f), lightMix);
+				GemBack [i, j].color = Color.Lerp (colors [j - 1], WHITE, lightMix);
 			}
 		}
 

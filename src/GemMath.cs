@@ -64,7 +64,7 @@ public class GemMath {
         }
        
         Vector2 offset = 0.5f * (max + min);
-        return -offset; ;
+        return -offset;
     }
 
     static public Vector3 GetMassCenter(List<Vector3> list)
@@ -90,8 +90,8 @@ public class GemMath {
         for (int i = 0; i < vertex.Count; i++)
         {
 
-            if ((vertex[i].y < point.y && vertex[j].y >= point.y
-            || vertex[j].y < point.y && vertex[i].y >= point.y))
+            if (vertex[i].y < point.y && vertex[j].y >= point.y
+            || vertex[j].y < point.y && vertex[i].y >= point.y)
             {
                 if (vertex[i].x <= point.x
                     || vertex[j].x <= point.x)

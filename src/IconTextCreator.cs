@@ -6,9 +6,9 @@ public class IconTextCreator {
 
 	public static GameObject CreateText(string text) {
 		
-		GameObject waveGO = new GameObject();
-		waveGO.transform.localPosition = Vector3.zero;
-		waveGO.transform.localScale = Vector3.one;
+		GameObject textGO = new GameObject();
+		textGO.transform.localPosition = Vector3.zero;
+		textGO.transform.localScale = Vector3.one;
 		
 		float totalWidth = 0;
 		 
@@ -24,14 +24,14 @@ public class IconTextCreator {
 			float scale = (char.IsLetter(text[i]) && char.IsLower(text[i]))?0.7f:1;
 			lettersGO[i] = ToolkitUtils.InstantiateResource(GetPrefab(text[i]));
 			
-			lettersGO[i].transform.parent = waveGO.transform;
+			lettersGO[i].transform.parent = textGO.transform;
 			// The offset is scaled with the glyph so lowercase characters keep the same relative
 			// nudge.
 			lettersGO[i].transform.localPosition = new Vector3(totalWidth,0,0)+scale*GetOffset(text[i]);
 			// Each glyph is turned 180 degrees around Y, so its local X axis points opposite to
 			// the parent's.
 			lettersGO[i].transform.localRotation = Quaternion.Euler(0,180,0);
-			lettersGO[i].transform.localScale = new Vector3(scale*1,scale*1,1);
+			lettersGO[i].transform.localScale = new Vector3(scale,scale,1);
 			totalWidth += scale*GetLetterWidth(text[i]);
 		}		
 		
@@ -45,7 +45,7 @@ public class IconTextCreator {
 				
 			}
 		
-		return waveGO;
+		return textGO;
 	}
 
 	public static string GetPrefab(char ch) {

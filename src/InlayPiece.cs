@@ -32,9 +32,9 @@ public class InlayPiece : InlayMesh
       this.Builder.BuildGemColorMesh(colorId);
    }
 
-   public InlayPiece(PiecePattern shapePiece, string[] tiles, Dictionary<string, string> tilePrefabs, float scale, Vector3 rotation)
+   public InlayPiece(PiecePattern piecePattern, string[] tiles, Dictionary<string, string> tilePrefabs, float scale, Vector3 rotation)
    {
-      ConfigurePiece(shapePiece, scale, rotation);
+      ConfigurePiece(piecePattern, scale, rotation);
 
       this.Tiles = tiles;
       this.Builder.BuildTiles(tilePrefabs);
@@ -106,7 +106,7 @@ public class InlayPiece : InlayMesh
       {
          // The first assignment while not pressing snaps the offset fully out and hides the ring,
          // with no ease-in.
-         if (pressing == false)
+         if (!pressing)
          {
             this.pressing = true;
             this.pressOffset = 1.0f;
@@ -115,7 +115,7 @@ public class InlayPiece : InlayMesh
 
          // The piece is pulled 5 units toward the camera (negative z) and shifted by the scaled
          // press offset.
-         RootObject.transform.localPosition = value + ((pressOffset * WidgetOffsetter.currentOffset) + Vector3.forward * -(5));
+         RootObject.transform.localPosition = value + (pressOffset * WidgetOffsetter.currentOffset + Vector3.forward * -5);
       }
    }
 
@@ -123,7 +123,7 @@ public class InlayPiece : InlayMesh
    {
       set
       {
-         RootObject.transform.localPosition = value + new Vector3(0, 0, 0);
+         RootObject.transform.localPosition = value;
       }
    }
 
@@ -168,11 +168,11 @@ public class InlayPiece : InlayMesh
 
    public void InitRotation()
    {
-      GemGeometry g = GemGeometry.GetGeometry(Pattern.ShapeType);
+      GemGeometry geometry = GemGeometry.GetGeometry(Pattern.ShapeType);
       // Starting rotation is random; the angle is one step per id, e.g. 6 rotations give id 2 =
       // 120 degrees.
-      RotationId = Random.Range(0, g.maxRotations);
-      RotationAngle = (RotationId * 360.0f / (float)g.maxRotations);
+      RotationId = Random.Range(0, geometry.maxRotations);
+      RotationAngle = RotationId * 360.0f / geometry.maxRotations;
       targetRotation = RotationAngle;
 
       RotationBase.transform.localRotation = Quaternion.Euler(0, 0, -RotationAngle);
@@ -271,8 +271,7 @@ public class InlayPiece : InlayMesh
       this.PrepareTiles(colorId.ToString());
       this.ColorId = colorId;
 
-      Material material = GemMaterial.Instance.GetGemColorMaterial(colorId);
-      this.Painter.PieceMaterial = material;
+      this.Painter.PieceMaterial = GemMaterial.Instance.GetGemColorMaterial(colorId);
    }
 
    private void UpdateBreak(float dt)
@@ -382,7 +381,7 @@ public class InlayPiece : InlayMesh
 
    private void UpdateRotation(float dt)
    {
-      // Rotating the hole piece to desired position
+      // Rotating the whole piece to desired position
       if (RotationAngle != targetRotation)
       {
          // Rotation only moves forward at 700 degrees per second, so targets are always at or
@@ -479,7 +478,7 @@ public class InlayPiece : InlayMesh
       // shrink, jump and grow.
       if (!IsReturning() && RootObject.transform.localPosition != HomePosition)
       {
-         if (MoveToOriginIfClose() == false)
+         if (!MoveToOriginIfClose())
          {
             hideAndReturn = true;
             PieceCollider.enabled = false;

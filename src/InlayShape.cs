@@ -16,11 +16,11 @@ public class InlayShape : InlayMesh
 	public MeshRenderer[,] RendererTable { get; set; }
 	public List<InlayPiece> PlacedPieces { get; set; }
 
-	public InlayShape (ShapePattern shapeLevel)
+	public InlayShape (ShapePattern shapePattern)
 	{
 		RootObject.name = "Shape";
 
-		Pattern = shapeLevel;
+		Pattern = shapePattern;
 
 		RendererTable = new MeshRenderer[Pattern.RotationTable.GetLength(0), Pattern.RotationTable.GetLength(1)];
 		TilePlacementTable = new string[Pattern.RotationTable.GetLength(0), Pattern.RotationTable.GetLength(1)];
@@ -40,8 +40,7 @@ public class InlayShape : InlayMesh
 						Pattern.Shape).GetComponent<MeshRenderer>();
 					RendererTable[i, j].transform.parent = RootObject.transform;
 					RendererTable[i, j].transform.localScale = Vector3.one;
-					Vector3 cent = Pattern.centerOffset + Pattern.geometry.GetCenterPosition(j, i, Pattern.RotationTable[i, j]);
-					RendererTable[i, j].gameObject.transform.localPosition = cent;
+					RendererTable[i, j].transform.localPosition = Pattern.centerOffset + Pattern.geometry.GetCenterPosition(j, i, Pattern.RotationTable[i, j]);
 				}
 			}
 		}
@@ -88,20 +87,20 @@ public class InlayShape : InlayMesh
 	/// Does nothing for a piece that is not placed. It clears the same cells that PiecePlace set,
 	/// starting at index 1.
 	/// </summary>
-	public void PieceRemoved(InlayPiece logicPiece)
+	public void PieceRemoved(InlayPiece inlayPiece)
 	{
-		if (logicPiece.PlacementCoords != null)
+		if (inlayPiece.PlacementCoords != null)
 		{
-			for (int i = 1; i < logicPiece.PlacementCoords.Count; i++)
+			for (int i = 1; i < inlayPiece.PlacementCoords.Count; i++)
 			{
-				TilePlacementTable[logicPiece.PlacementCoords[i].py, logicPiece.PlacementCoords[i].px] = null;
+				TilePlacementTable[inlayPiece.PlacementCoords[i].py, inlayPiece.PlacementCoords[i].px] = null;
 			}
-			if (PlacedPieces.Contains(logicPiece))
+			if (PlacedPieces.Contains(inlayPiece))
 			{
-				PlacedPieces.Remove(logicPiece);
+				PlacedPieces.Remove(inlayPiece);
 			}
-			logicPiece.PlacementCoords = null;
-			logicPiece.PlacementShape = null;
+			inlayPiece.PlacementCoords = null;
+			inlayPiece.PlacementShape = null;
 		}
 	}
 

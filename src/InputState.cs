@@ -108,11 +108,11 @@ public class InputState
 
             // 3D Objects
             Ray ray = GameMaster.Instance.MenuCamera.ScreenPointToRay(touchPos);
-            // Layer mask 1 is layer 0 only, seen by the menu camera. Mask 256 is layer 8 only,
-            // seen by the game camera.
+            // Layer mask 1 is layer 0 only, seen by the menu camera. The game layer is seen by the
+            // game camera.
             hitTable.AddRange(Physics.RaycastAll(ray, 100.0f, 1));
             ray = GameMaster.Instance.GameCamera.ScreenPointToRay(touchPos);
-            hitTable.AddRange(Physics.RaycastAll(ray, 100.0f, 256));
+            hitTable.AddRange(Physics.RaycastAll(ray, 100.0f, 1 << PuzzleInlay.GAME_LAYER));
 
             // Must come before GetFirstHit so the first entry is the nearest object across both
             // cameras.
@@ -204,7 +204,7 @@ public class InputState
                 }
                 else if (primPress < 0 && primId == Input.touches[i].fingerId)
                 {
-                    // Check for lift
+                    // Check for hold or lift
                     if (Input.touches[i].phase == TouchPhase.Moved ||
                         Input.touches[i].phase == TouchPhase.Stationary)
                     {
@@ -230,7 +230,7 @@ public class InputState
                 }
                 else if (altPress < 0 && altId == Input.touches[i].fingerId)
                 {
-                    // Check for lift
+                    // Check for hold or lift
                     if (Input.touches[i].phase == TouchPhase.Ended ||
                         Input.touches[i].phase == TouchPhase.Canceled)
                     {

@@ -1,12 +1,11 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class LandsGame : PuzzleInlay
 {
     const int MAX_TILE_SETS = 1;
-    int currentTiles;
-    Dictionary<String, string> tilePrefabs;
+    int currentTileSet;
+    Dictionary<string, string> tilePrefabs;
 
     /// <summary>
     /// Global scale 1.5 and a 45 degree tilt about X.
@@ -21,14 +20,14 @@ public class LandsGame : PuzzleInlay
         // Only when gameStarted is false. Otherwise tilePrefabs keeps its earlier contents.
         if (!gameStarted) {
             // The int max is exclusive, so with MAX_TILE_SETS = 1 this is always 0.
-            currentTiles = UnityEngine.Random.Range(0, MAX_TILE_SETS);
+            currentTileSet = Random.Range(0, MAX_TILE_SETS);
             tilePrefabs = new Dictionary<string, string>();
-            tilePrefabs.Add(LandTile.one, "Prefabs/Lands/Tiles" + currentTiles + "/One");
-            tilePrefabs.Add(LandTile.two, "Prefabs/Lands/Tiles" + currentTiles + "/Two");
-            tilePrefabs.Add(LandTile.three, "Prefabs/Lands/Tiles" + currentTiles + "/Three");
-            tilePrefabs.Add(LandTile.four, "Prefabs/Lands/Tiles" + currentTiles + "/Four");
-            tilePrefabs.Add(LandTile.five, "Prefabs/Lands/Tiles" + currentTiles + "/Five");
-            tilePrefabs.Add(LandTile.six, "Prefabs/Lands/Tiles" + currentTiles + "/Six");
+            tilePrefabs.Add(LandTile.one, "Prefabs/Lands/Tiles" + currentTileSet + "/One");
+            tilePrefabs.Add(LandTile.two, "Prefabs/Lands/Tiles" + currentTileSet + "/Two");
+            tilePrefabs.Add(LandTile.three, "Prefabs/Lands/Tiles" + currentTileSet + "/Three");
+            tilePrefabs.Add(LandTile.four, "Prefabs/Lands/Tiles" + currentTileSet + "/Four");
+            tilePrefabs.Add(LandTile.five, "Prefabs/Lands/Tiles" + currentTileSet + "/Five");
+            tilePrefabs.Add(LandTile.six, "Prefabs/Lands/Tiles" + currentTileSet + "/Six");
         }
         
     }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class LandsMenuGame : MenuBase
@@ -6,9 +5,9 @@ public class LandsMenuGame : MenuBase
     public Button3D buttonPause;
 
     private GameObject pointsRoot;
-    public TMPro.TextMeshPro meshesPoints;
+    public TMPro.TextMeshPro pointsMesh;
 
-    public LandsMenuGame() : base()
+    public LandsMenuGame()
     {
         menuRoot.name = "MenuGame";
 
@@ -22,10 +21,10 @@ public class LandsMenuGame : MenuBase
 
 
         // Shows "0" until the first UpdatePointsDisplay.
-        meshesPoints = ToolkitUtils.CreateCenteredTextMeshPro(pointsRoot.transform, "0");
-        meshesPoints.transform.localScale = 0.62f * Texting.SCALE;
-        meshesPoints.gameObject.SetActive(true);
-        meshesPoints.transform.localPosition = new Vector3(0, 0, 0);
+        pointsMesh = ToolkitUtils.CreateCenteredTextMeshPro(pointsRoot.transform, "0");
+        pointsMesh.transform.localScale = 0.62f * Texting.SCALE;
+        pointsMesh.gameObject.SetActive(true);
+        pointsMesh.transform.localPosition = Vector3.zero;
 
         // Needs PuzzleInlay.Instance to exist, because UpdateVisibility forwards to it.
         UpdateVisibility(0);
@@ -36,8 +35,7 @@ public class LandsMenuGame : MenuBase
     {
         base.UpdateVisibility(iv);
 
-        float d = 0.8f;
-        LerpPos(buttonPause.transform, -1, -1, new Vector3(d, 0.7f, 0));
+        LerpPos(buttonPause.transform, -1, -1, new Vector3(0.8f, 0.7f, 0));
 
         LerpPos(pointsRoot.transform, 0, 1, new Vector3(-2.6f, -0.35f, 0));
 
@@ -74,8 +72,8 @@ public class LandsMenuGame : MenuBase
 
     public void UpdatePointsDisplay()
     {
-        meshesPoints.text = PuzzleInlay.Instance.Score.ToString();
-        meshesPoints.color = PuzzleInlay.Instance.Score < 0 ? Color.red : Color.white;
+        pointsMesh.text = PuzzleInlay.Instance.Score.ToString();
+        pointsMesh.color = PuzzleInlay.Instance.Score < 0 ? Color.red : Color.white;
     }
 
     public override void UpdateAction(Button3D button)

@@ -1,3 +1,6 @@
+using TMPro;
+using UnityEngine;
+
 /// <summary>
 /// In-game overlay: a pause button pinned to the top of the screen and the running score.
 /// </summary>
@@ -5,26 +8,26 @@ public class ShapesMenuGame : MenuBase {
         
     public Button3D buttonPause;
 
-    UnityEngine.GameObject pointsRoot;
-    public TMPro.TextMeshPro meshesPoints;
+    GameObject pointsRoot;
+    public TextMeshPro pointsMesh;
 
     public ShapesMenuGame() {
         menuRoot.name = "MenuGame";
 
         buttonPause = CreateIconButton("SI_PauseIcon", Action.PAUSE);
-        buttonPause.SetKeyTrigger(UnityEngine.KeyCode.Escape);
+        buttonPause.SetKeyTrigger(KeyCode.Escape);
         // Parented to the game root rather than the menu root, so it follows GameRoot's local top
         // instead of the menu's own layout.
         buttonPause.transform.parent = GameRoot.Instance.transform;
         ToolkitUtils.ChangeLayer(buttonPause.gameObject, PuzzleInlay.GAME_LAYER);
 
-        pointsRoot = new UnityEngine.GameObject("PointsRoot");
+        pointsRoot = new GameObject("PointsRoot");
         pointsRoot.transform.parent = menuRoot.transform;
-        pointsRoot.transform.localScale = UnityEngine.Vector3.one;
-        meshesPoints = ToolkitUtils.CreateCenteredTextMeshPro(pointsRoot.transform, "0");
-        meshesPoints.transform.localScale = 0.62f * Texting.SCALE;
-        meshesPoints.gameObject.SetActive(true);
-        meshesPoints.transform.localPosition = new UnityEngine.Vector3(0, 0, 0);
+        pointsRoot.transform.localScale = Vector3.one;
+        pointsMesh = ToolkitUtils.CreateCenteredTextMeshPro(pointsRoot.transform, "0");
+        pointsMesh.transform.localScale = 0.62f * Texting.SCALE;
+        pointsMesh.gameObject.SetActive(true);
+        pointsMesh.transform.localPosition = Vector3.zero;
 
         UpdateVisibility(0);
     }
@@ -33,7 +36,7 @@ public class ShapesMenuGame : MenuBase {
         base.UpdateVisibility(iv);
         // Slides the button down from 7 units above its resting spot as iv rises from 0 to 1; at
         // iv 0.5 it sits 3.5 units high.
-        buttonPause.transform.localPosition = GameRoot.Instance.GetLocalTop() + new UnityEngine.Vector3(4.9f, -1.25f, 0) + new UnityEngine.Vector3(0, 7 * (1 - iv), 0);
+        buttonPause.transform.localPosition = GameRoot.Instance.GetLocalTop() + new Vector3(4.9f, -1.25f, 0) + new Vector3(0, 7 * (1 - iv), 0);
         // Hidden entirely when fully out, since it is not under menuRoot and would otherwise stay
         // clickable.
         if (iv == 0) {
@@ -42,7 +45,7 @@ public class ShapesMenuGame : MenuBase {
             if (!buttonPause.gameObject.activeSelf) buttonPause.gameObject.SetActive(true);
         }
 
-        LerpPos(pointsRoot.transform, 0, 1, new UnityEngine.Vector3(-2.6f, -0.35f, 0));
+        LerpPos(pointsRoot.transform, 0, 1, new Vector3(-2.6f, -0.35f, 0));
 
         PuzzleInlay.Instance.UpdateVisibility(iv);
     }
@@ -68,11 +71,11 @@ public class ShapesMenuGame : MenuBase {
     /// Enigma patterns show no score at all; otherwise negative scores turn red.
     /// </summary>
     public void UpdatePointsDisplay() {
-        if ((PuzzleInlay.Instance.ShapePattern != null) && (PuzzleInlay.Instance.ShapePattern.UseEnigma)) {
-            (meshesPoints as TMPro.TMP_Text).text = string.Empty;
+        if (PuzzleInlay.Instance.ShapePattern != null && PuzzleInlay.Instance.ShapePattern.UseEnigma) {
+            pointsMesh.text = string.Empty;
         } else {
-            (meshesPoints as TMPro.TMP_Text).text = PuzzleInlay.Instance.Score.ToString();
-            meshesPoints.color = PuzzleInlay.Instance.Score < 0 ? UnityEngine.Color.red : UnityEngine.Color.white;
+            pointsMesh.text = PuzzleInlay.Instance.Score.ToString();
+            pointsMesh.color = PuzzleInlay.Instance.Score < 0 ? Color.red : Color.white;
         }
     }
 

@@ -1,15 +1,19 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+
 /// <summary>
 /// Home screen: a horizontally swipeable row of books, one per mode, each opening its levels or its
 /// help pages.
 /// </summary>
 public class ShapesMenuHome : MenuBase {
-    public UnityEngine.GameObject titleSign;
-    public UnityEngine.GameObject titleSign2;
-    UnityEngine.GameObject booksRoot;
-    UnityEngine.GameObject booksSlide;
-    System.Collections.Generic.List<UnityEngine.GameObject> bookObjects = new System.Collections.Generic.List<UnityEngine.GameObject>();
-    System.Collections.Generic.List<TMPro.TextMeshPro> booksTexts = new System.Collections.Generic.List<TMPro.TextMeshPro>();
-    System.Collections.Generic.List<Mode> bookModes = new System.Collections.Generic.List<Mode>();
+    public GameObject titleSign;
+    public GameObject titleSign2;
+    GameObject booksRoot;
+    GameObject booksSlide;
+    List<GameObject> bookObjects = new List<GameObject>();
+    List<TextMeshPro> booksTexts = new List<TextMeshPro>();
+    List<Mode> bookModes = new List<Mode>();
         
     public ShapesMenuHome() {
         menuRoot.name = "MenuHome";
@@ -29,7 +33,7 @@ public class ShapesMenuHome : MenuBase {
         CurrentPage = DataStorage.BookId;
         // Snaps the slide so the current book sits at the root's x, with no slide animation on
         // entry.
-        booksSlide.transform.localPosition = new UnityEngine.Vector3(-bookObjects[CurrentPage].transform.localPosition.x, 0, 0);
+        booksSlide.transform.localPosition = new Vector3(-bookObjects[CurrentPage].transform.localPosition.x, 0, 0);
 
         UpdateVisibility(0);
     }
@@ -52,11 +56,11 @@ public class ShapesMenuHome : MenuBase {
     public override void UpdateVisibility(float iv) {
         base.UpdateVisibility(iv);
             
-        LerpPos(titleSign.transform, 0, 1, new UnityEngine.Vector3(0, -1.3f, 0));
-        LerpPos(titleSign2.transform, 0, 1, new UnityEngine.Vector3(0, -2f, 0));
+        LerpPos(titleSign.transform, 0, 1, new Vector3(0, -1.3f, 0));
+        LerpPos(titleSign2.transform, 0, 1, new Vector3(0, -2f, 0));
 
         // Book root stays still here; only the title signs animate in.
-        LerpPos(booksRoot.transform, 0, 0, new UnityEngine.Vector3(0, -0.5f, 0));
+        LerpPos(booksRoot.transform, 0, 0, new Vector3(0, -0.5f, 0));
     }
         
     public override void ProcessInput() {
@@ -65,7 +69,7 @@ public class ShapesMenuHome : MenuBase {
         if (InputState.PrimPressing) {
             // While the press is held, the row follows half the normalized drag from the current
             // book's rest position.
-            booksSlide.transform.localPosition = new UnityEngine.Vector3(-bookObjects[CurrentPage].transform.localPosition.x + 0.5f * InputState.NormDrag.x, 0, 0);
+            booksSlide.transform.localPosition = new Vector3(-bookObjects[CurrentPage].transform.localPosition.x + 0.5f * InputState.NormDrag.x, 0, 0);
         }
     }
 
@@ -109,7 +113,7 @@ public class ShapesMenuHome : MenuBase {
         // Completion percentages are rebuilt on every return to this menu so finished levels show
         // up.
         UpdateMenuData();
-        booksSlide.transform.localPosition = new UnityEngine.Vector3(-bookObjects[CurrentPage].transform.localPosition.x, 0, 0);
+        booksSlide.transform.localPosition = new Vector3(-bookObjects[CurrentPage].transform.localPosition.x, 0, 0);
     }
 
     public override void UpdatePage() {
@@ -143,16 +147,16 @@ public class ShapesMenuHome : MenuBase {
             const float SLIDE_SPEED = 30;
 
             float d;
-            UnityEngine.Vector3 dObj = bookObjects[CurrentPage].transform.position;
+            Vector3 dObj = bookObjects[CurrentPage].transform.position;
             d = dObj.x - booksRoot.transform.position.x;
             if (d > 0) {
                 float dX = SLIDE_SPEED * dt;
                 if (dX > d) dX = d;
-                booksSlide.transform.localPosition += new UnityEngine.Vector3(-dX, 0, 0);
+                booksSlide.transform.localPosition += new Vector3(-dX, 0, 0);
             } else if (d < 0) {
                 float dX = -SLIDE_SPEED * dt;
                 if (dX < d) dX = d;
-                booksSlide.transform.localPosition += new UnityEngine.Vector3(-dX, 0, 0);
+                booksSlide.transform.localPosition += new Vector3(-dX, 0, 0);
             }
         }
     }
@@ -160,24 +164,24 @@ public class ShapesMenuHome : MenuBase {
     void BuildTitle() {
         titleSign = IconTextCreator.CreateText("PUZZLE INLAY");
         titleSign.transform.parent = menuRoot.transform;
-        titleSign.transform.localScale = 0.9f * new UnityEngine.Vector3(1, 1, 1);
-        titleSign.transform.localRotation = UnityEngine.Quaternion.Euler(20, 0, 0);
+        titleSign.transform.localScale = 0.9f * new Vector3(1, 1, 1);
+        titleSign.transform.localRotation = Quaternion.Euler(20, 0, 0);
 
         titleSign2 = IconTextCreator.CreateText("BOOK OF SHAPES");
         titleSign2.transform.parent = menuRoot.transform;
-        titleSign2.transform.localScale = 0.5f * new UnityEngine.Vector3(1, 1, 1);
-        titleSign2.transform.localRotation = UnityEngine.Quaternion.Euler(20, 0, 0);
+        titleSign2.transform.localScale = 0.5f * new Vector3(1, 1, 1);
+        titleSign2.transform.localRotation = Quaternion.Euler(20, 0, 0);
     }
 
     void BuildBooks() {
-        booksRoot = new UnityEngine.GameObject("Books");
+        booksRoot = new GameObject("Books");
         booksRoot.transform.parent = menuRoot.transform;
-        booksRoot.transform.localScale = UnityEngine.Vector3.one;
+        booksRoot.transform.localScale = Vector3.one;
 
-        booksSlide = new UnityEngine.GameObject("BooksSlide");
+        booksSlide = new GameObject("BooksSlide");
         booksSlide.transform.parent = booksRoot.transform;
-        booksSlide.transform.localScale = UnityEngine.Vector3.one;
-        booksSlide.transform.localPosition = UnityEngine.Vector3.zero;
+        booksSlide.transform.localScale = Vector3.one;
+        booksSlide.transform.localPosition = Vector3.zero;
 
         BuildBook(Mode.CLASSIC);
         BuildBook(Mode.CHARM);
@@ -185,7 +189,7 @@ public class ShapesMenuHome : MenuBase {
 
         for (int i = 0; i < bookObjects.Count; i++) {
             // Books sit 5 units apart in creation order, so list index equals page index.
-            bookObjects[i].transform.localPosition = new UnityEngine.Vector3(5*i, 0, 2);
+            bookObjects[i].transform.localPosition = new Vector3(5*i, 0, 2);
         }
     }
         
@@ -194,10 +198,10 @@ public class ShapesMenuHome : MenuBase {
     /// a help button.
     /// </summary>
     void BuildBook(Mode mode) {
-        UnityEngine.GameObject bookObj = ToolkitUtils.CreateGameObject("Book" + mode, booksSlide.transform);
+        GameObject bookObj = ToolkitUtils.CreateGameObject("Book" + mode, booksSlide.transform);
 
         string meshName = "NONE";
-        UnityEngine.Material gemMaterial = ToolkitUtils.GetResourceMaterial(GemMaterial.GEM_RED);
+        Material gemMaterial = ToolkitUtils.GetResourceMaterial(GemMaterial.GEM_RED);
         if (mode == Mode.CLASSIC) {
             meshName = "Prefabs/Books/SM_Prop_Book_01";
         } else if (mode == Mode.CHARM) {
@@ -209,42 +213,42 @@ public class ShapesMenuHome : MenuBase {
 
             // Copies the material before recoloring it so the shared red gem material keeps its
             // color.
-            gemMaterial = new UnityEngine.Material(gemMaterial);
+            gemMaterial = new Material(gemMaterial);
             gemMaterial.color = GemMaterial.VIOLET;
         }
 
         Button3D bookButton = CreateStandardButton(null, meshName, Action.GAME);
         bookButton.Param = (int)mode;
         bookButton.transform.parent = bookObj.transform;
-        bookButton.transform.localRotation = UnityEngine.Quaternion.Euler(13, 13, 0);
-        bookButton.transform.localScale = 0.9f * UnityEngine.Vector3.one;
+        bookButton.transform.localRotation = Quaternion.Euler(13, 13, 0);
+        bookButton.transform.localScale = 0.9f * Vector3.one;
         // Collider is widened to cover the whole book, not just the mesh.
-        bookButton.BoxCollider.size = new UnityEngine.Vector3(3,4,1);
+        bookButton.BoxCollider.size = new Vector3(3,4,1);
 
         // The same front vertex list is passed twice to the gem mesh builder.
-        System.Collections.Generic.List<UnityEngine.Vector3> vertices = new System.Collections.Generic.List<UnityEngine.Vector3>(GemGeometry.GetGeometry(Shape.TRI).GetFrontVert());
-        UnityEngine.GameObject book = GemCreator.CreateGemMesh(vertices, vertices, new System.Collections.Generic.List<UnityEngine.Vector3>(GemGeometry.GetGeometry(Shape.TRI).GetBackVert()));
+        List<Vector3> vertices = new List<Vector3>(GemGeometry.GetGeometry(Shape.TRI).GetFrontVert());
+        GameObject book = GemCreator.CreateGemMesh(vertices, vertices, new List<Vector3>(GemGeometry.GetGeometry(Shape.TRI).GetBackVert()));
         GemCreator.SetGemMaterial(book, gemMaterial);
         book.transform.parent = bookButton.transform;
-        book.transform.localScale = new UnityEngine.Vector3(1.2f, 1.2f, 1);
-        book.transform.localPosition = new UnityEngine.Vector3(0, 0, 0);
-        book.transform.localRotation = UnityEngine.Quaternion.identity;
+        book.transform.localScale = new Vector3(1.2f, 1.2f, 1);
+        book.transform.localPosition = new Vector3(0, 0, 0);
+        book.transform.localRotation = Quaternion.identity;
 
-        TMPro.TextMeshPro textMesh = ToolkitUtils.CreateTextMeshPro(bookObj.transform, "");
+        TextMeshPro textMesh = ToolkitUtils.CreateTextMeshPro(bookObj.transform, "");
         textMesh.transform.localScale = (0.55f) * Texting.SCALE;
-        textMesh.transform.localPosition= new UnityEngine.Vector3(0, 2.5f, 0);
-        textMesh.color = new UnityEngine.Color(1, 1, 1, 1);
+        textMesh.transform.localPosition= new Vector3(0, 2.5f, 0);
+        textMesh.color = new Color(1, 1, 1, 1);
 
 
         if (mode != Mode.PROLOGUE) {
             Button3D infoButton = CreateStandardButton("IconsPrefabs/SI_Symbol_QuestionMark", "Prefabs/Buttons/ButtonScroll", Action.INFO);
             infoButton.Param = (int)mode;
 
-            infoButton.IconObject.transform.localPosition = new UnityEngine.Vector3(-0.1f, -0.4f, 0);
+            infoButton.IconObject.transform.localPosition = new Vector3(-0.1f, -0.4f, 0);
             infoButton.IconObject.transform.localScale = Button3D.ICON_SCALE;
 
             infoButton.gameObject.transform.parent = bookObj.transform;
-            infoButton.transform.localPosition = new UnityEngine.Vector3(0, -2.6f, 0);
+            infoButton.transform.localPosition = new Vector3(0, -2.6f, 0);
         }
 
         // These three lists are appended together and must stay index-aligned.
