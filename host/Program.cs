@@ -128,7 +128,7 @@ public static class Program
 	{
 		Camera camera = g.layer == PuzzleInlay.GAME_LAYER ? GameMaster.Instance.GameCamera : GameMaster.Instance.MenuCamera;
 		Vector3 p = camera.WorldToScreenPoint(world);
-		if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > UnityEngine.Screen.width || p.y > UnityEngine.Screen.height) return;
+		if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) return;
 		Console.WriteLine(what + " at " + p.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + p.y.ToString("0.#", CultureInfo.InvariantCulture));
 	}
 }

@@ -155,11 +155,11 @@ public class GemMaterial
 	{
 		// Rows are indexed by the Shape value (0 to 2); column 0 is the shared resource, columns 1
 		// and 2 are per-theme copies tinted by RandomizeColors.
-		GemBack = new Material[3, 3];
-		GemSelection = new Material[3, 3];
-		ToolSelection = new Material[3];
+		GemBack = new Material[PuzzleInlay.MAX_SHAPE_TYPES, 3];
+		GemSelection = new Material[PuzzleInlay.MAX_SHAPE_TYPES, 3];
+		ToolSelection = new Material[PuzzleInlay.MAX_SHAPE_TYPES];
 
-		for (int i=0; i<3; i++)
+		for (int i=0; i<PuzzleInlay.MAX_SHAPE_TYPES; i++)
 		{ 
 			// The Shape enum name is appended to pick the resource, so the first three Shape
 			// values must match resource names.

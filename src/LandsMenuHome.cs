@@ -15,7 +15,7 @@ public class LandsMenuHome : MenuBase {
     private const float X_DIST = 4f;
 
 	public GameObject titleSign;
-    public GameObject titleSign2;
+    public GameObject subtitleSign;
     public WidgetOptions widgetOptions;
     public SoundToggler musicToggler;
     public SoundToggler soundToggler;
@@ -49,10 +49,10 @@ public class LandsMenuHome : MenuBase {
         titleSign.transform.localRotation     = Quaternion.Euler (20, 0f, 0f);
 
         // Title
-        titleSign2    = IconTextCreator.CreateText("NEW LANDS");
-        titleSign2.transform.parent   = menuRoot.transform;
-        titleSign2.transform.localScale      = 0.7f * new Vector3 (1f, 1f, 1f);
-        titleSign2.transform.localRotation     = Quaternion.Euler (20, 0f, 0f);
+        subtitleSign    = IconTextCreator.CreateText("NEW LANDS");
+        subtitleSign.transform.parent   = menuRoot.transform;
+        subtitleSign.transform.localScale      = 0.7f * new Vector3 (1f, 1f, 1f);
+        subtitleSign.transform.localRotation     = Quaternion.Euler (20, 0f, 0f);
         // Left to right indicator
         infoMesh = ToolkitUtils.CreateTextMeshPro (menuRoot.transform, string.Empty);
         infoMesh.transform.localScale = 0.55f * Texting.SCALE;
@@ -202,9 +202,9 @@ public class LandsMenuHome : MenuBase {
 
 
         LerpPos(titleSign.transform, 0, 1, new Vector3(0, -1.3f, 0));
-        LerpPos(titleSign2.transform, 0, 1, new Vector3(0, -2.1f, 0));
-        // Judging by their use in both files, the two numbers before the offset are the screen
-        // anchors LerpPos places relative to; -1, -1 puts the options widget in a corner.
+        LerpPos(subtitleSign.transform, 0, 1, new Vector3(0, -2.1f, 0));
+        // The two numbers before the offset are the screen anchors LerpPos places relative to;
+        // -1, -1 puts the options widget in a corner.
         LerpPos(infoMesh.transform, 0, 0, new Vector3(0f, 2.15f, 0f));
         LerpPos(booksRoot.transform, 0, 0, new Vector3(0f, -0.5f, 0f));
 
@@ -272,7 +272,7 @@ public class LandsMenuHome : MenuBase {
     void UpdateBooks (float dt) {
 
         // Only if moving
-        if (InputState.primPress != -2) {
+        if (!InputState.PrimPressing) {
             // Constant speed, in units per second, at which the strip snaps back to the current
             // page's tile.
             float speed = 20f;

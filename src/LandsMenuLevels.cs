@@ -301,14 +301,12 @@ public class LandsMenuLevels : MenuBase
 
     void UpdateSlide (float dt) {
         // Only if moving
-        if (InputState.primPress != -2) {
-            float speed = 16f;
+        if (!InputState.PrimPressing) {
             // Select the target page
             float deltaX = levelsSlide.transform.localPosition.x;
-            // This replaces the fixed 16 above. Speed grows with distance, so the slide moves 10
-            // times its offset per second and slows as it nears 0; the cap below stops it from
-            // passing 0.
-            speed = 10f * Mathf.Abs (deltaX);
+            // Speed grows with distance, so the slide moves 10 times its offset per second and
+            // slows as it nears 0; the cap below stops it from passing 0.
+            float speed = 10f * Mathf.Abs (deltaX);
             if (deltaX > 0) {
                 float diff = speed * dt; 
                 if ( diff > deltaX)

@@ -39,11 +39,11 @@ public class LandsScore : ScoreModule
 
     public override int CountPlaceScore(InlayShape inlayShape, InlayPiece inlayPiece)
     {
-        // The gain is the score without the new piece's cells (except its first) minus the full
-        // score.
-        int resultScore = CountPlacementScore(inlayShape, null);       //before placing
-        int coverScore = CountPlacementScore(inlayShape, inlayPiece);  //covered by new piece
-        return resultScore - coverScore;
+        // The piece is already placed: the gain is the full score minus the score without the new
+        // piece's cells (except its first).
+        int scoreAfter = CountPlacementScore(inlayShape, null);
+        int scoreBefore = CountPlacementScore(inlayShape, inlayPiece);
+        return scoreAfter - scoreBefore;
     }
 
     private int CountPlacementScore(InlayShape inlayShape, InlayPiece excludePiece)

@@ -48,18 +48,18 @@ public class LevelParser{
 
 					GemGeometry geometry = GemGeometry.GetGeometry( shapeType );
 
-					int pieces = 1;
-					// An argument of "ROTn" sets the piece count n. Without it the count is 1.
+					int startRotation = 1;
+					// An argument of "ROTn" sets the start rotation n. Without it the start rotation is 1.
 					if(
 						args.Length > 1 &&
 						args[1].Length > 3 &&
 						args[1].Substring(0,3).Equals("ROT") ) {
-						pieces = int.Parse( args[1].Substring( 3 ) );
+						startRotation = int.Parse( args[1].Substring( 3 ) );
 					}
 
 					int[,] originalTable = FlipTable( ParseTable( data ));
 
-					int[,] rotationTable = geometry.ExtendTable( geometry.ConvertRotationTable( originalTable , pieces ));
+					int[,] rotationTable = geometry.ExtendTable( geometry.ConvertRotationTable( originalTable , startRotation ));
 
 					int[,] tileTable = geometry.ExtendTable( geometry.ConvertTileTable( originalTable ));
 
@@ -100,7 +100,7 @@ public class LevelParser{
 		}
 		
 		if( !endState || !unique ) {
-			Debug.Log( "[Levels parsed-" + ((!endState || !unique )?"ERROR":"OK") + "] " + family);
+			Debug.Log( "[Levels parsed-ERROR] " + family);
 		}
 
 		return levelList;
@@ -111,15 +111,15 @@ public class LevelParser{
 
 		for( int n = 0; n < retval.Length; n++ ) {
 			retval[n] = retval[n].Trim();
-			string store = retval[n];
+			string pieceId = retval[n];
 
 			// A leading uppercase letter is treated as a prefix and removed before the id check.
 			// The returned value keeps it.
 			if( char.IsUpper( retval[n][0] ) ) {
-				store = retval[n].Substring( 1 );
+				pieceId = retval[n].Substring( 1 );
 			}
 
-			if( !PieceId.idList.Contains( store ) ) {
+			if( !PieceId.idList.Contains( pieceId ) ) {
 				Debug.Log( "[Pieces parse ERROR] " + retval[n] );
 			}
 		}
@@ -128,8 +128,8 @@ public class LevelParser{
 	}
 
 
-	public static string[] ParseTiles( string pieces ) {
-		string[] retval = pieces.Split( ',' );
+	public static string[] ParseTiles( string tiles ) {
+		string[] retval = tiles.Split( ',' );
 		
 		for( int n = 0; n < retval.Length; n++ ) {
 			retval[n] = retval[n].Trim();

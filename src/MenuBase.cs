@@ -162,7 +162,7 @@ public class MenuBase : IInput, IAction , IUpdate, IVisibility {
 	}
 
 
-	//  OVERRIDE METODS
+	//  OVERRIDE METHODS
 	public virtual void MyUpdate( float dt)
 	{
 		UpdateExitConfirmation( dt );
@@ -226,7 +226,7 @@ public class MenuBase : IInput, IAction , IUpdate, IVisibility {
 		if( button.Action !=	Action.EXIT ) ResetExitConfirmation();
 	}
 
-	// 	INTERNAL METODS
+	// 	INTERNAL METHODS
 
 	public virtual void UpdatePage(){}
 
@@ -272,8 +272,7 @@ public class MenuBase : IInput, IAction , IUpdate, IVisibility {
 
 	public Button3D CreatePrefabButton(string prefab, Action action )
 	{
-		Button3D btn = CreateStandardButton( null, prefab, action );
-		return btn;
+		return CreateStandardButton( null, prefab, action );
 	}
 
 	
@@ -317,8 +316,8 @@ public class MenuBase : IInput, IAction , IUpdate, IVisibility {
 				// Column 0 holds the clickable red dot for the other pages. Column 1 holds the
 				// numbered dot for the current page, and only one of the two is active for each
 				// page.
-				pagesIndicators [i, 0].gameObject.SetActive (!(i == CurrentPage));
-				pagesIndicators [i, 1].gameObject.SetActive ((i == CurrentPage));
+				pagesIndicators [i, 0].gameObject.SetActive (i != CurrentPage);
+				pagesIndicators [i, 1].gameObject.SetActive (i == CurrentPage);
 			}
 		}
 	}
@@ -439,11 +438,11 @@ public class MenuBase : IInput, IAction , IUpdate, IVisibility {
 				pagesIndicators[i,1].transform.localPosition = pagesIndicators[i,0].transform.localPosition;
 				ToolkitUtils.UpdateMaterial( pagesIndicators[i,1], ToolkitUtils.GetResourceMaterial("SimpleIcons2") );
 
-				GameObject tmp = IconTextCreator.CreateText ((i+1).ToString());
-				tmp.transform.parent = pagesIndicators [i, 1].transform;
-				tmp.transform.localScale = 0.3f * Vector3.one;
-				tmp.transform.localPosition = new Vector3 (-0.112f, -0.4f, -0f);
-				ToolkitUtils.UpdateMaterial (tmp, ToolkitUtils.GetResourceMaterial ("SimpleIcons2"));
+				GameObject pageNumberText = IconTextCreator.CreateText ((i+1).ToString());
+				pageNumberText.transform.parent = pagesIndicators [i, 1].transform;
+				pageNumberText.transform.localScale = 0.3f * Vector3.one;
+				pageNumberText.transform.localPosition = new Vector3 (-0.112f, -0.4f, 0f);
+				ToolkitUtils.UpdateMaterial (pageNumberText, ToolkitUtils.GetResourceMaterial ("SimpleIcons2"));
 			}
 
 			// The new container is positioned at once, instead of waiting for the next
@@ -461,7 +460,7 @@ public class MenuBase : IInput, IAction , IUpdate, IVisibility {
 		btn.InitButton(Action.EXIT, this);
 		btn.SetKeyTrigger( KeyCode.Escape );
 
-		exitMesh = ToolkitUtils.CreateTextMeshPro( menuRoot.transform, "Press 'back' to exit" );
+		exitMesh = ToolkitUtils.CreateTextMeshPro( menuRoot.transform, Texting.EXIT_CONFIRM );
 		exitMesh.transform.localScale = 0.5f * Texting.SCALE;
 		exitMesh.color = new Color(0,0,0, 0.8f);
 

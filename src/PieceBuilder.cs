@@ -80,7 +80,7 @@ public class PieceBuilder
 
    public void BuildPiecesFall()
    {
-      List<PieceFall> tpFall = new List<PieceFall>();
+      List<PieceFall> piecesFall = new List<PieceFall>();
 
       int[,] rotTable = pattern.GetRotationTable(0);
 
@@ -94,24 +94,22 @@ public class PieceBuilder
                // e.g. 2 gives 180.
                Vector3[] back = GemMath.RotateByAngle(geometry.GetBackPoly(), 180 * (rotTable[py, px] - 1));
 
-               List<Vector3> list = new List<Vector3>(back);
-               Material material = ToolkitUtils.GetResourceMaterial(string.Concat(GemMaterial.PIECES_STR, pattern.ShapeType));
-               GameObject go = GemCreator.CreateBackMesh(list, material, pattern.ShapeType);
+               Material material = ToolkitUtils.GetResourceMaterial(GemMaterial.PIECES_STR + pattern.ShapeType);
+               GameObject go = GemCreator.CreateBackMesh(new List<Vector3>(back), material, pattern.ShapeType);
 
                go.transform.parent = piece.RotationBase.transform;
                go.transform.localScale = Vector3.one;
 
-               Vector3 pos = pattern.massCenterOffset + geometry.GetCenterPosition(px, py, rotTable[py, px]);
-               go.transform.localPosition = pos;
+               go.transform.localPosition = pattern.massCenterOffset + geometry.GetCenterPosition(px, py, rotTable[py, px]);
                go.transform.localRotation = Quaternion.identity;
 
                PieceFall pieceFall = go.AddComponent<PieceFall>();
-               tpFall.Add(pieceFall);
+               piecesFall.Add(pieceFall);
             }
          }
       }
 
-      piece.Painter.PiecesFall = tpFall;
+      piece.Painter.PiecesFall = piecesFall;
    }
 
    public void BuildStandardAdditions()
@@ -120,12 +118,12 @@ public class PieceBuilder
       renderer.transform.localPosition = new Vector3(0, 0, 0);
       // Scale is divided by RootScale so the ring keeps the same world size: 1.35 at any piece
       // scale.
-      renderer.transform.localScale = 1.35f / (float)piece.RootScale * Vector3.one;
+      renderer.transform.localScale = 1.35f / piece.RootScale * Vector3.one;
       renderer.gameObject.SetActive(false);
 
       SphereCollider coll = piece.RootObject.AddComponent<SphereCollider>();
       // The radius is also divided by RootScale, so the world radius is always RADIUS (1.5).
-      coll.radius = InlayPiece.RADIUS / (float)piece.RootScale;
+      coll.radius = InlayPiece.RADIUS / piece.RootScale;
 
       piece.CircleSprite = renderer;
       piece.PieceCollider = coll;

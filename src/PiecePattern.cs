@@ -46,7 +46,7 @@ public class PiecePattern
    public static int GetColorId(char color)
    {
       if (color == P_NEUTRAL) return 0;
-      return (color - ((int)('A')) + 1);
+      return color - 'A' + 1;
    }
 
    public Shape ShapeType { get; set; }

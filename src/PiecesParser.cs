@@ -4,21 +4,19 @@ using System.Collections.Generic;
 public class PiecesParser{
 
 	/// <summary>
-	/// Each piece is an id line with its size, then digit rows, then any line starting with a
-	/// letter. That letter line is then read again as the next id line.
+	/// Each piece is an id line with its points value, then digit rows, then any line starting
+	/// with a letter. That letter line is then read again as the next id line.
 	/// </summary>
 	public static List<PiecePattern> ParsePiecesData( Shape shapeType, string path) {
 		
 		List<PiecePattern> pieceList = new List<PiecePattern>();
-
-		int cTotal = 0;
 
 		TextAsset textAsset = (TextAsset)Resources.Load( path );
 		string[] pieceData = textAsset.text.Split( '\n' ); 
 		string family = pieceData[0].Trim ();
 		
 		string id = null;
-		int sz = 10;
+		int points = 10;
 		List<string> data = new List<string>();
 
 		bool endState = false;
@@ -36,21 +34,20 @@ public class PiecesParser{
 					else {
 						string[] args = input.Split(' ');
 						id = args[0].Trim();
-						// A missing size argument throws IndexOutOfRange.
-						sz = int.Parse( args[1].Trim() );
+						// A missing points argument throws IndexOutOfRange.
+						points = int.Parse( args[1].Trim() );
 					}
 				}
 				else if(char.IsLetter( input[0] )) {
-					cTotal++;
 
 					int[,] rotationTable = GemGeometry.GetGeometry( shapeType ).ConvertRotationTable( FlipTable( ParseTable( data )) , -1 );
  
-					PiecePattern pattern = new PiecePattern( shapeType, id, rotationTable, sz );
+					PiecePattern pattern = new PiecePattern( shapeType, id, rotationTable, points );
 					pieceList.Add( pattern );
 
 
 					id = null;
-					sz = 10;
+					points = 10;
 					data.Clear();
 					// Stepping back lets this letter line be parsed as the next id, or as END.
 					i--;
@@ -62,7 +59,7 @@ public class PiecesParser{
 		}
 
 		if( !endState ) {
-			Debug.Log( "[Pieces parsed-" + ((!endState )?"ERROR":"OK") + "] " + family);
+			Debug.Log( "[Pieces parsed-ERROR] " + family);
 		}
 
 		return pieceList;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -167,7 +166,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 			InlayRotate = new InlayRotate();
 			if (!ShapePattern.UseEnigma) InlayFurnace = new InlayFurnace();
 			if (!ShapePattern.UseEnigma) InlayChest = new InlayChest(ShapePattern.Shape);
-			if (!ShapePattern.UseEnigma) InlayTool = global::InlayTool.CreateInlayTool(Book.currentBook.Tool);
+			if (!ShapePattern.UseEnigma) InlayTool = InlayTool.CreateInlayTool(Book.currentBook.Tool);
 			if (!ShapePattern.UseEnigma) InlayPointsBar = new InlayPointsBar(Book.currentBook.Counting.GetMinScore(ShapePattern.MaxEst),
 				Book.currentBook.Counting.GetMedScore(ShapePattern.MaxEst), ShapePattern.MaxEst);
 			Score = 0;
@@ -184,7 +183,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 		if (!gameStarted)
 		{
 			InlayShape.SetMeshActive(true);
-			InlayShape.RootObject.transform.position = GameRoot.Instance.transform.position + new Vector3(0f, 0f, 10);
+			InlayShape.RootObject.transform.position = GameRoot.Instance.transform.position + new Vector3(0f, 0f, InlayShape.Z_OFFSET);
 			if (InlayRotate != null)
 			{
 				InlayRotate.SetMeshActive(true);
@@ -284,7 +283,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 				counterId++;
 
 				// A held piece stays visible but does not count as unused.
-				if (touchControl.selectedPiece == piecesHand[i] && !(piecesHand[i].IsReturning()))
+				if (touchControl.selectedPiece == piecesHand[i] && !piecesHand[i].IsReturning())
 				{
 					piecesHand[i].SetMeshActive(true);
 				}
@@ -298,7 +297,7 @@ public class PuzzleInlay : IUpdate, IVisibility
 			}
 			else
 			{
-				if (touchControl.selectedPiece == piecesHand[i] && !(piecesHand[i].IsReturning()))
+				if (touchControl.selectedPiece == piecesHand[i] && !piecesHand[i].IsReturning())
 				{
 					piecesHand[i].SetMeshActive(true);
 				}
@@ -553,15 +552,15 @@ public class PuzzleInlay : IUpdate, IVisibility
 		int stars = Book.currentBook.Counting.GetStars(InlayShape, Score);
 		if (InlayShape.Pattern.UseColors)
 		{
-			List<InlayPiece> bluePieces = new List<InlayPiece>();
+			List<InlayPiece> colorOnePieces = new List<InlayPiece>();
 			for (int i = 0; i < InlayShape.PlacedPieces.Count; i++)
 			{
 				if (InlayShape.PlacedPieces[i].ColorId == 1)
 				{
-					bluePieces.Add(InlayShape.PlacedPieces[i]);
+					colorOnePieces.Add(InlayShape.PlacedPieces[i]);
 				}
 			}
-			InlayShape.Painter.PrizePaint(stars, bluePieces);
+			InlayShape.Painter.PrizePaint(stars, colorOnePieces);
 		}
 		else
 		{

@@ -25,14 +25,14 @@ public class ShapePattern
 	public bool UseEnigma { get; set; }
 	public int MaxEst { get; set; }
 
-	public ShapePattern(Shape shape, Mode mode, string nameKey, int[,] rotationTable, int[,] tileTable, string[] availablePieces)
+	public ShapePattern(Shape shape, Mode mode, string nameKey, int[,] rotationTable, int[,] colorTable, string[] availablePieces)
 	{
 		Shape = shape;
 		Mode = mode;
 		NameKey = nameKey;
 		RotationTable = rotationTable;
 		// The digits of the level's rows: on a COLORS level each is its cell's colour id.
-		ColorTable = tileTable;
+		ColorTable = colorTable;
 		AvailablePieces = availablePieces;
 
 		geometry = GemGeometry.GetGeometry(shape);

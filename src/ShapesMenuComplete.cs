@@ -92,7 +92,7 @@ public class ShapesMenuComplete : MenuBase
 		pointsMesh.text = "" + PuzzleInlay.Instance.Score;
 
 		// Read before UpdateLevelScore so the "best" text shows the previous score.
-		int lastScore = DataStorage.GetLevelScore (PuzzleInlay.Instance.ShapePattern);
+		int previousBest = DataStorage.GetLevelScore (PuzzleInlay.Instance.ShapePattern);
 		bool newHighScore = DataStorage.UpdateLevelScore (PuzzleInlay.Instance.ShapePattern, PuzzleInlay.Instance.Score);
 		// Gold status counts only when no tool was used; the chest check below does not look at
 		// ToolUsed.
@@ -112,7 +112,7 @@ public class ShapesMenuComplete : MenuBase
 		DataStorage.UpdateBookStats (Book.currentBook);
 
 
-		bestMesh.text = newHighScore ? Texting.COMPLETE_NEW_HIGHSCORE : Texting.COMPLETE_BEST + lastScore;
+		bestMesh.text = newHighScore ? Texting.COMPLETE_NEW_HIGHSCORE : Texting.COMPLETE_BEST + previousBest;
 
 		if (PuzzleInlay.Instance.InlayTool != null)
 		{

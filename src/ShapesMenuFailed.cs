@@ -6,7 +6,7 @@ public class ShapesMenuFailed : MenuBase
     private Button3D buttonRepeat;
     private Button3D buttonMenu;
 
-    private TextMeshPro levelCompleteSign;
+    private TextMeshPro levelFailedSign;
     private TextMeshPro pointsMesh;
 
     public ShapesMenuFailed() : base() 
@@ -18,10 +18,10 @@ public class ShapesMenuFailed : MenuBase
 		buttonMenu.SetKeyTrigger (KeyCode.Escape);
 
         // Text
-		levelCompleteSign = ToolkitUtils.CreateCenteredTextMeshPro(menuRoot.transform, "LEVEL FAILED!");
-		levelCompleteSign.transform.SetParent (menuRoot.transform);
-		levelCompleteSign.transform.localScale = 0.7f * Texting.SCALE;
-		levelCompleteSign.color = Color.red;
+		levelFailedSign = ToolkitUtils.CreateCenteredTextMeshPro(menuRoot.transform, "LEVEL FAILED!");
+		levelFailedSign.transform.SetParent (menuRoot.transform);
+		levelFailedSign.transform.localScale = 0.7f * Texting.SCALE;
+		levelFailedSign.color = Color.red;
 
 		pointsMesh = ToolkitUtils.CreateCenteredTextMeshPro(menuRoot.transform, "POINTS");
 		pointsMesh.transform.localPosition = new Vector3 (0f, 0.3f, -0.2f);
@@ -37,7 +37,7 @@ public class ShapesMenuFailed : MenuBase
 
         // Same layout as the complete screen, but with only two buttons placed either side of
         // centre.
-        LerpPos(levelCompleteSign.transform, 0, 1, new Vector3(0f, -1f, 0));
+        LerpPos(levelFailedSign.transform, 0, 1, new Vector3(0f, -1f, 0));
 		LerpPos(pointsMesh.transform, 0, -1, new Vector3(0f, 2.5f, 0));
 
         LerpPos(buttonMenu.transform, 0, -1, new Vector3(-0.9f, 1.0f, 0));

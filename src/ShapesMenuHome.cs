@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class ShapesMenuHome : MenuBase {
     public GameObject titleSign;
-    public GameObject titleSign2;
+    public GameObject subtitleSign;
     GameObject booksRoot;
     GameObject booksSlide;
     List<GameObject> bookObjects = new List<GameObject>();
@@ -57,7 +57,7 @@ public class ShapesMenuHome : MenuBase {
         base.UpdateVisibility(iv);
             
         LerpPos(titleSign.transform, 0, 1, new Vector3(0, -1.3f, 0));
-        LerpPos(titleSign2.transform, 0, 1, new Vector3(0, -2f, 0));
+        LerpPos(subtitleSign.transform, 0, 1, new Vector3(0, -2f, 0));
 
         // Book root stays still here; only the title signs animate in.
         LerpPos(booksRoot.transform, 0, 0, new Vector3(0, -0.5f, 0));
@@ -93,11 +93,11 @@ public class ShapesMenuHome : MenuBase {
 
                 break;
             case Action.INFO:
-                Mode mode2 = (Mode)button.Param;
+                Mode infoMode = (Mode)button.Param;
 
                 // Info pages for the chosen book are loaded into the info menu before switching,
                 // since its LoadMenu reads them.
-                DataStorage.UpdateInfoShow(mode2);
+                DataStorage.UpdateInfoShow(infoMode);
                 ShapesMenuInfo info = MenuRoot.GetMenu(Menu.INFO) as ShapesMenuInfo;
                 info.SetInfoPages(Book.books[(Mode)button.Param].InfoPages);
 
@@ -142,13 +142,11 @@ public class ShapesMenuHome : MenuBase {
     /// overshoots; at dt 0.02 it moves 0.6 per frame.
     /// </summary>
     void UpdateBooksSlide(float dt) {
-        // Skipped while primPress is -2, leaving the row where the drag put it.
-        if (InputState.primPress != -2) {
+        // Skipped while a press is held, leaving the row where the drag put it.
+        if (!InputState.PrimPressing) {
             const float SLIDE_SPEED = 30;
 
-            float d;
-            Vector3 dObj = bookObjects[CurrentPage].transform.position;
-            d = dObj.x - booksRoot.transform.position.x;
+            float d = bookObjects[CurrentPage].transform.position.x - booksRoot.transform.position.x;
             if (d > 0) {
                 float dX = SLIDE_SPEED * dt;
                 if (dX > d) dX = d;
@@ -167,10 +165,10 @@ public class ShapesMenuHome : MenuBase {
         titleSign.transform.localScale = 0.9f * new Vector3(1, 1, 1);
         titleSign.transform.localRotation = Quaternion.Euler(20, 0, 0);
 
-        titleSign2 = IconTextCreator.CreateText("BOOK OF SHAPES");
-        titleSign2.transform.parent = menuRoot.transform;
-        titleSign2.transform.localScale = 0.5f * new Vector3(1, 1, 1);
-        titleSign2.transform.localRotation = Quaternion.Euler(20, 0, 0);
+        subtitleSign = IconTextCreator.CreateText("BOOK OF SHAPES");
+        subtitleSign.transform.parent = menuRoot.transform;
+        subtitleSign.transform.localScale = 0.5f * new Vector3(1, 1, 1);
+        subtitleSign.transform.localRotation = Quaternion.Euler(20, 0, 0);
     }
 
     void BuildBooks() {
@@ -227,12 +225,12 @@ public class ShapesMenuHome : MenuBase {
 
         // The same front vertex list is passed twice to the gem mesh builder.
         List<Vector3> vertices = new List<Vector3>(GemGeometry.GetGeometry(Shape.TRI).GetFrontVert());
-        GameObject book = GemCreator.CreateGemMesh(vertices, vertices, new List<Vector3>(GemGeometry.GetGeometry(Shape.TRI).GetBackVert()));
-        GemCreator.SetGemMaterial(book, gemMaterial);
-        book.transform.parent = bookButton.transform;
-        book.transform.localScale = new Vector3(1.2f, 1.2f, 1);
-        book.transform.localPosition = new Vector3(0, 0, 0);
-        book.transform.localRotation = Quaternion.identity;
+        GameObject gem = GemCreator.CreateGemMesh(vertices, vertices, new List<Vector3>(GemGeometry.GetGeometry(Shape.TRI).GetBackVert()));
+        GemCreator.SetGemMaterial(gem, gemMaterial);
+        gem.transform.parent = bookButton.transform;
+        gem.transform.localScale = new Vector3(1.2f, 1.2f, 1);
+        gem.transform.localPosition = new Vector3(0, 0, 0);
+        gem.transform.localRotation = Quaternion.identity;
 
         TextMeshPro textMesh = ToolkitUtils.CreateTextMeshPro(bookObj.transform, "");
         textMesh.transform.localScale = (0.55f) * Texting.SCALE;

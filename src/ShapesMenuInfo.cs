@@ -8,12 +8,9 @@ using UnityEngine;
 /// </summary>
 public class ShapesMenuInfo : MenuBase {
 
-    public static float PAUSE_BUTTON_SCALE = 0.8f;
-
     GameObject infoBack;
     GameObject currentPageObj;
     GameObject[] infoPages;
-    TextMeshPro meshPause;
 
     float animationIv;
     float currentRotation;
@@ -97,13 +94,11 @@ public class ShapesMenuInfo : MenuBase {
             
         // Slides the current page back to center at 20 units per second once the press is
         // released, clamped to avoid overshoot.
-        if (InputState.primPress != -2) {
+        if (!InputState.PrimPressing) {
             const float SLIDE_SPEED = 20;
 
-            float d;
-            Vector3 dObj = currentPageObj.transform.position;
             // Uses world x directly, which assumes the sign is centered at world x 0.
-            d = dObj.x;
+            float d = currentPageObj.transform.position.x;
             if (d > 0) {
                 float dX = SLIDE_SPEED * dt;
                 if (dX > d) dX = d;

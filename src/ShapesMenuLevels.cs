@@ -210,8 +210,8 @@ public class ShapesMenuLevels : MenuBase {
 
                 tabButtons.Add(boxButton);
 
-                MeshRenderer rdr = tabButton.GetComponentInChildren<MeshRenderer>(true);
-                tabRenderers.Add(rdr);
+                MeshRenderer tabRenderer = tabButton.GetComponentInChildren<MeshRenderer>(true);
+                tabRenderers.Add(tabRenderer);
 
                 // The loop index never equals -1, so only the else branch runs: one icon per tab,
                 // shown as "on" when its organizer stats reach 100.
@@ -219,14 +219,14 @@ public class ShapesMenuLevels : MenuBase {
                     for (int j = 0; j < Book.currentBook.TabOrganizers.Count; j++) {
                         SpriteRenderer sprite = null;
                         string prefix = (DataStorage.GetOrganizerStats(Book.currentBook.TabOrganizers[j]) != 100) ? "tab_off_" : "tab_on_";
-                        sprite = ToolkitUtils.CreateSpriteRenderer((rdr.transform).parent, prefix + Book.currentBook.TabOrganizers[j].shapeType);
+                        sprite = ToolkitUtils.CreateSpriteRenderer(tabRenderer.transform.parent, prefix + Book.currentBook.TabOrganizers[j].shapeType);
                         sprite.transform.localPosition = new Vector3((-1 + j) * 0.35f, 0.2f, -0.02f - j * 0.001f);
                         sprite.transform.localScale = 0.2f * new Vector3(1, 1, 1);
                     }
                 } else {
                     SpriteRenderer sprite = null;
                     string prefix = (DataStorage.GetOrganizerStats(Book.currentBook.TabOrganizers[i]) != 100) ? "tab_off_" : "tab_on_";
-                    sprite = ToolkitUtils.CreateSpriteRenderer(rdr.transform.parent, prefix + Book.currentBook.TabOrganizers[i].shapeType);
+                    sprite = ToolkitUtils.CreateSpriteRenderer(tabRenderer.transform.parent, prefix + Book.currentBook.TabOrganizers[i].shapeType);
                     sprite.transform.localPosition = new Vector3(0, 0.2f, -0.02f);
                     sprite.transform.localScale = 0.25f * new Vector3(1, 1, 1);
                 }
@@ -267,24 +267,24 @@ public class ShapesMenuLevels : MenuBase {
 
             for (int f = 0; f < pageLevels.Count; f++) {
 
-                GameObject leveltData = new GameObject("Level");
-                leveltData.transform.parent = page.transform;
-                leveltData.transform.localScale = 0.1f * Vector3.one;
-                leveltData.transform.localPosition = new Vector3((f % Book.currentBook.LevelsPerRow) * dx, -(f / Book.currentBook.LevelsPerRow) * dy, 0) + offset;
+                GameObject levelCard = new GameObject("Level");
+                levelCard.transform.parent = page.transform;
+                levelCard.transform.localScale = 0.1f * Vector3.one;
+                levelCard.transform.localPosition = new Vector3((f % Book.currentBook.LevelsPerRow) * dx, -(f / Book.currentBook.LevelsPerRow) * dy, 0) + offset;
 
-                levelsFrames[f] = leveltData;
+                levelsFrames[f] = levelCard;
 
                 // Only unlocked cards get a collider and a Button3D. A locked card shows only its
                 // closed sprite and cannot be clicked.
                 if (!Book.currentBook.IsLocked(pageLevels[f])) {
-                    var levelText = ToolkitUtils.CreateTextMeshPro(leveltData.transform, Texting.LEVEL + " " + Book.currentBook.GetShapeNumber(pageLevels[f]));
+                    var levelText = ToolkitUtils.CreateTextMeshPro(levelCard.transform, Texting.LEVEL + " " + Book.currentBook.GetShapeNumber(pageLevels[f]));
                     levelText.transform.localPosition = new Vector3(0, -4.07f, -0.5f);
                     levelText.transform.localScale = 2.0f * Texting.SCALE;
                     levelText.color = new Color(0.2f, 0.2f, 0.2f);
 
-                    SpriteRenderer bg123 = ToolkitUtils.CreateSpriteRenderer(leveltData.transform, "Cards/" + ((!DataStorage.IsLevelGolden(pageLevels[f])) ? "card_front1" : "card_front2"));
-                    bg123.transform.localPosition = new Vector3(0, 0, 0.1f);
-                    bg123.transform.localScale = shapeScale * new Vector3(1, 1, 1);
+                    SpriteRenderer cardSprite = ToolkitUtils.CreateSpriteRenderer(levelCard.transform, "Cards/" + ((!DataStorage.IsLevelGolden(pageLevels[f])) ? "card_front1" : "card_front2"));
+                    cardSprite.transform.localPosition = new Vector3(0, 0, 0.1f);
+                    cardSprite.transform.localScale = shapeScale * new Vector3(1, 1, 1);
 
                     List<Vector3> backpoly = pageLevels[f].geometry.GetBackPoly(pageLevels[f].RotationTable);
                     Vector3 offpoly = GemMath.GetBorderOffset(backpoly);
@@ -296,28 +296,28 @@ public class ShapesMenuLevels : MenuBase {
 
                     GameObject shape = GemCreator.CreatePrizeMesh(backpoly, starCount);
 
-                    shape.transform.parent = leveltData.transform;
+                    shape.transform.parent = levelCard.transform;
                     shape.transform.localScale = Vector3.one;
                     shape.transform.localPosition = offpoly + new Vector3(0, 3, 0);
 
-                    BoxCollider collider = leveltData.AddComponent<BoxCollider>();
+                    BoxCollider collider = levelCard.AddComponent<BoxCollider>();
                     collider.size = new Vector3(12f, 17.0f, 1f);
-                    Button3D boxButton = leveltData.AddComponent<Button3D>();
+                    Button3D boxButton = levelCard.AddComponent<Button3D>();
                     boxButton.InitButton(Action.GAME, this);
                     boxButton.Sound = Sound.LEVEL_SELECTION;
 
                     levelButtons.Add(boxButton);
 
-                    var goldText = ToolkitUtils.CreateCenteredTextMeshPro(leveltData.transform, DataStorage.GetLevelScore(pageLevels[f]).ToString());
-                    goldText.transform.localPosition = new Vector3(0, -6.8f, -0.5f);
-                    goldText.transform.localScale = 2.5f * Texting.SCALE;
-                    goldText.color = Color.white;
+                    var scoreText = ToolkitUtils.CreateCenteredTextMeshPro(levelCard.transform, DataStorage.GetLevelScore(pageLevels[f]).ToString());
+                    scoreText.transform.localPosition = new Vector3(0, -6.8f, -0.5f);
+                    scoreText.transform.localScale = 2.5f * Texting.SCALE;
+                    scoreText.color = Color.white;
                 }
                 else {
-                    SpriteRenderer bg123 = null;
-                    bg123 = ToolkitUtils.CreateSpriteRenderer(leveltData.transform, "Cards/card_" + pageLevels[f].Mode + "_" + pageLevels[f].Shape);
-                    bg123.transform.localPosition = new Vector3(0, 0, 0.1f);
-                    bg123.transform.localScale = 0.9f * shapeScale * new Vector3(1, 1, 1);
+                    SpriteRenderer cardSprite = null;
+                    cardSprite = ToolkitUtils.CreateSpriteRenderer(levelCard.transform, "Cards/card_" + pageLevels[f].Mode + "_" + pageLevels[f].Shape);
+                    cardSprite.transform.localPosition = new Vector3(0, 0, 0.1f);
+                    cardSprite.transform.localScale = 0.9f * shapeScale * new Vector3(1, 1, 1);
                 }
 
             }
@@ -325,14 +325,13 @@ public class ShapesMenuLevels : MenuBase {
         }
     }
     private void UpdateSlide(float dt) {
-        // Springs back only while no press is active (primPress -2), so the slide stays under the
-        // finger during a drag.
-        if (InputState.primPress != -2) {
-            float slideSpeed = 16;
+        // Springs back only while no press is held, so the slide stays under the finger during a
+        // drag.
+        if (!InputState.PrimPressing) {
             float x = levelsSlide.transform.localPosition.x;
             // Speed is proportional to the distance, which gives an exponential ease toward zero;
             // each step is clamped so x never overshoots.
-            slideSpeed = 10f * Mathf.Abs(x);
+            float slideSpeed = 10f * Mathf.Abs(x);
 
             if (x > 0) {
                 float v = slideSpeed * dt;

@@ -80,7 +80,7 @@ public class ShapesOrganizer
 		{
 			// Compares by reference, so an equal but distinct pattern is not matched and the page
 			// stays unchanged.
-			if ((object)Levels[i] == (object)shapesLevel)
+			if (Levels[i] == shapesLevel)
 			{
 				Page = i/levelsPerPage;
 				break;

@@ -167,8 +167,8 @@ public class Sounds : MonoBehaviour
             PlayerPrefs.SetInt(INIT_KEY, 1);
         }
 
-        playSound = PlayerPrefs.GetInt(SFX_KEY) == 0 ? false : true;
-        playMusic = PlayerPrefs.GetInt(MUSIC_KEY) == 0 ? false : true;
+        playSound = PlayerPrefs.GetInt(SFX_KEY) != 0;
+        playMusic = PlayerPrefs.GetInt(MUSIC_KEY) != 0;
     }
 
     private void SaveData() {

@@ -13,9 +13,9 @@ public class TouchControl : IInput
 	public InlayPiece selectedPiece;
 	private InlayTool selectedTool;
 
-	public TouchControl(PuzzleInlay shapesGame)
+	public TouchControl(PuzzleInlay game)
 	{
-		this.game = shapesGame;
+		this.game = game;
 	}
 
 	public void ClearMeshDictionary()
@@ -33,10 +33,10 @@ public class TouchControl : IInput
 		meshDictionary.Clear();
 		for (int i = 0; i < InlayMesh.Meshes.Count; i++)
 		{
-			InlayMesh tile = InlayMesh.Meshes[i];
-			if (tile.RootObject != null)
+			InlayMesh mesh = InlayMesh.Meshes[i];
+			if (mesh.RootObject != null)
 			{
-				meshDictionary[tile.RootObject] = tile;
+				meshDictionary[mesh.RootObject] = mesh;
 			}
 		}
 	}
@@ -53,8 +53,7 @@ public class TouchControl : IInput
 				GameObject hitGameObject = InputState.hitTable[i].transform.gameObject;
 				if (meshDictionary.ContainsKey(hitGameObject))
 				{
-					InlayMesh tile = meshDictionary[hitGameObject];
-					return tile;
+					return meshDictionary[hitGameObject];
 				}
 			}
 		}
@@ -170,7 +169,7 @@ public class TouchControl : IInput
 				if (game.InlayFurnace != null) game.InlayFurnace.FurnaceClear();
 			}
 
-			// Only oneshape pieces are starable
+			// Only one-cell pieces are storable
 			if (IsOverChest() && selectedPiece.Pattern.rawName.Equals(PieceId.one))
 			{
 				hintStore = true;
@@ -186,10 +185,9 @@ public class TouchControl : IInput
 
 			// Find out what is under the tool
 			InlayPiece pieceUnder = null;
-			int i;
 			// The first active, unbroken piece in deck order under the tool's ray becomes the
 			// target.
-			for (i = 0; i < game.piecesDeck.Count; i++)
+			for (int i = 0; i < game.piecesDeck.Count; i++)
 			{
 				if (game.piecesDeck[i].IsMeshActive() && !game.piecesDeck[i].Broken
 					&& game.piecesDeck[i].Targeter.CheckRayCollision(selectedTool.GetPointerRay()))
@@ -201,8 +199,7 @@ public class TouchControl : IInput
 
 			selectedTool.PieceUnder = pieceUnder;
 
-			InlayCoordPoint coordPoint = game.InlayShape.Targeter.CheckRayCollision(selectedTool.GetPointerRay());
-			selectedTool.CoordUnder = coordPoint;
+			selectedTool.CoordUnder = game.InlayShape.Targeter.CheckRayCollision(selectedTool.GetPointerRay());
 		}
 	}
 
@@ -236,16 +233,6 @@ public class TouchControl : IInput
 			}
 			else
 			{
-				InlayMesh selObj = GetClosestSelection();
-				InlayPiece selPiece = selObj as InlayPiece;
-
-				if (selPiece == null && IsOverChest()
-					&& game.InlayChest.GetChestPiece() != null
-					&& InputState.IsMouseOver(game.InlayChest.GetChestPiece().RootObject))
-				{
-					selPiece = game.InlayChest.GetChestPiece();
-				}
-
 				if (IsOverChest() && game.InlayChest.PieceToChest(selectedPiece))
 				{
 					game.PieceStore(selectedPiece);

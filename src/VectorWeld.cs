@@ -39,24 +39,24 @@ public class VectorWeld
 
     public void UpdateCompany()
     {
-        Vector3 av = GetAverage();
+        Vector3 average = GetAverage();
         for (int i = 0; i < company.Count; i++)
         {
-            company[i].vector = av;
+            company[i].vector = average;
         }
 
     }
 
     public Vector3 GetAverage()
     {
-        Vector3 avarage = Vector3.zero;
+        Vector3 average = Vector3.zero;
         for (int i = 0; i < vectors.Count; i++)
         {
-            avarage += vectors[i];
+            average += vectors[i];
         }
 
         // Never empty, because the constructor always adds one vector.
-        return avarage / vectors.Count;
+        return average / vectors.Count;
     }
 
 
