@@ -16,7 +16,6 @@ public class InlayRotate : InlayMesh, IAction
 		button.transform.parent = RootObject.transform;
 		button.transform.localPosition = Vector3.zero;
 		button.transform.localScale = Vector3.one;
-		button.InitButton(Action.ROTATE, this);
 		button.BoxCollider.size = new Vector3(2f, 2f, 0.3f);
 
 		ToolkitUtils.ChangeLayer(RootObject, PuzzleInlay.GAME_LAYER);

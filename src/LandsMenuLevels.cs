@@ -161,12 +161,12 @@ public class LandsMenuLevels : MenuBase
 
 
                     // Level Name
-                    GameObject levelIndis = IconTextCreator.CreateText (Book.currentBook.GetShapeNumber(levelsToUse[count]).ToString());
-                    levelIndis.transform.parent     = levelIcon.transform;
-                    levelIndis.transform.localRotation  = Quaternion.Euler (90f, 0f, 0f);
-                    levelIndis.transform.localScale = 1.7f * Vector3.one;
-                    levelIndis.transform.localPosition  = new Vector3 (0f, 0.57f, -0.9f);
-                    ToolkitUtils.UpdateMaterial (levelIndis, ToolkitUtils.GetResourceMaterial ("SimpleIconsDarker"));
+                    GameObject levelNumber = IconTextCreator.CreateText (Book.currentBook.GetShapeNumber(levelsToUse[count]).ToString());
+                    levelNumber.transform.parent     = levelIcon.transform;
+                    levelNumber.transform.localRotation  = Quaternion.Euler (90f, 0f, 0f);
+                    levelNumber.transform.localScale = 1.7f * Vector3.one;
+                    levelNumber.transform.localPosition  = new Vector3 (0f, 0.57f, -0.9f);
+                    ToolkitUtils.UpdateMaterial (levelNumber, ToolkitUtils.GetResourceMaterial ("SimpleIconsDarker"));
 
                     // Add clickable button
                     BoxCollider bcol = levelParent.AddComponent<BoxCollider> ();

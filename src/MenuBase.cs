@@ -281,7 +281,6 @@ public class MenuBase : IInput, IAction , IUpdate, IVisibility {
 		Button3D btn = Button3D.CreateIconButton( icon, back, this, action );
 		btn.transform.parent = menuRoot.transform;
 		btn.transform.localScale = Button3D.BUTTON_SCALE;
-		btn.InitButton(action, this);
 		return btn;
 	}
 
