@@ -112,8 +112,8 @@ public class LandsMenuLevels : MenuBase
                 GameObject levelParent = new GameObject ("Level");
                 levelParent.transform.parent       = page.transform;
                 levelParent.transform.localScale   = 0.1f * Vector3.one;
-                // Cells fill row by row. Integer division gives the row: with 4 levels a row, level 5 goes
-                // to column 1, row 1, so x = 1.3 and y = -yPageSpacing, both plus the offset.
+                // Cells fill row by row. Integer division gives the row: with 4 levels a row, level
+                // 5 goes to column 1, row 1, so x = 1.3 and y = -yPageSpacing, both plus the offset.
                 levelParent.transform.localPosition = new Vector3 (count % Book.currentBook.LevelsPerRow * xPageSpacing, -count / Book.currentBook.LevelsPerRow * yPageSpacing, 0f) + insidePageOffset;
                 // Store the frames in order to select the level
                 levelsFrames[count] = levelParent;
